@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DialogueScript : MonoBehaviour
+{
+    public DialogueScript()
+    {
+    }
+
+    void OnEnable()
+    {
+    }
+
+    public void HideMe()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,446 @@
+using System;
+using System.Collections;
+using Achievements;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnemyGunnerAI : MonoBehaviour
+{
+	public enum EnemyState
+	{
+		Idle,
+		Attack,
+		Dead
+	}
+    public float shootRange = 30f;
+    public float rotationSpeed = 3f;
+    public float viewAngle = 360f;
+    public Transform target;
+    public Transform shootPointObject;
+    public Animator animator;
+    public GameObject muzzle;
+    public float upLimit;
+    public float downLimit;
+    private LayerMask searchMask = 0;
+    public float fireRate = 0.65f;
+    public float damage = 10f;
+    public float force = 20f;
+    public float fireSndRandPitch = 0.86f;
+    private bool isShooting;
+    public AudioClip firesnd;
+    public AudioClip dieSound;
+    public float hitPoints = 100f;
+    public float bodyStayTime = 5f;
+    public GameObject healthBar;
+    public Image healthBarImage;
+    public float maxHealth = 200f;
+    public Transform gunnerBody;
+    public Transform gunStandBody;
+    public Transform gunBody;
+    private MonoBehaviour[] scripts;
+    private float startTime = -1f;
+    public int hitHeadShotCount;
+    public int hitBodyShotCount;
+    public int hitKillPoints;
+    public float timeTakenToKillFromFirstHit;
+    public float inAccuracyFactor;
+    public float inAccuracyFactorRand;
+    private Vector3 inAccuracy = Vector3.zero;
+    public float targetWidth = 1.5f;
+    public float accuracy = 100f;
+    public float damageX = 15f;
+    private Vector3 targetDir;
+    private Vector3 rayOrigin;
+    private float distanceFromPlayer;
+    public EnemyState enemyState;
+    private bool alertOthers;
+
+	private bool dead;
+
+	private void Start()
+	{
+		upLimit = viewAngle / 2f;
+		downLimit = -viewAngle / 2f;
+		scripts = GetComponentsInChildren<MonoBehaviour>();
+		target = Camera.main.transform.GetComponent<CameraKick>().playerObj.transform;
+		searchMask = 525312;
+		enemyState = EnemyState.Idle;
+		muzzle.SetActive(false);
+	}
+
+	private void Update()
+	{
+		if (target == null || target.GetComponent<FPSPlayer>().hitPoints < 1f)
+		{
+			enemyState = EnemyState.Idle;
+		}
+		switch (enemyState)
+		{
+		case EnemyState.Idle:
+			GetComponent<AudioSource>().Stop();
+			if (Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1f)
+			{
+				animator.SetInteger("state", 10);
+				enemyState = EnemyState.Attack;
+				muzzle.SetActive(true);
+			}
+			break;
+		case EnemyState.Attack:
+        {
+		Debug.DrawRay(rayOrigin, targetDir, Color.red);
+		if (Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget())
+		{
+			float y = target.position.y - shootPointObject.position.y;
+			float num = Vector3.Distance(shootPointObject.position, target.position);
+			float num2 = Mathf.Asin(y / num) * 57.32484f;
+			distanceFromPlayer = num;
+			if (num2 < -22f && num > 2f)
+			{
+				if (animator.GetInteger("state") != 20 && animator.GetInteger("state") != 21)
+				{
+					animator.SetInteger("state", 20);
+				}
+			}
+			else if (animator.GetInteger("state") != 10 && animator.GetInteger("state") != 11)
+			{
+				animator.SetInteger("state", 10);
+			}
+			Vector3 vector = target.position - base.transform.position;
+			vector = new Vector3(vector.x, 0f, vector.z);
+			Quaternion quaternion = Quaternion.LookRotation(vector);
+			float t = Mathf.Min(rotationSpeed * Time.deltaTime, 1f);
+			float y2 = quaternion.eulerAngles.y;
+			if (y2 > 360f - viewAngle / 2f)
+			{
+				y2 = -(360f - y2);
+			}
+			y2 = Mathf.Clamp(y2, -viewAngle / 2f, viewAngle / 2f);
+			quaternion.eulerAngles = new Vector3(quaternion.eulerAngles.x, y2, quaternion.eulerAngles.z);
+			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, quaternion, t);
+			if (!isShooting)
+			{
+				StartCoroutine(StartShooting());
+				if ((!alertOthers && GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1) || GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2)
+				{
+					alertOthers = true;
+					EnemyAI[] array = FindObjectsOfType<EnemyAI>();
+					for (int i = 0; i < array.Length; i++)
+					{
+						if (array[i] != this && array[i].enemyState != EnemyAI.EnemyState.Attack && array[i].enemyState != EnemyAI.EnemyState.Attack && GameController.Instance.actionRange > Vector3.Distance(base.transform.position, array[i].transform.position))
+						{
+							array[i].GoToAttack();
+						}
+					}
+				}
+			}
+		}
+		else
+		{
+			animator.SetInteger("state", 0);
+			enemyState = EnemyState.Idle;
+			muzzle.SetActive(false);
+		}
+		break;
+        }
+		case EnemyState.Dead:
+			GetComponent<AudioSource>().Stop();
+			muzzle.SetActive(false);
+			break;
+		}
+	}
+
+	private IEnumerator StartShooting()
+	{
+		isShooting = true;
+		LayerMask nPC = 1576448;
+		targetWidth = target.GetComponent<BoxCollider>().size.x;
+		float y = target.GetComponent<BoxCollider>().size.x;
+		inAccuracyFactor = (targetWidth / (accuracy / 100f) - targetWidth) / 2f + targetWidth / 2f;
+		inAccuracyFactorRand = UnityEngine.Random.Range(0f - inAccuracyFactor, inAccuracyFactor);
+		inAccuracy = new Vector3(inAccuracyFactorRand, 0f, 0f);
+		Vector3 vector = target.position;
+		shootPointObject.localPosition = new Vector3(0f, shootPointObject.localPosition.y, 0f);
+		targetDir = vector - shootPointObject.position;
+		shootPointObject.localPosition = new Vector3(0f, shootPointObject.localPosition.y, 0f) + inAccuracy;
+		rayOrigin = new Vector3(shootPointObject.position.x, shootPointObject.position.y, shootPointObject.position.z);
+		RaycastHit hitInfo;
+		if (Physics.Raycast(rayOrigin, targetDir, out hitInfo, shootRange, nPC.value))
+		{
+			if ((bool)hitInfo.rigidbody)
+			{
+				hitInfo.rigidbody.AddForceAtPosition(force * targetDir / (Time.fixedDeltaTime * 100f), hitInfo.point);
+			}
+			float num = (1f - distanceFromPlayer / shootRange) * (damageX / 100f);
+			float damage = this.damage * (1f + num);
+			switch (hitInfo.collider.gameObject.layer)
+			{
+			case 10:
+				if (hitInfo.collider.tag == "C4" && hitInfo.collider.transform.parent.GetComponent<BombScript>() != null)
+				{
+					hitInfo.collider.transform.parent.GetComponent<BombScript>().activated = true;
+					hitInfo.collider.transform.parent.GetComponent<BombScript>().timerValue = -1f;
+				}
+				break;
+			case 13:
+				if ((bool)hitInfo.collider.gameObject.GetComponent<CharacterDamage>())
+				{
+					hitInfo.collider.gameObject.GetComponent<CharacterDamage>().ApplyDamage(damage, Vector3.zero, base.transform.position, false);
+				}
+				break;
+			case 9:
+				if ((bool)hitInfo.collider.gameObject.GetComponent<AppleFall>())
+				{
+					hitInfo.collider.gameObject.GetComponent<AppleFall>().ApplyDamage(damage);
+				}
+				break;
+			case 19:
+				if ((bool)hitInfo.collider.gameObject.GetComponent<BreakableObject>())
+				{
+					hitInfo.collider.gameObject.GetComponent<BreakableObject>().ApplyDamage(damage);
+				}
+				else if ((bool)hitInfo.collider.gameObject.GetComponent<ExplosiveObject>())
+				{
+					hitInfo.collider.gameObject.GetComponent<ExplosiveObject>().ApplyDamage(damage);
+				}
+				else if ((bool)hitInfo.collider.gameObject.GetComponent<MineExplosion>())
+				{
+					hitInfo.collider.gameObject.GetComponent<MineExplosion>().ApplyDamage(damage);
+				}
+				break;
+			case 11:
+				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
+				{
+					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(damage, false);
+				}
+				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
+				{
+					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(damage);
+				}
+				break;
+			case 20:
+				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
+				{
+					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(damage, false);
+				}
+				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
+				{
+					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(damage);
+				}
+				break;
+			}
+		}
+		GetComponent<AudioSource>().clip = firesnd;
+		if (PlayerPrefs.GetInt("soundfx") == 1 && !GetComponent<AudioSource>().isPlaying)
+		{
+			GetComponent<AudioSource>().Play();
+		}
+		Vector3 bulletDir = vector - shootPointObject.transform.position;
+		GameObject bullet = BulletTrailManager.Instance.GetBulletFromPool();
+		if (bullet != null)
+		{
+			bullet.SetActive(true);
+			bullet.transform.position = shootPointObject.transform.position;
+			bullet.transform.rotation = Quaternion.identity;
+			bullet.transform.LookAt(vector);
+			if (bullet.GetComponent<TrailRenderer>().time < 0f)
+			{
+				bullet.GetComponent<TrailRenderer>().time = 0f - bullet.GetComponent<TrailRenderer>().time;
+			}
+			if ((double)HUDFPS.Instance.fps < 40.0)
+			{
+				bullet.GetComponent<TrailRenderer>().time = 1f / HUDFPS.Instance.fps;
+			}
+			else
+			{
+				bullet.GetComponent<TrailRenderer>().time = 0.025f;
+			}
+			bullet.GetComponent<Rigidbody>().isKinematic = false;
+			float num2 = HUDFPS.Instance.fps / 8f;
+			if ((double)HUDFPS.Instance.fps > 40.0)
+			{
+				num2 = 5f;
+			}
+			bullet.GetComponent<Rigidbody>().velocity = (bulletDir + new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(0.7f, 0.8f), 0f)) * num2;
+			BulletTrailManager.Instance.ReturnBulletToPool(bullet, 1.5f);
+		}
+		yield return new WaitForSeconds(fireRate);
+		isShooting = false;
+		Vector3 vector2 = base.transform.position - target.position;
+		float num3 = Vector3.Angle(target.forward, vector2);
+		Vector3 vector3 = Vector3.Cross(target.forward, vector2);
+		if (vector3.y < 0f)
+		{
+			num3 = 0f - num3;
+		}
+		CanvasBloodEffects.Instance.EnableIndicator(num3);
+	}
+
+	private bool CanSeeTarget()
+	{
+		if (!Physics.Linecast(shootPointObject.position, target.position, out var hitInfo, searchMask))
+		{
+			Vector3 from = base.transform.position - target.position;
+			float num = Vector3.Angle(base.transform.forward, from);
+			if (num > (360f - viewAngle) / 2f)
+			{
+				return true;
+			}
+			return false;
+		}
+		return false;
+	}
+
+	private bool PlayerInLineOfFire()
+	{
+		Vector3 from = base.transform.position - target.position;
+		float num = Vector3.Angle(base.transform.forward, from);
+		if (num > 360f - viewAngle / 2f)
+		{
+			num = 0f - (360f - num);
+		}
+		if (num > 0f - viewAngle / 2f && num < viewAngle / 2f)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public void ApplyDamage(float damage, Vector3 attackDir, Vector3 attackerPos, bool isHeadShot)
+	{
+		healthBar.SetActive(true);
+		if (hitPoints <= 0f || dead)
+		{
+			return;
+		}
+		if (hitPoints - damage > 0f)
+		{
+			hitPoints -= damage;
+		}
+		else
+		{
+			hitPoints = 0f;
+		}
+		healthBarImage.fillAmount = hitPoints / maxHealth;
+		if (hitPoints / maxHealth > 0.5f)
+		{
+			healthBarImage.color = Color.yellow;
+		}
+		else
+		{
+			healthBarImage.color = Color.red;
+		}
+		if (isHeadShot && GameState.GetInstance.currentWeapon != GameState.AllGuns.Knife)
+		{
+			hitHeadShotCount++;
+		}
+		else
+		{
+			hitBodyShotCount++;
+		}
+		if (startTime == -1f)
+		{
+			startTime = Time.time;
+		}
+		if (hitPoints <= 0f)
+		{
+			timeTakenToKillFromFirstHit = Time.time - startTime;
+		}
+		if (hitPoints <= 0f)
+		{
+			if (dead)
+			{
+				return;
+			}
+			dead = true;
+			DieStats();
+			Invoke(methodName: "Die", time: 0.25f);
+			if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners)
+			{
+				ObjectivesManager.Instance.gunnersDied++;
+				string localizedString = GameState.GetInstance.GetLocalizedString("Dead Gunners", I2.Loc.LocalizationManager.CurrentLanguage);
+				ObjectivesManager.Instance.ShowNotificiationAlert(localizedString + " " + ObjectivesManager.Instance.gunnersDied + "/" + ObjectivesManager.Instance.gunners, 0f);
+				if (ObjectivesManager.Instance.gunnersDied == ObjectivesManager.Instance.gunners)
+				{
+					if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners)
+					{
+						ObjectivesManager.Instance.ObjectiveCompleted(0);
+					}
+					else
+					{
+						ObjectivesManager.Instance.ObjectiveCompleted(1);
+					}
+				}
+			}
+		}
+	}
+
+	public void DieStats()
+	{
+		GameStatisticsManager.Instance.killsCurrentLevel++;
+		AchievementsManager.GetInstance.UpdateTotalKills();
+		AchievementsManager.GetInstance.UpdateWeaponKills();
+		if (hitHeadShotCount > hitBodyShotCount)
+		{
+			GameStatisticsManager.Instance.headKillsCurrentLevel++;
+			AchievementsManager.GetInstance.UpdateHeadKills();
+			GameStatisticsManager.Instance.GiveKillPoints(50, true);
+		}
+		else if (timeTakenToKillFromFirstHit < 5f)
+		{
+			GameStatisticsManager.Instance.GiveKillPoints(25, false);
+		}
+		GameStatisticsManager.Instance.UpdateCurrentLevelAccuracy();
+		float num = Vector3.Distance(base.transform.position, target.position);
+		if (num > GameStatisticsManager.Instance.longestShotDistanceCurrentLevel)
+		{
+			GameStatisticsManager.Instance.longestShotDistanceCurrentLevel = num;
+			AchievementsManager.GetInstance.UpdateLongestDistanceShot(num);
+		}
+	}
+
+	public void Die()
+	{
+		if ((bool)dieSound && PlayerPrefs.GetInt("soundfx") == 1)
+		{
+			AudioSource.PlayClipAtPoint(dieSound, base.transform.position);
+		}
+		EnemyAI[] array = FindObjectsOfType<EnemyAI>();
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i] != this && array[i].enemyState != EnemyAI.EnemyState.Attack && array[i].deathRange > Vector3.Distance(base.transform.position, array[i].transform.position))
+			{
+				array[i].LookingAround();
+			}
+		}
+		GUI_Controller.KilledAnimals++;
+		GUIManagerInGame.KilledAnimals++;
+		GameController.waveIndexCounter++;
+		animator.enabled = false;
+		Rigidbody[] componentsInChildren = GetComponentsInChildren<Rigidbody>();
+		foreach (Rigidbody rigidbody in componentsInChildren)
+		{
+			rigidbody.isKinematic = false;
+		}
+		MonoBehaviour[] array2 = scripts;
+		foreach (MonoBehaviour monoBehaviour in array2)
+		{
+			if (!(monoBehaviour.gameObject.tag == "EnemyGunner"))
+			{
+				if ((bool)monoBehaviour.gameObject.GetComponentInChildren<SkinnedMeshRenderer>())
+				{
+					((FadeOut)(object)monoBehaviour).EnableFading();
+				}
+				else
+				{
+					monoBehaviour.enabled = false;
+				}
+			}
+		}
+		gunnerBody.parent = GameObject.FindWithTag("DeadBodies").transform;
+		gunBody.parent = null;
+		gunStandBody.parent = null;
+		muzzle.SetActive(value: false);
+		enemyState = EnemyState.Dead;
+		UnityEngine.Object.Destroy(base.transform.parent.gameObject);
+	}
+}

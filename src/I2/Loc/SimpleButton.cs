@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace I2.Loc
+{
+    public class SimpleButton : MonoBehaviour
+	{
+		public void OnMouseUp()
+		{
+			gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
