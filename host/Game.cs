@@ -1,0 +1,205 @@
+// The host's commands: what Unity does for a person's touch or for its own machinery.
+// click <Type or object>.<Method> [arg] | click <object> | key <KeyCode> | wait <seconds>
+// send <object> <Message> [arg] | screen | prefs | quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Host;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class Game
+{
+	readonly Table table;
+	public bool Quit;
+
+	public Game(string dataFolder, string tableFile)
+	{
+		Application.persistentDataPath = dataFolder;
+		Application.quitting = () => Quit = true;
+		table = new Table(tableFile);
+	}
+
+	public void Start()
+	{
+		Loop.LoadNow(table.SceneOrder[0]);
+	}
+
+	public void Frames(int count)
+	{
+		for (int i = 0; i < count && !Quit; i++)
+		{
+			Loop.Step();
+			Input.EndFrame();
+		}
+	}
+
+	public void Do(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "wait":
+				Frames(Mathf.CeilToInt(float.Parse(rest, CultureInfo.InvariantCulture) / Loop.FrameTime - 0.001f));
+				break;
+			case "click":
+				Click(rest);
+				Frames(1);
+				break;
+			case "key":
+				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+				Frames(2);
+				break;
+			case "send":
+				Send(rest);
+				Frames(1);
+				break;
+			case "screen":
+				Screen();
+				break;
+			case "prefs":
+				foreach (KeyValuePair<string, object> p in PlayerPrefs.All)
+					Console.WriteLine(p.Key + " = " + System.Convert.ToString(p.Value, CultureInfo.InvariantCulture));
+				break;
+			case "quit":
+				Application.Quit();
+				break;
+			case "":
+				break;
+			default:
+				Console.WriteLine("host: unknown command " + words[0]);
+				break;
+		}
+		if (Quit)
+		{
+			Loop.Reset();
+			PlayerPrefs.Save();
+		}
+	}
+
+	void Screen()
+	{
+		Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+			if (text.enabled && !string.IsNullOrEmpty(text.text))
+				Console.WriteLine(text.name + ": " + text.text);
+	}
+
+	// An object by name (or path), the active ones first.
+	static GameObject Named(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null)
+			return go;
+		return Loop.Objects.FirstOrDefault(g => g.name == name || Path(g) == name);
+	}
+
+	static string Path(GameObject go)
+	{
+		return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+	}
+
+	void Click(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1] : null;
+		int dot = parts[0].LastIndexOf('.');
+		if (dot < 0)
+		{
+			GameObject go = Named(parts[0]);
+			if (go == null)
+				Console.WriteLine("host: no object " + parts[0]);
+			else if (go.GetComponent<Button>() != null)
+				go.GetComponent<Button>().onClick.Invoke();
+			else if (go.GetComponent<Toggle>() != null)
+				go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
+			return;
+		}
+		string target = parts[0].Substring(0, dot);
+		string method = parts[0].Substring(dot + 1);
+		Component c = Target(target, method);
+		if (c == null)
+		{
+			Console.WriteLine("host: nothing answers " + parts[0]);
+			return;
+		}
+		MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault();
+		if (m == null)
+		{
+			Console.WriteLine("host: " + c.GetType().Name + " has no " + method + (arg == null ? "()" : "(arg)"));
+			return;
+		}
+		Invoke(c, m, arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
+	}
+
+	static Component Target(string target, string method)
+	{
+		GameObject go = Named(target);
+		IEnumerable<Component> candidates = go != null
+			? go.GetComponents<Component>()
+			: UnityEngine.Object.FindObjectsOfType<Component>().Concat(Loop.Objects.SelectMany(g => g.GetComponents<Component>()))
+				.Where(c => c.GetType().Name == target || c.GetType().FullName == target);
+		return candidates.FirstOrDefault(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == method));
+	}
+
+	static void Invoke(Component c, MethodInfo m, object[] args)
+	{
+		try
+		{
+			object result = m.Invoke(c, args);
+			if (result is System.Collections.IEnumerator && c is MonoBehaviour)
+				((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)result);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException);
+		}
+	}
+
+	void Send(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, 3);
+		GameObject go = Named(parts[0]);
+		if (go == null || parts.Length < 2)
+		{
+			Console.WriteLine("host: no object " + parts[0]);
+			return;
+		}
+		string message = parts[1];
+		Component receiver = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => Loop.Has(c, message));
+		if (receiver == null)
+		{
+			Console.WriteLine("host: " + parts[0] + " has no " + message);
+			return;
+		}
+		MethodInfo m = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(x => x.Name == message && x.GetParameters().Length <= 1);
+		object arg = parts.Length > 2 && m.GetParameters().Length == 1 ? Convert(parts[2], m.GetParameters()[0].ParameterType) : null;
+		go.SendMessage(message, arg);
+	}
+
+	// A typed argument: a number, a string, an enum, or an object named in the scene (its component, collider or contact).
+	static object Convert(string arg, Type type)
+	{
+		if (type == typeof(string))
+			return arg;
+		if (type.IsEnum)
+			return Enum.Parse(type, arg);
+		if (type.IsPrimitive)
+			return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+		GameObject go = Named(arg);
+		if (go == null)
+			return null;
+		if (type == typeof(GameObject))
+			return go;
+		if (type == typeof(Collision))
+			return new Collision(go);
+		if (typeof(Collider).IsAssignableFrom(type) && go.GetComponent(type) == null)
+			return go.AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type);
+		return go.GetComponent(type);
+	}
+}

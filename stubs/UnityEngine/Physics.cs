@@ -1,0 +1,357 @@
+// Stand-in for the engine's physics: colliders are boxes (their bounds), rays and line casts test the enabled
+// colliders' bounds with layer masks; bodies keep their velocity and forces. Contacts come from the host's `send`.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Host;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+	[Flags]
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+	public struct LayerMask
+	{
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		// User layers (8 and up) are numbered in the order the game first names them.
+		static readonly List<string> userLayers = new List<string>();
+
+		public int value;
+
+		public static implicit operator int(LayerMask mask)
+		{
+			return mask.value;
+		}
+
+		public static implicit operator LayerMask(int value)
+		{
+			return new LayerMask { value = value };
+		}
+
+		public static int NameToLayer(string layerName)
+		{
+			int builtIn = Array.IndexOf(names, layerName);
+			if (builtIn >= 0 && layerName != "")
+				return builtIn;
+			if (!userLayers.Contains(layerName))
+				userLayers.Add(layerName);
+			return 8 + userLayers.IndexOf(layerName);
+		}
+
+		public static string LayerToName(int layer)
+		{
+			return layer < 8 ? (layer < names.Length ? names[layer] : "") : (layer - 8 < userLayers.Count ? userLayers[layer - 8] : "");
+		}
+
+		public static int GetMask(params string[] layerNames)
+		{
+			return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
+		}
+	}
+
+	public partial class Collider : Component
+	{
+		internal bool enabledFlag = true;
+
+		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
+		public bool isTrigger;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+		protected virtual Vector3 LocalSize { get { return Vector3.one; } }
+		protected virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				Vector3 size = Vector3.Scale(LocalSize, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+				return new Bounds(transform.TransformPoint(LocalCenter), size);
+			}
+		}
+
+		public Vector3 ClosestPoint(Vector3 position)
+		{
+			return bounds.ClosestPoint(position);
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			return Physics.Cast(new[] { this }, ray, maxDistance, out hitInfo);
+		}
+	}
+
+	public partial class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+
+		protected override Vector3 LocalSize { get { return size; } }
+		protected override Vector3 LocalCenter { get { return center; } }
+	}
+
+	public partial class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+
+		protected override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
+		protected override Vector3 LocalCenter { get { return center; } }
+	}
+
+	public partial class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		public float height = 2f;
+		public int direction = 1;
+
+		protected override Vector3 LocalSize { get { return new Vector3(radius * 2f, radius * 2f, radius * 2f) + (direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward) * Mathf.Max(0f, height - radius * 2f); } }
+		protected override Vector3 LocalCenter { get { return center; } }
+	}
+
+	public partial class MeshCollider : Collider
+	{
+		public bool convex;
+	}
+
+	public partial class CharacterController : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2f;
+		public Vector3 center;
+		public Vector3 velocity { get; private set; }
+		public bool isGrounded { get { return true; } }
+
+		protected override Vector3 LocalSize { get { return new Vector3(radius * 2f, height, radius * 2f); } }
+		protected override Vector3 LocalCenter { get { return center; } }
+
+		public CollisionFlags Move(Vector3 motion)
+		{
+			transform.position += motion;
+			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+			return CollisionFlags.None;
+		}
+
+		public bool SimpleMove(Vector3 speed)
+		{
+			Move(speed * Time.deltaTime);
+			return true;
+		}
+	}
+
+	[Flags]
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public partial class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public Vector3 centerOfMass;
+		public RigidbodyConstraints constraints;
+		public bool detectCollisions = true;
+
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		{
+			if (isKinematic)
+				return;
+			if (mode == ForceMode.Impulse)
+				velocity += force / mass;
+			else if (mode == ForceMode.VelocityChange)
+				velocity += force;
+			else if (mode == ForceMode.Acceleration)
+				velocity += force * Time.fixedDeltaTime;
+			else
+				velocity += force * Time.fixedDeltaTime / mass;
+		}
+
+		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
+		{
+			AddForce(new Vector3(x, y, z), mode);
+		}
+
+		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		{
+			AddForce(transform.TransformDirection(force), mode);
+		}
+
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
+		{
+			AddForce(force, mode);
+		}
+
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+		{
+		}
+
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+		{
+			Vector3 away = transform.position - explosionPosition;
+			float distance = away.magnitude;
+			if (explosionRadius > 0f && distance > explosionRadius)
+				return;
+			float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+			AddForce((away.normalized + Vector3.up * upwardsModifier).normalized * explosionForce * falloff, mode);
+		}
+
+		public void MovePosition(Vector3 position)
+		{
+			transform.position = position;
+		}
+
+		public void MoveRotation(Quaternion rotation)
+		{
+			transform.rotation = rotation;
+		}
+
+		public void Sleep()
+		{
+			velocity = Vector3.zero;
+		}
+
+		public void WakeUp()
+		{
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Collider collider;
+
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point;
+		public Vector3 normal;
+	}
+
+	// A contact the host delivers: the other object, its collider and body.
+	public partial class Collision
+	{
+		public Collision(GameObject other)
+		{
+			gameObject = other;
+			collider = other.GetComponent<Collider>();
+			rigidbody = other.GetComponent<Rigidbody>();
+			contacts = new[] { new ContactPoint { point = other.transform.position, normal = Vector3.up } };
+		}
+
+		public GameObject gameObject { get; private set; }
+		public Collider collider { get; private set; }
+		public Rigidbody rigidbody { get; private set; }
+		public Transform transform { get { return gameObject.transform; } }
+		public ContactPoint[] contacts { get; private set; }
+		public Vector3 relativeVelocity;
+		public Vector3 impulse;
+		public Vector3 impactForceSum { get { return impulse; } }
+	}
+
+	public static partial class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		static IEnumerable<Collider> Colliders(int layerMask)
+		{
+			return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0);
+		}
+
+		internal static bool Cast(IEnumerable<Collider> colliders, Ray ray, float maxDistance, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			float best = float.MaxValue;
+			foreach (Collider c in colliders)
+			{
+				float d;
+				if (c.bounds.IntersectRay(ray, out d) && d <= maxDistance && d < best)
+				{
+					best = d;
+					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+				}
+			}
+			return hit.collider != null;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			return Cast(Colliders(layerMask).Where(c => !c.isTrigger), new Ray(origin, direction), maxDistance, out hitInfo);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(origin, direction, out hit, maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			Ray ray = new Ray(origin, direction);
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask).Where(c => !c.isTrigger))
+			{
+				RaycastHit hit;
+				if (Cast(new[] { c }, ray, maxDistance, out hit))
+					hits.Add(hit);
+			}
+			return hits.ToArray();
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Linecast(start, end, out hit, layerMask);
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			return Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
+		{
+			return OverlapSphere(position, radius, layerMask).Length > 0;
+		}
+
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+		{
+		}
+
+		public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
+		{
+		}
+	}
+}
