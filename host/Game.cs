@@ -9,6 +9,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Host;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public class Game
@@ -112,15 +113,24 @@ public class Game
 		{
 			GameObject go = Named(parts[0]);
 			if (go == null)
+			{
 				Console.WriteLine("host: no object " + parts[0]);
-			else if (go.GetComponent<Button>() != null)
-				go.GetComponent<Button>().onClick.Invoke();
-			else if (go.GetComponent<Toggle>() != null)
-				go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
+				return;
+			}
+			// A touch: pointer down, up and click on the object (a Button presses, a Toggle flips).
+			PointerEventData touch = new PointerEventData(EventSystem.current);
+			ExecuteEvents.Execute(go, touch, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.Execute(go, touch, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute(go, touch, ExecuteEvents.pointerClickHandler);
 			return;
 		}
 		string target = parts[0].Substring(0, dot);
 		string method = parts[0].Substring(dot + 1);
+		// A button's call: the pressed object becomes the selected one, and the call goes to its component with that
+		// method, else to the component (of the named type) that has it.
+		GameObject pressed = Named(target);
+		if (pressed != null && EventSystem.current != null)
+			EventSystem.current.SetSelectedGameObject(pressed);
 		Component c = Target(target, method);
 		if (c == null)
 		{
@@ -140,10 +150,8 @@ public class Game
 	static Component Target(string target, string method)
 	{
 		GameObject go = Named(target);
-		IEnumerable<Component> candidates = go != null
-			? go.GetComponents<Component>()
-			: UnityEngine.Object.FindObjectsOfType<Component>().Concat(Loop.Objects.SelectMany(g => g.GetComponents<Component>()))
-				.Where(c => c.GetType().Name == target || c.GetType().FullName == target);
+		IEnumerable<Component> all = UnityEngine.Object.FindObjectsOfType<Component>().Concat(Loop.Objects.SelectMany(g => g.GetComponents<Component>()));
+		IEnumerable<Component> candidates = go != null ? go.GetComponents<Component>().Concat(all) : all.Where(c => c.GetType().Name == target || c.GetType().FullName == target);
 		return candidates.FirstOrDefault(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == method));
 	}
 

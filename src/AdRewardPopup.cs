@@ -43,7 +43,7 @@ public class AdRewardPopup : MonoBehaviour {
 
         // Both the pause here and the unpause in HidePopup apply only in the in-game state, so
         // menus keep their time scale.
-        if (GUIManagerInGame.Instance && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.STATE_GAME.INGAME)
+        if (GUIManagerInGame.Instance && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME)
             Time.timeScale = 0;
 
         foreach (GameObject rI in rewardImages)
@@ -65,7 +65,7 @@ public class AdRewardPopup : MonoBehaviour {
 
     public void HidePopup()
     {
-        if (GUIManagerInGame.Instance && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.STATE_GAME.INGAME)
+        if (GUIManagerInGame.Instance && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME)
             Time.timeScale = 1;
         popUp.SetActive(false);
     }

@@ -95,14 +95,14 @@ public class CarDamage : MonoBehaviour {
 			}
 
 			string obj1Text = GameState.GetInstance.GetLocalizedString("Vehicles Destroyed",I2.Loc.LocalizationManager.CurrentLanguage);
-			ObjectivesManager.Instance.ShowNotificiationAlert(obj1Text+": "+CarSpawnerManager.Instance.destroyedCars+"/"+CarSpawnerManager.Instance.totalCars);
+			ObjectivesManager.Instance.ShowNotificiationAlert(obj1Text+": "+CarSpawnerManager.Instance.destroyedCars+"/"+CarSpawnerManager.Instance.totalCars, 0f);
 
 		}else{
 			// A friendly vehicle is lost: the player takes 1000 damage and the mission fails after
 			// 2 seconds.
 			GameController.Instance.player1.GetComponent<FPSPlayer>().ApplyDamage(1000);
 			GUIManagerInGame.Instance.FailMissionWithWait(2f);
-			ObjectivesManager.Instance.ShowNotificiationAlert("Vehicle has been destroyed");
+			ObjectivesManager.Instance.ShowNotificiationAlert("Vehicle has been destroyed", 0f);
 		}
 
 

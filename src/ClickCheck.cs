@@ -158,7 +158,7 @@ public class ClickCheck : MonoBehaviour
         //Tutorial
         if (PlayerPrefs.GetInt("ShopTutorial") == 0)    //Tutorial not done
         {
-            if(selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.DualGlock)
+            if(selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.M1911)
             {
                 GetComponent<Tutorial>().ClickedInShop(1);
             }
@@ -241,7 +241,7 @@ public class ClickCheck : MonoBehaviour
             //Tutorial
             if (PlayerPrefs.GetInt("ShopTutorial") == 0)    //Tutorial not done
             {
-                if (selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.DualGlock)
+                if (selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.M1911)
                 {
                     GetComponent<Tutorial>().ClickedInShop(2);
                 }
@@ -498,7 +498,7 @@ public class ClickCheck : MonoBehaviour
             //Tutorial
             if (PlayerPrefs.GetInt("ShopTutorial") == 0)    //Tutorial not done
             {
-                if (selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.DualGlock)
+                if (selectedWeapon.GetComponent<GunInterface>().thisGun == GunInterface.GunType.M1911)
                 {
                     GetComponent<Tutorial>().ClickedInShop(2);
                 }

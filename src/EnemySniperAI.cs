@@ -357,7 +357,7 @@ public class EnemySniperAI : MonoBehaviour {
             {
                 ObjectivesManager.Instance.snipersDied += 1;
                 string locString = GameState.GetInstance.GetLocalizedString("Snipers Killed", I2.Loc.LocalizationManager.CurrentLanguage);
-                ObjectivesManager.Instance.ShowNotificiationAlert(locString+" "+ObjectivesManager.Instance.snipersDied + "/" + ObjectivesManager.Instance.snipers);
+                ObjectivesManager.Instance.ShowNotificiationAlert(locString+" "+ObjectivesManager.Instance.snipersDied + "/" + ObjectivesManager.Instance.snipers, 0f);
                 if (ObjectivesManager.Instance.snipersDied == ObjectivesManager.Instance.snipers && GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemySnipers)
                 {
                     ObjectivesManager.Instance.ObjectiveCompleted(0);

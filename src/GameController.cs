@@ -1372,7 +1372,7 @@ public class GameController : MonoBehaviour {
 						//RELEASE ALL HOSTAGES
 						foreach(HostageScript hostage in HostageManager.Instance.hostages[HostageManager.Instance.currentWave])
 						{
-							if (hostage.hostageState == HostageScript.HostageState.k_Idle)
+							if (hostage.hostageState == HostageScript.HostageState.TiedUp)
 							{
 								hostage.ReleaseHostage();
 							}

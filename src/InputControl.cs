@@ -3,7 +3,7 @@
  * buttons call the paired Down/Up methods to set or clear a flag, and Update mirrors the same
  * actions from keyboard keys, so both sources write the same fields. Fire works differently: the
  * button only sets a private flag, and Update folds it, a locked autofire target and the Return,
- * keypad Enter and F2 keys into fireHold. fireHold is true only while the game state is k_Waiting.
+ * keypad Enter and F2 keys into fireHold. fireHold is true only while the game state is GAME.
  * Weapon switching is signalled by writing 0.1 to mouseWheel and resetting it to 0 on release.
  */
 using UnityEngine;
@@ -254,9 +254,9 @@ public class InputControl : MonoBehaviour {
 
 
 
-            // The game state gates firing: a request becomes fireHold only in k_Waiting and is
+            // The game state gates firing: a request becomes fireHold only in GAME and is
             // forced to false in every other state, even while the button is down.
-            if (GUIManagerInGame.Instance.stateGame == GUIManagerInGame.StateGame.k_Waiting) {
+            if (GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME) {
 
 
 

@@ -3,7 +3,7 @@ using easy;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using BookingInterface;
+using static BookingInterface;
 
 public class TicketsManager : MonoBehaviour
 {

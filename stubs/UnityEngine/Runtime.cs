@@ -386,9 +386,10 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
+		// Missing art: a folder of blank placeholders.
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
-			return new T[0];
+			return Enumerable.Range(0, Loop.ArrayLength).Select(i => Load<T>(path + "/" + i)).ToArray();
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

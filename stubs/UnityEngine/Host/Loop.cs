@@ -12,8 +12,9 @@ namespace UnityEngine.Host
 	public static class Loop
 	{
 		public const float FrameTime = 1f / 30f;
-		// The number of blank elements a scene's arrays of objects get: above the highest index the game's code uses.
-		public const int ArrayLength = 16;
+		// The number of blank elements a scene's arrays of objects get: above the highest index the game's code uses
+		// (20 also divides a circle into whole degrees, as the damage-direction indicators do).
+		public const int ArrayLength = 20;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();

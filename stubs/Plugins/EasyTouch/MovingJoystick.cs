@@ -1,0 +1,5 @@
+// Stand-in for the touch package's joystick event: which joystick moved.
+public class MovingJoystick
+{
+	public string joystickName;
+}
