@@ -17,11 +17,11 @@ public class Game
 	readonly Table table;
 	public bool Quit;
 
-	public Game(string dataFolder, string tableFile)
+	public Game(string dataFolder, params string[] tableFiles)
 	{
 		Application.persistentDataPath = dataFolder;
 		Application.quitting = () => Quit = true;
-		table = new Table(tableFile);
+		table = new Table(tableFiles);
 	}
 
 	public void Start()

@@ -2,6 +2,7 @@
 // Options: --data <folder> (where the game keeps PlayerPrefs and its files; a new folder starts fresh).
 using System;
 using System.IO;
+using System.Linq;
 
 public static class HostProgram
 {
@@ -11,7 +12,7 @@ public static class HostProgram
 		for (int i = 0; i + 1 < args.Length; i++)
 			if (args[i] == "--data")
 				data = Path.GetFullPath(args[i + 1]);
-		Game game = new Game(data, Path.Combine(AppContext.BaseDirectory, "Scenes.txt"));
+		Game game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
 		game.Start();
 		string line;
 		while (!game.Quit && (line = Console.ReadLine()) != null)

@@ -1,4 +1,4 @@
-// The host's table (Scenes.txt): each scene's root objects and the components they carry, the prefabs,
+// The host's table (Table/*.txt, read in name order): each scene's root objects and the components they carry, the prefabs,
 // the prefabs a serialized field holds, and the events of the animation clips the scenes play.
 using System;
 using System.Collections.Generic;
@@ -19,11 +19,11 @@ public class Table
 	readonly Assembly[] assemblies;
 	public readonly List<string> SceneOrder = new List<string>();
 
-	public Table(string file)
+	public Table(IEnumerable<string> files)
 	{
 		assemblies = new[] { typeof(Table).Assembly, Assembly.Load("Program"), typeof(GameObject).Assembly };
 		List<string> current = null;
-		foreach (string raw in File.ReadAllLines(file))
+		foreach (string raw in files.SelectMany(File.ReadAllLines))
 		{
 			string line = raw.TrimEnd();
 			string trimmed = line.Trim();
@@ -40,8 +40,8 @@ public class Table
 				prefabSources[trimmed.Substring(7)] = current = new List<string>();
 			else if (words[0] == "field" && line == trimmed)
 				fields.Add(trimmed.Substring(6).Split(new[] { " = " }, StringSplitOptions.None));
-			else if (words[0] == "anim" && line == trimmed)
-				events.Add(words.Skip(1).ToArray());
+			else if ((words[0] == "anim" || words[0] == "transition" || words[0] == "behaviour") && line == trimmed)
+				events.Add(words);
 			else
 				current.Add(line);
 		}
@@ -55,7 +55,7 @@ public class Table
 	{
 		foreach (Assembly a in assemblies)
 		{
-			Type t = a.GetTypes().FirstOrDefault(x => x.FullName == name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+			Type t = a.GetTypes().FirstOrDefault(x => x.FullName == name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name && (typeof(Component).IsAssignableFrom(x) || typeof(StateMachineBehaviour).IsAssignableFrom(x)));
 			if (t != null)
 				return t;
 		}
@@ -89,7 +89,6 @@ public class Table
 	List<GameObject> Create(List<string> lines)
 	{
 		List<GameObject> roots = new List<GameObject>();
-		List<GameObject> created = new List<GameObject>();
 		Stack<KeyValuePair<int, GameObject>> parents = new Stack<KeyValuePair<int, GameObject>>();
 		foreach (string line in lines)
 		{
@@ -121,34 +120,60 @@ public class Table
 				else
 					go.AddComponent(type);
 			}
-			foreach (string[] e in events.Where(e => e[0] == go.name))
+			foreach (string[] e in events.Where(e => e[1] == go.name))
 				foreach (Animator animator in go.GetComponents<Animator>())
-					animator.AddEvent(e[1], float.Parse(e[2], CultureInfo.InvariantCulture), e[3]);
+				{
+					if (e[0] == "anim")
+						animator.AddEvent(e[2], float.Parse(e[3], CultureInfo.InvariantCulture), e[4]);
+					else if (e[0] == "transition")
+						animator.AddTransition(e[2], float.Parse(e[3], CultureInfo.InvariantCulture), e[4]);
+					else
+						animator.AddBehaviour(e[2], (StateMachineBehaviour)Activator.CreateInstance(FindType(e[3])));
+				}
 			if (inactive)
 				go.SetActive(false);
-			created.Add(go);
+			SetValues(go);
 		}
 		return roots;
 	}
 
-	// "field Type.field = value value ...": prefabs (or their components) a serialized field holds.
+	// "field Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of the
+	// scene by name, or plain values (numbers, words, enum names); several values make an array.
 	object FieldValue(Component holder, FieldInfo field)
 	{
-		foreach (string[] f in fields)
-		{
-			string[] target = f[0].Split('.');
-			if (target[1] != field.Name || !holder.GetType().Name.Equals(target[0]))
-				continue;
-			Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-			Array values = Array.CreateInstance(type, 0);
-			List<object> list = f[1].Split(' ').Select(p => Prefab(p)).Select(p => type == typeof(GameObject) || p == null ? (object)p : p.GetComponent(type)).ToList();
-			if (!field.FieldType.IsArray)
-				return list[0];
-			values = Array.CreateInstance(type, list.Count);
-			for (int i = 0; i < list.Count; i++)
-				values.SetValue(list[i], i);
-			return values;
-		}
-		return null;
+		string[] f = fields.FirstOrDefault(x => x[0] == holder.GetType().Name + "." + field.Name);
+		if (f == null)
+			return null;
+		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+		object[] values = f[1].Split(' ').Select(v => Value(v, type)).ToArray();
+		if (!field.FieldType.IsArray)
+			return values[0];
+		Array array = Array.CreateInstance(type, values.Length);
+		Array.Copy(values, array, values.Length);
+		return array;
+	}
+
+	object Value(string v, Type type)
+	{
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+		GameObject go = Prefab(v) ?? Loop.Objects.FirstOrDefault(g => g.name == v);
+		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+	}
+
+	// Plain values are set when the objects are made; objects are wired with the scene (FieldValue).
+	void SetValues(GameObject go)
+	{
+		foreach (Component c in go.GetComponents<Component>())
+			foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+				if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+				{
+					object value = FieldValue(c, field);
+					if (value != null)
+						field.SetValue(c, value);
+				}
+			}
 	}
 }
