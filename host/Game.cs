@@ -1,6 +1,6 @@
 // The host's commands: what Unity does for a person's touch or for its own machinery.
 // click <Type or object>.<Method> [arg] | click <object> | key <KeyCode> | wait <seconds>
-// send <object> <Message> [arg] | screen | prefs | quit
+// send <object> <Message> [arg] | axis <name> <value> | load <scene> | set <Type>.<field> <value> | screen | prefs | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,6 +58,18 @@ public class Game
 			case "send":
 				Send(rest);
 				Frames(1);
+				break;
+			case "axis":
+				// An input axis (a joystick's or the keyboard's) held at a value until set again.
+				Input.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), float.Parse(rest.Substring(rest.LastIndexOf(' ') + 1), CultureInfo.InvariantCulture));
+				Frames(1);
+				break;
+			case "load":
+				SceneManager.LoadScene(rest);
+				Frames(1);
+				break;
+			case "set":
+				Set(rest);
 				break;
 			case "screen":
 				Screen();
@@ -167,6 +179,24 @@ public class Game
 		{
 			Debug.LogException(e.InnerException);
 		}
+	}
+
+	// A static field, or a field of the type's single instance (its static property or field of its own type): what the
+	// path a test skips (e.g. the menu, for a mission loaded straight away) would have left there.
+	void Set(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, 2);
+		int dot = parts[0].LastIndexOf('.');
+		Type type = dot < 0 ? null : table.FindType(parts[0].Substring(0, dot));
+		FieldInfo field = type == null ? null : type.GetField(parts[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance);
+		if (field == null || parts.Length < 2)
+		{
+			Console.WriteLine("host: no field " + parts[0]);
+			return;
+		}
+		PropertyInfo single = type.GetProperties(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(p => p.PropertyType == type);
+		object owner = field.IsStatic ? null : single != null ? single.GetValue(null) : type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).First(f => f.FieldType == type).GetValue(null);
+		field.SetValue(owner, Convert(parts[1], field.FieldType));
 	}
 
 	void Send(string what)

@@ -1,6 +1,7 @@
 // The host's table (Table/*.txt, read in name order): each scene's root objects and the components they carry, the prefabs,
 // the prefabs a serialized field holds, and the events of the animation clips the scenes play.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -32,9 +33,10 @@ public class Table
 			string[] words = trimmed.Split(' ');
 			if (words[0] == "scene" && line == trimmed)
 			{
-				string name = trimmed.Substring(6);
-				SceneOrder.Add(name);
-				scenes[name] = current = new List<string>();
+				// "scene <name> = <other>" starts with the lines the other scene has so far.
+				string[] name = trimmed.Substring(6).Split(new[] { " = " }, StringSplitOptions.None);
+				SceneOrder.Add(name[0]);
+				scenes[name[0]] = current = name.Length > 1 ? new List<string>(scenes[name[1]]) : new List<string>();
 			}
 			else if (words[0] == "prefab" && line == trimmed)
 				prefabSources[trimmed.Substring(7)] = current = new List<string>();
@@ -85,7 +87,8 @@ public class Table
 		return prefab;
 	}
 
-	// Lines: "<indent><name>[ #tag][ @layer][ -]: Component Component ..." (two spaces of indent a level; "-" starts inactive).
+	// Lines: "<indent><name>[ #tag][ @layer][ (x,y,z)][ -]: Component Component ..." (two spaces of indent a level; "-" starts
+	// inactive; a layer by name or number; (x,y,z) the local position).
 	List<GameObject> Create(List<string> lines)
 	{
 		List<GameObject> roots = new List<GameObject>();
@@ -97,14 +100,19 @@ public class Table
 			List<string> head = halves[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
 			string tag = head.FirstOrDefault(w => w.StartsWith("#"));
 			string layer = head.FirstOrDefault(w => w.StartsWith("@"));
+			string at = head.FirstOrDefault(w => w.StartsWith("("));
 			bool inactive = head.Remove("-");
 			head.Remove(tag);
 			head.Remove(layer);
+			head.Remove(at);
 			GameObject go = new GameObject(string.Join(" ", head));
 			if (tag != null)
 				go.tag = tag.Substring(1);
 			if (layer != null)
-				go.layer = LayerMask.NameToLayer(layer.Substring(1));
+			{
+				int number;
+				go.layer = int.TryParse(layer.Substring(1), out number) ? number : LayerMask.NameToLayer(layer.Substring(1));
+			}
 			while (parents.Count > 0 && parents.Peek().Key >= depth)
 				parents.Pop();
 			if (parents.Count > 0)
@@ -112,6 +120,11 @@ public class Table
 			else
 				roots.Add(go);
 			parents.Push(new KeyValuePair<int, GameObject>(depth, go));
+			if (at != null)
+			{
+				float[] xyz = at.Trim('(', ')').Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+				go.transform.localPosition = new Vector3(xyz[0], xyz[1], xyz[2]);
+			}
 			foreach (string component in halves.Length > 1 ? halves[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
 			{
 				Type type = FindType(component);
@@ -137,27 +150,55 @@ public class Table
 		return roots;
 	}
 
-	// "field Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of the
-	// scene by name, or plain values (numbers, words, enum names); several values make an array.
+	// "field [object/]Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of
+	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names); several values make
+	// an array or a list, a single value (a text) may have spaces. With an object name first, only that object's
+	// component; that line comes first.
 	object FieldValue(Component holder, FieldInfo field)
 	{
-		string[] f = fields.FirstOrDefault(x => x[0] == holder.GetType().Name + "." + field.Name);
+		string key = holder.GetType().Name + "." + field.Name;
+		string[] f = fields.FirstOrDefault(x => x[0] == holder.gameObject.name + "/" + key) ?? fields.FirstOrDefault(x => x[0] == key);
 		if (f == null)
 			return null;
-		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-		object[] values = f[1].Split(' ').Select(v => Value(v, type)).ToArray();
-		if (!field.FieldType.IsArray)
-			return values[0];
+		bool list = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+		if (!field.FieldType.IsArray && !list)
+			return Value(f[1], type, holder);
+		object[] values = f[1].Split(' ').Select(v => Value(v, type, holder)).ToArray();
+		if (list)
+		{
+			IList items = (IList)Activator.CreateInstance(field.FieldType);
+			foreach (object v in values)
+				items.Add(v);
+			return items;
+		}
 		Array array = Array.CreateInstance(type, values.Length);
 		Array.Copy(values, array, values.Length);
 		return array;
 	}
 
-	object Value(string v, Type type)
+	// An object's name is looked for first among the holder's prefab (or root object) and its children.
+	object Value(string v, Type type, Component holder)
 	{
-		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type) && (type.IsPrimitive || type.IsEnum || type == typeof(string)))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
-		GameObject go = Prefab(v) ?? Loop.Objects.FirstOrDefault(g => g.name == v);
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			// A serializable struct names an object of the scene: its object fields take the first components of their
+			// types on that object and its children; its strings stay empty.
+			object value = Activator.CreateInstance(type);
+			GameObject named = Loop.Objects.FirstOrDefault(g => g.name == v);
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Component).IsAssignableFrom(f.FieldType) && named != null)
+					f.SetValue(value, named.GetComponentsInChildren<Component>(true).FirstOrDefault(c => f.FieldType.IsInstanceOfType(c)));
+				else if (f.FieldType == typeof(string))
+					f.SetValue(value, "");
+			return value;
+		}
+		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))
+			return Resources.Load(v, type);
+		GameObject go = holder.transform.root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == v)
+			?? Prefab(v) ?? Loop.Objects.FirstOrDefault(g => g.name == v);
 		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
 	}
 

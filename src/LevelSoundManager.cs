@@ -12,6 +12,7 @@ public class LevelSoundManager : MonoBehaviour
     public AudioSource timerSource;
 
     public AudioClip[] LevelASoundEffects;
+    public AudioClip[] LevelAVoiceOvers;
     public AudioClip[] LevelABackGroundMusic;
 
     public static LevelSoundManager Instance
@@ -162,6 +163,7 @@ public class LevelSoundManager : MonoBehaviour
     //public functions
     public void PlayLevelAVoiceOver(int index, float wait)
     {
+        StartCoroutine(PlayLevelAVoiceOverRoutine(index, wait));
     }
 
     public void PlayLevelASoundEffect(int index, bool loop, float wait)
@@ -201,6 +203,9 @@ public class LevelSoundManager : MonoBehaviour
     private IEnumerator PlayLevelAVoiceOverRoutine(int index, float wait)
     {
         yield return new WaitForSeconds(wait);
+
+        voiceOverSource.Stop();
+        voiceOverSource.PlayOneShot(LevelAVoiceOvers[index]);
     }
 
     private IEnumerator PlayLevelASoundEffectRoutine(int index, bool loop, float wait)

@@ -49,7 +49,8 @@ public class FPSPlayer : MonoBehaviour
 			if (armorPoints <= 0f)
 				UpdateArmorPricing();
 		}
-		hitPoints = Mathf.Max(0f, hitPoints - damage);
+		// Below one hit point the player is dead, as the soldiers and gunners take it.
+		hitPoints = hitPoints - damage < 1f ? 0f : hitPoints - damage;
 		if (hitPoints <= 0f && GUIManagerInGame.Instance)
 			GUIManagerInGame.Instance.FailMissionWithWait(2f);
 		UpdateHealth();

@@ -48,6 +48,8 @@ namespace UnityEngine.Host
 			go.live = !prefabMode;
 			if (go.live)
 				objects.Add(go);
+			// Its Transform joins what is being built, so that the wiring finds the object by its name.
+			batch?.Add(go.transform);
 		}
 
 		internal static void Added(Component c)
@@ -328,8 +330,13 @@ namespace UnityEngine.Host
 
 		// ---------------------------------------------------------------- wiring what a scene would hold
 
+		// How many of the batch's components the scene itself made (the blank objects wiring adds come after them).
+		static int made;
+
 		static void Wire(List<Component> built)
 		{
+			int outer = made;
+			made = built.Count;
 			for (int i = 0; i < built.Count; i++)
 			{
 				Component c = built[i];
@@ -340,6 +347,7 @@ namespace UnityEngine.Host
 						if (IsSerialized(f) && !f.IsDefined(typeof(HideInInspector), false) && f.GetValue(c) == null)
 							WireField(c, f, built);
 			}
+			made = outer;
 		}
 
 		static void WireField(Component holder, FieldInfo f, List<Component> built)
@@ -394,7 +402,7 @@ namespace UnityEngine.Host
 
 		static GameObject Named(string name, List<Component> built)
 		{
-			Transform t = (Transform)built.FirstOrDefault(c => c is Transform && !c.destroyed && string.Equals(c.owner.name, name, StringComparison.OrdinalIgnoreCase));
+			Transform t = (Transform)built.Take(made).FirstOrDefault(c => c is Transform && !c.destroyed && string.Equals(c.owner.name, name, StringComparison.OrdinalIgnoreCase));
 			return t == null ? null : t.owner;
 		}
 

@@ -1,0 +1,342 @@
+// Playing a mission: a mission's scene started as the menu leaves it, driven by the host's commands, with what it
+// prints (screen, prefs, sounds) and the state of its objects checked.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	// The host, in this process, on a new data folder holding the prefs; the mission's scene loaded first, with what the
+	// menu would have left: the current mission (its number saved as currentLevel) and the guns chosen in the shop.
+	sealed class Mission : IDisposable
+	{
+		readonly Game game;
+		readonly TextWriter console = Console.Out;
+		readonly StringWriter output = new StringWriter();
+
+		public Mission(string mission, string scene, int number, string primary, params string[] prefs)
+		{
+			string data = Play.NewDataFolder();
+			File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "currentLevel=" + number, "firstTimeLoaded=1" }.Concat(prefs)
+				.Select(p => p.Split('=')[0] + "\tint\t" + p.Split('=')[1]));
+			Console.SetOut(output);
+			UnityEngine.Random.InitState(0);
+			game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
+			Do("set GameState.currentMission " + mission, "set GameState.primaryWeapon " + primary, "set GameState.secondaryWeapon M1911", "load " + scene);
+		}
+
+		// Types the commands; returns what the game printed meanwhile.
+		public string Do(params string[] commands)
+		{
+			output.GetStringBuilder().Clear();
+			foreach (string c in commands)
+				game.Do(c);
+			return output.ToString();
+		}
+
+		// Runs the game until the condition holds (at most a minute of game time); returns what it printed.
+		public string Until(Func<bool> condition)
+		{
+			string printed = "";
+			for (int i = 0; i < 120 && !condition(); i++)
+				printed += Do("wait 0.5");
+			Assert.True(condition());
+			return printed;
+		}
+
+		public void Dispose()
+		{
+			Do("axis Vertical 0", "quit");
+			Console.SetOut(console);
+		}
+	}
+
+	static T One<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	static GameObject Named(string name)
+	{
+		return UnityEngine.Host.Loop.Objects.First(g => g.name == name);
+	}
+
+	[Fact]
+	public void MissionStartsWithTitleObjectivesStartCameraAndFirstWave()
+	{
+		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "Knife"))
+		{
+			string start = m.Do("wait 1", "axis Vertical 1", "wait 1", "screen");
+			Assert.Contains("LevelName: Silent Night", start);
+			Assert.Contains("Objective1: Kill the guard with knife and collect Ammo.", start);
+			Assert.Contains("Objective3: Kill the gunner on roof and equip sniper rifle", start);
+			// The start camera shows the camp; the player waits and the HUD is hidden.
+			Assert.True(Named("StartCam2").GetComponent<Camera>().enabled);
+			Assert.False(Named("MainCamera").GetComponent<Camera>().enabled);
+			Assert.Equal(Vector3.zero, One<FPSPlayer>().transform.position);
+			Assert.DoesNotContain("killCounter", start);
+			// Wave 1 of the mission's level data: one soldier.
+			Assert.Equal(new Vector3(-4, 0, 15), One<EnemyAI>().transform.position);
+
+			// The start camera's clip ends: BeginMission, the fade, the player's camera, the player moves.
+			string begun = m.Do("wait 4", "screen");
+			Assert.True(One<GameController>().missionBegun);
+			Assert.True(Named("MainCamera").GetComponent<Camera>().enabled);
+			Assert.False(Named("StartCam2").activeSelf);
+			Assert.InRange(One<FPSPlayer>().transform.position.magnitude, 5f, 15f);
+			Assert.Contains("killCounter: 0 / 4", begun);
+			Assert.Contains("NotificationText: Kill the guard with knife and collect Ammo.", begun);
+		}
+	}
+
+	[Fact]
+	public void PlayerFiresReloadsSwitchesZoomsAndThrowsAGrenade()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=0", "Grenades=3"))
+		{
+			m.Do("wait 2");
+			CharacterDamage ahead = One<CharacterDamage>();
+			string fired = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "screen");
+			// The soldier in the line of fire took two rounds and died; the shots and hits are counted.
+			Assert.True(ahead.dead);
+			Assert.Contains("killCounter: 1 / 3", fired);
+			Assert.Equal(2, One<GameStatisticsManager>().shotsHitEnemyCurrentLevel);
+
+			// Reloading fills the magazine from the rounds carried; the switch draws the pistol.
+			Assert.Contains("ammoCounter: 30 / 118", m.Do("key R", "wait 2", "screen"));
+			Assert.Contains("ammoCounter: 12 / 48", m.Do("key Q", "wait 0.5", "screen"));
+			m.Do("click InputControl.ZoomDown");
+			Assert.Equal(36f, Camera.main.fieldOfView, 3);
+			m.Do("click InputControl.ZoomUp");
+			Assert.Equal(60f, Camera.main.fieldOfView, 3);
+
+			// A grenade lands ahead and, after its fuse, kills the second wave within its radius.
+			string thrown = m.Do("click InputControl.GrenadeThrow", "wait 4", "screen", "prefs");
+			Assert.Contains("Sound: grenadeThrowSound", thrown);
+			Assert.Contains("Sound: explosionSound", thrown);
+			Assert.Contains("GrenText: 2", thrown);
+			Assert.Contains("Grenades = 2", thrown);
+			Assert.Contains("killCounter: 3 / 3", thrown);
+		}
+	}
+
+	[Fact]
+	public void PlayerTakesDamageWearsArmorHealsWithTheRecoveryKitAndDies()
+	{
+		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "HasArmor=1", "soundfx=1"))
+		{
+			m.Do("wait 1");
+			FPSPlayer player = One<FPSPlayer>();
+			m.Until(() => player.hitPoints < 90f);
+
+			// The armor saved (one) goes on and takes the shots first.
+			Assert.Contains("HasArmor = 0", m.Do("click FPSPlayer.EquipArmor", "prefs"));
+			float before = player.hitPoints;
+			m.Until(() => player.armorPoints < 40f);
+			Assert.Equal(before, player.hitPoints);
+
+			// Low on health, the recovery kit is offered (with an ad, as one is ready) and heals.
+			string low = m.Until(() => player.hitPoints < 30f) + m.Do("screen");
+			Assert.True(Named("injectionPanel").activeSelf);
+			Assert.Contains("PowerUpText: Health Low! Use Recovery Kit!", low);
+			string healed = m.Do("click GUIManagerInGame.InjectionWithAds", "screen");
+			Assert.InRange(player.hitPoints, 90f, 100f);
+			Assert.Contains("NotificationText: Health Recovered! Ad will show at end.", healed);
+
+			// Shot down, the mission fails.
+			string dead = m.Until(() => player.hitPoints <= 0f) + m.Do("wait 3", "screen");
+			Assert.Contains("Sound: missionFail", dead);
+			Assert.Contains("hintOnFailed: ", dead);
+		}
+	}
+
+	[Fact]
+	public void SoldiersNoticeTakeCoverShootDieAndWavesFollowToTheWin()
+	{
+		using (Mission m = new Mission("k_SeaPortSecond", "GamePlay7", 26, "Knife", "autofire=0", "Grenades=2"))
+		{
+			m.Do("wait 0.03");
+			EnemyAINew soldier = One<EnemyAINew>();
+			FPSPlayer player = One<FPSPlayer>();
+			Assert.Equal(EnemyAINew.EnemyState.Idle, soldier.enemyState);
+			// It notices the player, runs to the crates and takes cover; from there it shoots and hurts the player.
+			m.Until(() => soldier.enemyState == EnemyAINew.EnemyState.Cover);
+			Assert.True(Named("Crates").GetComponent<CoverParent>().occupied);
+			Assert.InRange(Vector3.Distance(soldier.transform.position, new Vector3(-3, 0, 14)), 0f, 0.5f);
+			m.Until(() => player.hitPoints < 100f);
+
+			// A grenade kills it: its body goes to DeadBodies, the kill counts and wave 2 comes, whose soldier takes the
+			// cover freed.
+			string killed = m.Do("click InputControl.GrenadeThrow", "wait 3.5", "screen");
+			Assert.True(Named("DeadBodies").GetComponentInChildren<RagdollManager>().isDead);
+			Assert.Contains("killCounter: 1 / 2", killed);
+			EnemyAI second = One<EnemyAI>();
+			m.Until(() => second.coverPoint == Named("Crates").GetComponent<CoverParent>() && second.transform.position.z < 15f);
+
+			// The last wave cleared, the mission is won.
+			Assert.Contains("killCounter: 2 / 2", m.Do("click InputControl.GrenadeThrow", "wait 3.5", "screen"));
+			Assert.Contains("hintOnSuccess: ", m.Do("wait 3.5", "screen"));
+		}
+	}
+
+	[Fact]
+	public void HudShowsKillsAmmoHealthTimeNoticesDamageDirectionAndTheGpsArrow()
+	{
+		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "M4", "autofire=0", "Grenades=2"))
+		{
+			string hud = m.Do("wait 6", "screen");
+			Assert.Contains("killCounter: 0 / 4", hud);
+			Assert.Contains("ammoCounter: 30 / 120", hud);
+			Assert.Contains("levelTimeText: 00:05", hud);
+			Assert.Contains("NotificationText: Kill the guard with knife and collect Ammo.", hud);
+			// Shot at, the health bar drops and the side the shots come from lights up.
+			CanvasBloodEffects blood = One<CanvasBloodEffects>();
+			m.Until(() => blood.fireIndicators.Any(i => i.activeSelf));
+			Assert.InRange(One<GUIManagerInGame>().healthCounter.value, 0.01f, 0.99f);
+
+			// Two grenades clear the first waves: the last wave comes with its objective done and the GPS arrow on.
+			m.Do("click InputControl.GrenadeThrow");
+			m.Until(() => GUIManagerInGame.KilledAnimals == 1);
+			m.Do("click InputControl.GrenadeThrow");
+			string last = m.Until(() => GUIManagerInGame.KilledAnimals == 3) + m.Do("wait 0.5", "screen");
+			Assert.Contains("killCounter: 3 / 4", last);
+			Assert.Contains("ObjectiveDoneText: Eliminate all hostile threats.", last);
+			Assert.True(Named("arrow").activeSelf);
+			Assert.True(One<GPSIndicator>().isActive);
+		}
+	}
+
+	[Fact]
+	public void WinSavesStatsStarsCashAndProgressEveryThirdAsksForARatingAndGoesOn()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=1", "missionsSucceeded=2", "StatstotalCash=500"))
+		{
+			// Autofire kills each soldier in the sights; three seconds after the last, the mission is won.
+			string won = m.Do("wait 12", "screen", "prefs");
+			Assert.Contains("Sound: missionPass", won);
+			Assert.Contains("accuracyGameOverText: ", won);
+			Assert.Contains("totalCahsOnSuccessText: 65", won);
+			Assert.Contains("StatstotalCash = 565", won);
+			Assert.Contains("StatstotalKills = 3", won);
+			Assert.Contains("MissionsCompleted = 1", won);
+			Assert.Contains("MissionUnlockedNumber1 = 1", won);
+			Assert.Matches("rewardsHeroic1 = [1-3]", won);
+			// The third win asks for a rating; the end screen's buttons are on.
+			Assert.Contains("missionsSucceeded = 3", won);
+			Assert.True(Named("ratePopup").activeSelf);
+			Assert.True(Named("Next").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// The gift box gives a grenade, medals or an armor.
+			Assert.Matches("grenadeCount: 1X|medalCount: (5|10|15)X|armorCount: 1X", m.Do("click GUIManagerInGame.TrigGift", "wait 0.5", "screen"));
+			// Next: the following mission, through its intro.
+			Assert.Contains("currentLevel = 2", m.Do("click GUIManagerInGame.Next", "prefs"));
+			Assert.Equal(GameState.AllMissions.k_JungleDay_Hostages, GameState.GetInstance.currentMission);
+			Assert.Equal("MissionIntro", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		}
+	}
+
+	[Fact]
+	public void LossOffersRetryAndMenuAndPlayPausesResumesAndTakesSettings()
+	{
+		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "music=1", "soundfx=1"))
+		{
+			string lost = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 1", "screen");
+			Assert.Contains("hintOnFailed: ", lost);
+			Assert.True(Named("failedPanelObj").activeSelf);
+			Assert.False(Named("succesPanelObj").activeSelf);
+
+			// Retry: the mission again from its start.
+			string again = m.Do("click GUIManagerInGame.Retry", "wait 6", "screen");
+			Assert.Contains("killCounter: 0 / 2", again);
+			Assert.DoesNotContain("hintOnFailed", again);
+
+			// Pause stops the game (after a second) and shows the hints; resume goes on.
+			string paused = m.Do("click GUIManagerInGame.PauseBtn", "wait 1.5", "screen");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Contains("MissionTitle: Machine Guns", paused);
+			Assert.Contains("hint: ", paused);
+			m.Do("click GUIManagerInGame.Resume");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(GUIManagerInGame.GamePlayState.GAME, GUIManagerInGame.Instance.stateGame);
+			// The settings: music off, then back to play.
+			Assert.Contains("music = 2", m.Do("click GUIManagerInGame.SettingsButton", "wait 1", "click SettingsManager.MusicOnOff", "click GUIManagerInGame.SettingDone", "prefs"));
+			Assert.True(Named("backGroundSource").GetComponent<AudioSource>().mute);
+			Assert.Equal(1f, Time.timeScale);
+
+			// Menu: back to the main menu, at its missions.
+			m.Do("click GUIManagerInGame.Menu");
+			Assert.Equal("Menu 1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.True(GameState.GetInstance.openMissionScreen);
+		}
+	}
+
+	[Fact]
+	public void EndlessMissionSpawnsPacksUntilThePlayerDies()
+	{
+		using (Mission m = new Mission("k_JungleDay_Endless", "GamePlay4", 37, "M4", "autofire=0"))
+		{
+			string first = m.Do("wait 2", "screen");
+			Assert.Contains("killCounter: 0 / ∞", first);
+			Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<EnemyAINew>().Length);
+			// Each pack killed, another comes from the sector's packs, bigger from the fourth on.
+			string packs = m.Do("click InputControl.FireDown", "wait 2", "click InputControl.FireUp");
+			int kills = GUIManagerInGame.KilledAnimals;
+			Assert.InRange(kills, 9, 12);
+			Assert.Contains("COUNT =3", packs);
+			string over = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 4", "screen");
+			Assert.True(Named("endlessPanelObj").activeSelf);
+			Assert.Contains("totalKillsEndlessText: " + kills, over);
+		}
+	}
+
+	[Fact]
+	public void LevelPlaysItsMusicEffectsAndVoiceOversUnlessMuted()
+	{
+		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "Knife", "music=1", "soundfx=1"))
+		{
+			string heard = m.Do("wait 6");
+			Assert.Contains("Sound: LevelABackGroundMusic0", heard);
+			Assert.Contains("Sound: LevelASoundEffects0", heard);
+			Assert.Contains("Sound: LevelAVoiceOvers0", heard);
+		}
+		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "Knife", "music=2", "soundfx=2"))
+			Assert.DoesNotContain("Sound: Level", m.Do("wait 6"));
+	}
+
+	[Fact]
+	public void NextWaveComesOnlyWhenTheWholeWaveIsDeadAndNoneAfterTheLast()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "Knife", "autofire=0"))
+		{
+			m.Do("wait 1");
+			Assert.Equal(3, GameController.enemiesShouldDie);
+			One<CharacterDamage>().Die();
+			m.Do("wait 0.5");
+			CharacterDamage[] second = UnityEngine.Object.FindObjectsOfType<CharacterDamage>();
+			Assert.Equal(2, second.Length);
+			second[0].Die();
+			m.Do("wait 1");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<CharacterDamage>().Where(c => !c.dead));
+			second[1].Die();
+			m.Do("wait 1");
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<CharacterDamage>().Where(c => !c.dead));
+			Assert.Equal(1, One<GameController>().currentWaveIndex);
+		}
+	}
+
+	[Fact]
+	public void WinIsConfirmedThreeSecondsAfterTheLastKillUnlessThePlayerDiesMeanwhile()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=1"))
+		{
+			m.Until(() => GUIManagerInGame.KilledAnimals == 3);
+			One<FPSPlayer>().ApplyDamage(1000f);
+			string end = m.Do("wait 5", "prefs");
+			Assert.Equal(GUIManagerInGame.GamePlayState.FAILED, GUIManagerInGame.Instance.stateGame);
+			Assert.DoesNotContain("Sound: missionPass", end);
+			Assert.DoesNotContain("MissionsCompleted", end);
+		}
+	}
+}
