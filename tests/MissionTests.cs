@@ -24,7 +24,8 @@ public class MissionTests
 			Console.SetOut(output);
 			UnityEngine.Random.InitState(0);
 			game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
-			Do("set GameState.currentMission " + mission, "set GameState.primaryWeapon " + primary, "set GameState.secondaryWeapon M1911", "load " + scene);
+			Do("set GameState.currentMission " + mission, "set GameState.currentGameMode Heroic", "set GameState.isInTutorial False",
+				"set GameState.primaryWeapon " + primary, "set GameState.secondaryWeapon M1911", "load " + scene);
 		}
 
 		// Types the commands; returns what the game printed meanwhile.
