@@ -3,6 +3,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,6 +23,7 @@ public static class Play
 	{
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(HostProgram).Assembly.Location + "\" --data \"" + (data ?? NewDataFolder()) + "\"")
 		{
+			Environment = { ["SERVER_MAP"] = Server.Map },
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,
@@ -41,5 +44,42 @@ public static class Play
 	public static string Run(params string[] commands)
 	{
 		return RunIn(null, commands);
+	}
+}
+
+// The stand-in servers (stubs/Servers) on a free port of this machine, and the setting that points the game at them
+// (while no server runs, the game's requests go to a port where nothing listens: the server is down).
+public sealed class Server : IDisposable
+{
+	static int port = FreePort();
+	readonly Process process;
+
+	public static string Map
+	{
+		get { return string.Join(",", new[] { "203.0.113.10:8090", "tournaments.example:8080", "downloads.example", "tickets.example" }.Select(h => h + "=127.0.0.1:" + port)); }
+	}
+
+	public Server(string dataFolder = null)
+	{
+		port = FreePort();
+		string dll = Path.Combine(AppContext.BaseDirectory, "Servers.dll");
+		process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + (dataFolder == null ? "" : " \"" + dataFolder + "\"")) { RedirectStandardOutput = true, UseShellExecute = false });
+		process.StandardOutput.ReadLine();
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int p = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return p;
+	}
+
+	public void Dispose()
+	{
+		process.Kill();
+		process.WaitForExit();
+		port = FreePort();
 	}
 }
