@@ -38,7 +38,7 @@ public class MenuTutorialManager : MonoBehaviour
         ShopManager = GetComponent<ClickCheck>();
         GameState.GetInstance.isInTutorial = false;
 
-        ShopTut = PlayerPrefs.GetInt("ShopTut");
+        ShopTut = PlayerPrefs.GetInt("ShopTutorial");
         trainTut = PlayerPrefs.GetInt("TrainingDone");
         compTut = PlayerPrefs.GetInt("TutorialComplete");
 
@@ -69,7 +69,7 @@ public class MenuTutorialManager : MonoBehaviour
 
     public void ShopTutorialDone()
     {
-        ShopTut = PlayerPrefs.GetInt("ShopTut");
+        ShopTut = PlayerPrefs.GetInt("ShopTutorial");
         nextTrans.gameObject.SetActive(true);
     }
 
