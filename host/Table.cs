@@ -1,6 +1,7 @@
 // The host's table (Table/*.txt, read in name order): each scene's root objects and the components they carry, the prefabs,
 // the prefabs a serialized field holds, and the events of the animation clips the scenes play.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -137,17 +138,28 @@ public class Table
 		return roots;
 	}
 
-	// "field Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of the
-	// scene by name, or plain values (numbers, words, enum names); several values make an array.
+	// "field [object/]Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of
+	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names); several values make
+	// an array or a list, a single value (a text) may have spaces. With an object name first, only that object's
+	// component; that line comes first.
 	object FieldValue(Component holder, FieldInfo field)
 	{
-		string[] f = fields.FirstOrDefault(x => x[0] == holder.GetType().Name + "." + field.Name);
+		string key = holder.GetType().Name + "." + field.Name;
+		string[] f = fields.FirstOrDefault(x => x[0] == holder.gameObject.name + "/" + key) ?? fields.FirstOrDefault(x => x[0] == key);
 		if (f == null)
 			return null;
-		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+		bool list = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+		if (!field.FieldType.IsArray && !list)
+			return Value(f[1], type);
 		object[] values = f[1].Split(' ').Select(v => Value(v, type)).ToArray();
-		if (!field.FieldType.IsArray)
-			return values[0];
+		if (list)
+		{
+			IList items = (IList)Activator.CreateInstance(field.FieldType);
+			foreach (object v in values)
+				items.Add(v);
+			return items;
+		}
 		Array array = Array.CreateInstance(type, values.Length);
 		Array.Copy(values, array, values.Length);
 		return array;
@@ -157,6 +169,8 @@ public class Table
 	{
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))
+			return Resources.Load(v, type);
 		GameObject go = Prefab(v) ?? Loop.Objects.FirstOrDefault(g => g.name == v);
 		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
 	}

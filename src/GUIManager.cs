@@ -438,7 +438,7 @@ public class GUIManager : MonoBehaviour
             HeroicSettings.SetActive(true);
             LegendarySelectedSettings.SetActive(true);
             LegendarySettings.SetActive(false);
-            GameState.GetInstance.currentGameMode = GameState.GameMode.Heroic.ToString();
+            GameState.GetInstance.currentGameMode = GameState.GameMode.Legendary.ToString();
             gameModeImage.sprite = legendarySprite;
             gameModeText.text = GameState.GetInstance.currentGameMode;
             LevelManager.Instance.CalculateAndShowStarsLegendary();

@@ -367,6 +367,9 @@ public class LevelManager : MonoBehaviour
 		} else {
 			PlayLevel (num);
 		}
+		if (!startingLevel) {
+			lastSelectedMission = -1;
+		}
 	}
 
 	void SetMissionStatement(int num)

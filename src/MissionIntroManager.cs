@@ -53,6 +53,7 @@ public class MissionIntroManager : MonoBehaviour {
     void Start ()
     {
         allTexts.Clear();
+        currentText = tutText;
 
         Invoke("LoadMission", 0.25f);
     }

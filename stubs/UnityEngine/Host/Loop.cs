@@ -48,6 +48,8 @@ namespace UnityEngine.Host
 			go.live = !prefabMode;
 			if (go.live)
 				objects.Add(go);
+			// Its Transform joins what is being built, so that the wiring finds the object by its name.
+			batch?.Add(go.transform);
 		}
 
 		internal static void Added(Component c)
