@@ -90,12 +90,16 @@ public class Game
 				Console.WriteLine(text.name + ": " + text.text);
 	}
 
-	// An object by name (or path), the active ones first.
+	// An object by name (or path), the active ones first; "name[n]": the n-th object of that name (from 0), in the order
+	// they were made (a list's cards).
 	static GameObject Named(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go != null)
 			return go;
+		System.Text.RegularExpressions.Match n = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+		if (n.Success)
+			return Loop.Objects.Where(g => g.name == n.Groups[1].Value || Path(g) == n.Groups[1].Value).ElementAtOrDefault(int.Parse(n.Groups[2].Value));
 		return Loop.Objects.FirstOrDefault(g => g.name == name || Path(g) == name);
 	}
 

@@ -167,12 +167,23 @@ public class Table
 
 	object Value(string v, Type type)
 	{
+		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+			return Compound(new Queue<string>(v.Split(',')), type);
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
 		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))
 			return Resources.Load(v, type);
 		GameObject go = Prefab(v) ?? Loop.Objects.FirstOrDefault(g => g.name == v);
 		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+	}
+
+	// A struct: its public fields' values in order, separated by commas (a struct field's own values in its place).
+	object Compound(Queue<string> parts, Type type)
+	{
+		object value = Activator.CreateInstance(type);
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+			f.SetValue(value, f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum ? Compound(parts, f.FieldType) : Value(parts.Dequeue(), f.FieldType));
+		return value;
 	}
 
 	// Plain values are set when the objects are made; objects are wired with the scene (FieldValue).
