@@ -62,10 +62,15 @@ public class TicketsManager : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
+		TicketsApi.onHandShakeComplete += HandleOnHandShakeComplete;
+		TicketsApi.onHandShakeFailed += TicketsApi_onHandShakeFailed;
+		TicketsApi.Api.HandShake ();
 	}
 
 	void OnDisable ()
 	{
+		TicketsApi.onHandShakeComplete -= HandleOnHandShakeComplete;
+		TicketsApi.onHandShakeFailed -= TicketsApi_onHandShakeFailed;
 	}
 
 	void HandleOnHandShakeComplete (string responce)
@@ -226,6 +231,7 @@ public class TicketsManager : MonoBehaviour
 
 	void ShowTicketButtonMain ()
 	{
+		ticketsButtonMain.SetActive (true);
 	}
 
 
