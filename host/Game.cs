@@ -90,9 +90,13 @@ public class Game
 				Console.WriteLine(text.name + ": " + text.text);
 	}
 
-	// An object by name (or path), the active ones first.
+	// An object by name (or path), the active ones first; "name[n]" is the n-th object of that name (from 0, in the
+	// order made), e.g. one of a prefab's copies.
 	static GameObject Named(string name)
 	{
+		System.Text.RegularExpressions.Match nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+		if (nth.Success)
+			return Loop.Objects.Where(g => g.name == nth.Groups[1].Value).ElementAtOrDefault(int.Parse(nth.Groups[2].Value));
 		GameObject go = GameObject.Find(name);
 		if (go != null)
 			return go;

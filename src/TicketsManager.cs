@@ -480,7 +480,7 @@ public class TicketsManager : MonoBehaviour
 			dataArray.Clear ();
 			allSeats.Clear ();
 			seatPlan.Clear ();
-			errorPanel2.GetComponentInChildren<Text> ().text = "No Seats Available!";
+			errorPanel2.GetComponentInChildren<Text> (true).text = "No Seats Available!";
 			errorPanel2.SetActive (true);
 			loadingPanel2.SetActive (false);
 			return;
@@ -503,7 +503,7 @@ public class TicketsManager : MonoBehaviour
 
 	public void OnGetSeatsFailed (string error)
 	{
-		errorPanel2.GetComponentInChildren<Text> ().text = "Connection Error!";
+		errorPanel2.GetComponentInChildren<Text> (true).text = "Connection Error!";
 		errorPanel2.SetActive (true);
 	}
 
@@ -522,15 +522,15 @@ public class TicketsManager : MonoBehaviour
 		} else if ((string)data ["STATUS"] == "ERROR") {
 			internalOrderID = string.Empty;
 			if (data.ContainsKey ("Message"))
-				errorPanel3.GetComponentInChildren<Text> ().text = (string)data ["Message"];
+				errorPanel3.GetComponentInChildren<Text> (true).text = (string)data ["Message"];
 			else
-				errorPanel3.GetComponentInChildren<Text> ().text = "Connection Error";
+				errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 			errorPanel3.SetActive (true);
 			dataPanel3.SetActive (false);
 			loadingPanel3.SetActive (false);
 		} else {
 			internalOrderID = string.Empty;
-			errorPanel3.GetComponentInChildren<Text> ().text = "Connection Error";
+			errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 			errorPanel3.SetActive (true);
 			dataPanel3.SetActive (false);
 		}
@@ -539,7 +539,7 @@ public class TicketsManager : MonoBehaviour
 
 	public void OnHoldSeatsFailed (string error)
 	{
-		errorPanel3.GetComponentInChildren<Text> ().text = "Connection Error";
+		errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 		errorPanel3.SetActive (true);
 		dataPanel3.SetActive (false);
 		loadingPanel3.SetActive (false);
@@ -558,7 +558,7 @@ public class TicketsManager : MonoBehaviour
 
 	public void OnEnterHoldSeatsFailed (string error)
 	{
-		errorPanel3.GetComponentInChildren<Text> ().text = "Connection Error";
+		errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 		errorPanel3.SetActive (true);
 		dataPanel3.SetActive (false);
 		loadingPanel3.SetActive (false);
@@ -578,7 +578,7 @@ public class TicketsManager : MonoBehaviour
 
 	public void OnPlaceInitialOrderFailed (string error)
 	{
-		errorPanel3.GetComponentInChildren<Text> ().text = "Connection Error";
+		errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 		errorPanel3.SetActive (true);
 		dataPanel3.SetActive (false);
 		loadingPanel3.SetActive (false);

@@ -8,6 +8,25 @@ namespace easy
 {
 	public class JSON
 	{
+		// Keys hash alike in every run (as on the engine's runtime), so a table lists its keys in one order each time.
+		static readonly IEqualityComparer Keys = new FixedHash();
+
+		class FixedHash : IEqualityComparer
+		{
+			public new bool Equals(object a, object b)
+			{
+				return object.Equals(a, b);
+			}
+
+			public int GetHashCode(object key)
+			{
+				int hash = 17;
+				foreach (char c in key.ToString())
+					hash = hash * 31 + c;
+				return hash;
+			}
+		}
+
 		// Objects become Hashtables, arrays ArrayLists; a whole number that fits is an Int32 (callers
 		// unbox with (int)), any other number a double. Text that isn't JSON gives null.
 		public static object JsonDecode(string json)
@@ -32,7 +51,7 @@ namespace easy
 			switch (element.ValueKind)
 			{
 			case JsonValueKind.Object:
-				Hashtable table = new Hashtable();
+				Hashtable table = new Hashtable(Keys);
 				foreach (JsonProperty property in element.EnumerateObject())
 					table[property.Name] = Decode(property.Value);
 				return table;
