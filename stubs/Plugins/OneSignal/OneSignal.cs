@@ -1,7 +1,7 @@
 // Stand-in for the push-notification plug-in (the OneSignal class and its state and result types); no push service
 // is reached. After EndInit the device registers under a user id derived from SystemInfo.deviceUniqueIdentifier
 // and, a frame later, the subscription observer hears of it once; tags are kept and logged; the host opens a
-// notification with OneSignal.Open(its additional data as JSON). The plug-in's enums are in src/OneSignal.cs.
+// notification by sending Open (its additional data as JSON) to the "OneSignal" object: `send OneSignal Open {...}`. The plug-in's enums are in src/OneSignal.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,7 +69,7 @@ public class OneSignal : MonoBehaviour
 
 	// The host's way to open a notification: json is its additional data (an object); anything else opens one
 	// without data.
-	public static void Open(string json)
+	void Open(string json)
 	{
 		Dictionary<string, object> data = null;
 		Hashtable table = easy.JSON.JsonDecode(json) as Hashtable;

@@ -1,0 +1,120 @@
+using System.Collections;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Achievements;
+using UnityEngine;
+using Xunit;
+
+// Achievements and push notifications (issue 13).
+public class AchievementTests
+{
+	static AchievementTests()
+	{
+		Application.persistentDataPath = Play.NewDataFolder();
+	}
+
+	static AchievementsManager Manager
+	{
+		get { return AchievementsManager.GetInstance; }
+	}
+
+	// Play as the mission code calls the manager (in-process: the mission scenes are not in the host's table yet): a
+	// head-shot kill at 35 m, a minute played, a mission completed. Then the menu counts the medals waiting, the
+	// achievements screen lists them with progress, and a claim adds its medals once.
+	[Fact]
+	public void PlayAdvancesAchievementsThatTheMenuListsAndClaims()
+	{
+		string before = Application.persistentDataPath, data = Play.NewDataFolder();
+		Application.persistentDataPath = data;
+		try
+		{
+			Manager.LoadAll();
+			Manager.UpdateTotalKills();
+			Manager.UpdateWeaponKills();
+			Manager.UpdateHeadKills();
+			Manager.UpdateLongestDistanceShot(35f);
+			Manager.UpdateTime(61f);
+			PlayerPrefs.SetInt("MissionsCompleted", 1);
+			Manager.UpdateMissions(1);
+			Manager.UpdateTimeAchievement();
+			PlayerPrefs.Save();
+		}
+		finally
+		{
+			Application.persistentDataPath = before;
+		}
+		string output = Play.RunIn(data, "wait 12", "screen", "click GUIManager.ShowAchievements", "screen",
+			"click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back", "screen", "prefs", "quit");
+		Assert.Contains("ACHIEVEMENT_DB_totalHeadKills = 1", output);
+		Assert.Contains("questsText: 30", output);
+		Assert.Contains("description: Kill 1 Enemies", output);
+		Assert.Contains("description: Kill 25 Enemies\nprogressText: 4 %", output);
+		Assert.Contains("questsText: 24", output);
+		Assert.Single(Regex.Matches(output, @"ACHIEVEMENT_CLAIMED_\S+ = 1"));
+		int[] medals = Regex.Matches(output, @"MainMenuMedals: (\d+)").Select(x => int.Parse(x.Groups[1].Value)).ToArray();
+		Assert.Equal(6, medals.Last() - medals.First());
+	}
+
+	// On start the device registers (its user id saved) and is tagged; an opened notification opens its URL, one
+	// without a URL opens nothing.
+	[Fact]
+	public void PushRegistersTheDeviceAndOpensANotificationsURL()
+	{
+		string output = Play.Run("wait 1", "send OneSignal Open {\"URL\":\"http://example.com/news\"}", "send OneSignal Open {\"id\":2}", "prefs", "quit");
+		Assert.Matches(@"OnesignleUserId = [0-9a-f-]{36}", output);
+		Assert.Contains("OneSignal: tag Platform = Android", output);
+		Assert.Single(Regex.Matches(output, "OpenURL: "));
+		Assert.Contains("OpenURL: http://example.com/news", output);
+	}
+
+	[Fact]
+	public void EveryTypeTheManagerUpdatesHasAchievements()
+	{
+		foreach (AchievementsManager.AchievementTypes t in System.Enum.GetValues(typeof(AchievementsManager.AchievementTypes)))
+			Assert.NotEmpty((ArrayList)Manager.allAchievements[t.ToString()]);
+	}
+
+	// An achievement completes when the counter reaches its condition, once: one more completed, its reward (60%
+	// of the given one, rounded up) waits to be claimed.
+	[Fact]
+	public void AnAchievementCompletesOnceAtItsCondition()
+	{
+		int kills = Manager.totalKills;
+		Achievement a = new Achievement("k_totalKills", 7, "" + (kills + 2));
+		Assert.Equal(5, a.reward);
+		int completed = Manager.completedAchievements, medals = Manager.unclaimedMedals;
+		a.UpdateList("" + (kills + 1), a.reward);
+		Assert.Equal(0, a.completed);
+		a.UpdateList("" + (kills + 2), a.reward);
+		a.UpdateList("" + (kills + 3), a.reward);
+		Assert.Equal(1, a.completed);
+		Assert.Equal(completed + 1, Manager.completedAchievements);
+		Assert.Equal(medals + 5, Manager.unclaimedMedals);
+	}
+
+	// A shot advances the distance bands it reaches and no other; the counts are saved.
+	[Fact]
+	public void ALongShotAdvancesTheBandsItReaches()
+	{
+		int b50 = Manager.k_longest_50, b60 = Manager.k_longest_60;
+		Manager.UpdateLongestDistanceShot(55f);
+		Manager.UpdateLongestDistanceShot(29f);
+		Assert.Equal(b50 + 1, Manager.k_longest_50);
+		Assert.Equal(b60, Manager.k_longest_60);
+		Assert.Equal(b50 + 1, PlayerPrefs.GetInt("ACHIEVEMENT_DB_k_longest_50"));
+	}
+
+	// A claim is saved: the achievement built again is claimed, counts as claimed and adds no medals to claim.
+	[Fact]
+	public void AClaimIsKeptAndCountedOnce()
+	{
+		Achievement a = new Achievement("k_mission", 10, "0");
+		int unclaimed = Manager.GetUnclaimedAchievements(), medals = Manager.unclaimedMedals;
+		a.Claim();
+		Assert.Equal(unclaimed - 1, Manager.GetUnclaimedAchievements());
+		Assert.Equal(medals - 6, Manager.unclaimedMedals);
+		Achievement again = new Achievement("k_mission", 10, "0");
+		Assert.Equal(1, again.claimed);
+		Assert.Equal(medals - 6, Manager.unclaimedMedals);
+	}
+}
