@@ -1099,7 +1099,7 @@ public class GUIManagerInGame : MonoBehaviour
 
                 if (GameState.GetInstance.currentGameMode == GameState.GameMode.Heroic.ToString())
                 {
-                    if (PlayerPrefs.GetInt("currentLevel") > PlayerPrefs.GetInt("MissionsCompleted") && PlayerPrefs.GetInt("currentLevel") < 24)
+                    if (PlayerPrefs.GetInt("currentLevel") > PlayerPrefs.GetInt("MissionsCompleted") && PlayerPrefs.GetInt("currentLevel") <= 24)
                     {
                         PlayerPrefs.SetInt("MissionsCompleted", PlayerPrefs.GetInt("currentLevel"));
                     }

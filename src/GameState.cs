@@ -133,9 +133,19 @@ public class GameState
 	public bool isInTutorial;
 	public bool openMissionScreen;
 
-	// the listed missions before the endless ones; as they are numbered by their place in the
-	// list, the last of them has that number
+	// the heroic missions are the first chapter's; the legendary ones follow them, numbered on
+	// (GUIManagerInGame counts a legendary mission as currentLevel - totalMissionsHeroic)
 	public int totalMissionsHeroic
+	{
+		get
+		{
+			return MissionDetails.GetInstance.chaptersList[0].Count;
+		}
+	}
+
+	// the last mission before the endless ones; as missions are numbered by their place in the
+	// list, the last of them has that number
+	public int lastMission
 	{
 		get
 		{
@@ -148,14 +158,6 @@ public class GameState
 				}
 			}
 			return count;
-		}
-	}
-
-	public int lastMission
-	{
-		get
-		{
-			return totalMissionsHeroic;
 		}
 	}
 

@@ -52,7 +52,7 @@ public class MenuTests
 		string[] s = Screens(output);
 		Assert.Contains("MainMenuMedals: 12\n", s[0]);
 		Assert.Contains("starsText: 345\n", s[0]);
-		Assert.Contains("starsTextReal: 3/108\n", s[0]);
+		Assert.Contains("starsTextReal: 3/72\n", s[0]);
 		Assert.Contains("totalKillStats: 0", s[1]);
 		Assert.DoesNotContain("totalKillStats", s[2]);
 		Assert.Contains("SoundOnLabel: Sound on", s[3]);
@@ -90,11 +90,11 @@ public class MenuTests
 	public void LegendaryIsRefusedUntilTheHeroicMissionsAreDone()
 	{
 		string[] commands = { "wait 4", "click GUIManager.ShowSetting", "click GUIManager.LegendaryModeSelected", "key Escape", "click GUIManager.ShowStatsGui", "screen" };
-		string refused = Screens(Play.RunIn(Saved("MissionsCompleted = 35", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
+		string refused = Screens(Play.RunIn(Saved("MissionsCompleted = 23", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
 		Assert.Contains("ModeErrorLabel", refused);
 		Assert.Contains("gameModeText: Heroic", refused);
 		Assert.Contains("totalKillStats: 10", refused);
-		string done = Screens(Play.RunIn(Saved("MissionsCompleted = 36", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
+		string done = Screens(Play.RunIn(Saved("MissionsCompleted = 24", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
 		Assert.DoesNotContain("ModeErrorLabel", done);
 		Assert.Contains("gameModeText: Legendary", done);
 		Assert.Contains("totalKillStats: 3", done);
@@ -110,7 +110,7 @@ public class MenuTests
 		// Unlocked cards show their description, locked ones only their title.
 		Assert.Contains("missionTitle: Silent Night\nmissionDescription: Take out the guard", s[0]);
 		Assert.Contains("missionTitle: Overwatch\nmissionTitle: Getaway", s[0]);
-		Assert.Contains("starsTextReal: 7/108", s[0]);
+		Assert.Contains("starsTextReal: 7/72", s[0]);
 		Assert.Contains("titleText: SELECT CHAPTER", s[1]);
 		Assert.Contains("Chapter2Stars: 7/30", s[1]);
 		Assert.Contains("Chapter3Stars: 7/45", s[1]);
@@ -176,7 +176,7 @@ public class MenuTests
 	[Fact]
 	public void ChapterLocksStarsAndTheLegendaryGateFollowTheSavedProgress()
 	{
-		Game game = Boot("MissionsCompleted = 35", "rewardsHeroic1 = 3", "rewardsHeroic2 = 1", "rewardsHeroic30 = 2");
+		Game game = Boot("MissionsCompleted = 23", "rewardsHeroic1 = 3", "rewardsHeroic2 = 1", "rewardsHeroic30 = 2");
 		try
 		{
 			game.Do("click GUIManager.ShowMapGui");
@@ -190,7 +190,7 @@ public class MenuTests
 			Assert.True(LevelManager.Instance.chapterButtons[1].lockedState.activeSelf);
 			GUIManager.Instance.LegendaryModeSelected();
 			Assert.Equal("Heroic", GameState.GetInstance.currentGameMode);
-			PlayerPrefs.SetInt("MissionsCompleted", 36);
+			PlayerPrefs.SetInt("MissionsCompleted", 24);
 			PlayerPrefs.SetInt("rewardsHeroic4", 3);
 			PlayerPrefs.SetInt("rewardsHeroic5", 3);
 			for (int i = 6; i <= 13; i++)
