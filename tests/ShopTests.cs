@@ -44,10 +44,10 @@ public class ShopTests
 		Assert.Contains("PreviewName: MP-5\nPreviewPrice: 1200\nbuyText: Buy", s[1]);
 		Assert.Contains("BuyPopupLabel: Buy this item?", s[1]);
 		// Bought, the MP-5 became primary; made secondary, it swapped places with the shotgun.
-		Assert.Contains("cashLabel: 800", s[2]);
+		Assert.Contains("ShopCash: 800", s[2]);
 		Assert.Contains("PreviewName: Shotgun", s[2]);
 		Assert.Contains("gunName: M1911\ngunName: Shotgun\nselectionText: Primary\ngunName: MP-5\nselectionText: Secondary", s[2]);
-		Assert.Contains("cashLabel: 200\ngrenadeLabel: 1\narmorLabel: 1", s[3]);
+		Assert.Contains("ShopCash: 200\nShopGrenades: 1\nShopArmor: 1", s[3]);
 		foreach (string pref in new[] { "WeaponPurchasedMp5 = 1", "WeaponLevelMp5 = 1", "primaryWeaponGun = 4", "secWeaponGun = 2",
 			"Grenades = 1", "GrenadeLevel = 2", "HasArmor = 1", "StatstotalCash = 200" })
 			Assert.Contains(pref + "\n", output);
