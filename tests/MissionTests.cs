@@ -8,24 +8,39 @@ using Xunit;
 
 public class MissionTests
 {
-	// The host, in this process, on a new data folder holding the prefs; the mission's scene loaded first, with what the
-	// menu would have left: the current mission (its number saved as currentLevel) and the guns chosen in the shop.
+	// The host, in this process (as a new one: heroic mode, out of training), on a new data folder holding the prefs.
 	sealed class Mission : IDisposable
 	{
 		readonly Game game;
 		readonly TextWriter console = Console.Out;
 		readonly StringWriter output = new StringWriter();
 
-		public Mission(string mission, string scene, int number, string primary, params string[] prefs)
+		Mission(string[] prefs)
 		{
 			string data = Play.NewDataFolder();
-			File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "currentLevel=" + number, "firstTimeLoaded=1" }.Concat(prefs)
-				.Select(p => p.Split('=')[0] + "\tint\t" + p.Split('=')[1]));
+			File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLoaded=1" }.Concat(prefs).Select(p => p.Split('=')[0] + "\tint\t" + p.Split('=')[1]));
 			Console.SetOut(output);
 			UnityEngine.Random.InitState(0);
 			game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
-			Do("set GameState.currentMission " + mission, "set GameState.currentGameMode Heroic", "set GameState.isInTutorial False",
-				"set GameState.primaryWeapon " + primary, "set GameState.secondaryWeapon M1911", "load " + scene);
+			Do("set GameState.currentGameMode Heroic", "set GameState.isInTutorial False");
+		}
+
+		// The mission's scene loaded first, with what the menu would have left: the current mission (its number saved as
+		// currentLevel) and the guns chosen in the shop.
+		public Mission(string mission, string scene, int number, string primary, params string[] prefs) : this(prefs.Concat(new[] { "currentLevel=" + number }).ToArray())
+		{
+			Do("set GameState.currentMission " + mission, "set GameState.primaryWeapon " + primary, "set GameState.secondaryWeapon M1911", "load " + scene);
+		}
+
+		// From the start to the main menu, where the mission is clicked, through its intro to its scene.
+		public static Mission FromMenu(int number, params string[] prefs)
+		{
+			Mission m = new Mission(prefs);
+			m.game.Start();
+			m.Until(() => Scene() == "Menu 1");
+			m.Do("click LevelManager.PlayLevel " + number);
+			m.Until(() => Scene().StartsWith("GamePlay"));
+			return m;
 		}
 
 		// Types the commands; returns what the game printed meanwhile.
@@ -54,6 +69,11 @@ public class MissionTests
 		}
 	}
 
+	static string Scene()
+	{
+		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+	}
+
 	static T One<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
@@ -67,9 +87,10 @@ public class MissionTests
 	[Fact]
 	public void MissionStartsWithTitleObjectivesStartCameraAndFirstWave()
 	{
-		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "Knife"))
+		using (Mission m = Mission.FromMenu(3, "TutorialComplete=1"))
 		{
-			string start = m.Do("wait 1", "axis Vertical 1", "wait 1", "screen");
+			string start = m.Do("axis Vertical 1", "wait 1", "screen");
+			Assert.Equal("GamePlay1", Scene());
 			Assert.Contains("LevelName: Silent Night", start);
 			Assert.Contains("Objective1: Kill the guard with knife and collect Ammo.", start);
 			Assert.Contains("Objective3: Kill the gunner on roof and equip sniper rifle", start);
@@ -82,7 +103,7 @@ public class MissionTests
 			Assert.Equal(new Vector3(-4, 0, 15), One<EnemyAI>().transform.position);
 
 			// The start camera's clip ends: BeginMission, the fade, the player's camera, the player moves.
-			string begun = m.Do("wait 4", "screen");
+			string begun = m.Do("wait 3.5", "screen") + m.Do("wait 1.5", "screen");
 			Assert.True(One<GameController>().missionBegun);
 			Assert.True(Named("MainCamera").GetComponent<Camera>().enabled);
 			Assert.False(Named("StartCam2").activeSelf);
@@ -234,7 +255,7 @@ public class MissionTests
 			// Next: the following mission, through its intro.
 			Assert.Contains("currentLevel = 2", m.Do("click GUIManagerInGame.Next", "prefs"));
 			Assert.Equal(GameState.AllMissions.k_JungleDay_Hostages, GameState.GetInstance.currentMission);
-			Assert.Equal("MissionIntro", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal("MissionIntro", Scene());
 		}
 	}
 
@@ -268,7 +289,7 @@ public class MissionTests
 
 			// Menu: back to the main menu, at its missions.
 			m.Do("click GUIManagerInGame.Menu");
-			Assert.Equal("Menu 1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal("Menu 1", Scene());
 			Assert.True(GameState.GetInstance.openMissionScreen);
 		}
 	}
