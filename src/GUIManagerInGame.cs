@@ -1074,6 +1074,10 @@ public class GUIManagerInGame : MonoBehaviour
                 {
                     Invoke("CheckAndShowRatePopup", 3);
                 }
+                else
+                {
+                    PlayerPrefs.SetInt("TrainingDone", 1);
+                }
 
                 if (playerObj != null)
                 {

@@ -211,7 +211,7 @@ public class MenuTutorialManager : MonoBehaviour
         GUIManager.Instance.ButtonClick();
 
         //Initialize tutorial state
-        GameState.GetInstance.currentMission = GameState.AllMissions.k_Tutorial;
+        GameState.GetInstance.currentMission = GameState.AllMissions.k_TimeBased;
         GameState.GetInstance.isInTutorial = true;
 
         //Load Tutorial Game Scene

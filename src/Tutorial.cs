@@ -383,7 +383,7 @@ public class Tutorial : MonoBehaviour {
     public void RunTutorial()
     {
         GUIManager.Instance.ButtonClick();
-        GameState.GetInstance.currentMission = GameState.AllMissions.k_Tutorial;
+        GameState.GetInstance.currentMission = GameState.AllMissions.k_TimeBased;
         GameState.GetInstance.isInTutorial = true;
         SceneManager.LoadScene("MissionIntro");
     }

@@ -1,8 +1,8 @@
 /*
  * Runs the training mission in the Tutorial scene. The targets come in waves: each wave's TargetAI
  * targets are raised together, each hit target adds to its wave's killed count, and once all of a
- * wave are down the next wave is raised (index is the current wave). When the last wave is down the
- * training is saved as done (TrainingDone) and the game goes back to the menu 2 s later.
+ * wave are down the next wave is raised (index is the current wave). The training itself ends as a
+ * mission does, once its soldiers are down (GUIManagerInGame saves it as done).
  */
 using UnityEngine;
 
@@ -17,7 +17,6 @@ public class TutorialManager : MonoBehaviour
 
 	public int index = 0;
 	public TutorialWave[] tutorialWave = new TutorialWave[0];
-	bool trainingDone;
 
 	void Awake()
 	{
@@ -52,26 +51,10 @@ public class TutorialManager : MonoBehaviour
 
 	void Update()
 	{
-		if (trainingDone || tutorialWave.Length == 0 || tutorialWave[index].killed < tutorialWave[index].targets.Length)
-		{
-			return;
-		}
-		if (index < tutorialWave.Length - 1)
+		if (index < tutorialWave.Length - 1 && tutorialWave[index].killed >= tutorialWave[index].targets.Length)
 		{
 			index++;
 			SpawnWave();
 		}
-		else
-		{
-			trainingDone = true;
-			PlayerPrefs.SetInt("TrainingDone", 1);
-			PlayerPrefs.Save();
-			Invoke("BackToMenu", 2.0f);
-		}
-	}
-
-	void BackToMenu()
-	{
-		GUIManagerInGame.Instance.Menu();
 	}
 }

@@ -94,7 +94,7 @@ public class ShopTests
 		Assert.StartsWith("Tutorial", s[2]);
 		foreach (string pref in new[] { "ShopTutorial = 1", "WeaponPurchasedM1911 = 1", "WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4" })
 			Assert.Contains(pref + "\n", first);
-		// What the training mission's end saves (TutorialManager); then the menu leads to the missions, which opens it all.
+		// What the training mission's end saves (GUIManagerInGame); then the menu leads to the missions, which opens it all.
 		File.AppendAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "TrainingDone\tint\t1" });
 		Assert.Contains("TutorialComplete = 1\n", Play.RunIn(data, "wait 4", "click GUIManager.ShowMapGui", "wait 1", "prefs"));
 		string again = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click ShopManagerNew.NextWeapon", "screen", "prefs");
@@ -212,7 +212,7 @@ public class ShopTests
 		GameState.GetInstance.currentMission = GameState.AllMissions.nothing;
 		game = Boot("firstTimeLanguage = 1", "ShopTutorial = 1");
 		// With the shop done but not the training, the menu goes straight on to the training mission.
-		Assert.Equal(GameState.AllMissions.k_Tutorial, GameState.GetInstance.currentMission);
+		Assert.Equal(GameState.AllMissions.k_TimeBased, GameState.GetInstance.currentMission);
 		Assert.True(GameState.GetInstance.isInTutorial);
 		Assert.NotEqual("Menu 1", SceneManager.GetActiveScene().name);
 		game.Do("quit");

@@ -1,5 +1,5 @@
 // Stand-in for the engine's animation: an Animator keeps its parameters and current state; the host's table adds the
-// clips' events, state behaviours and timed state changes, which it runs in game time. Nothing moves or is drawn.
+// clips' events, state behaviours, timed state changes and those a parameter's value starts, which it runs in game time. Nothing moves or is drawn.
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using UnityEngine.Host;
@@ -65,6 +65,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value)
 		{
 			parameters = parameters.SetItem(name, value);
+			Condition(name, value);
 		}
 
 		public bool GetBool(string name)
@@ -75,6 +76,16 @@ namespace UnityEngine
 		public void SetInteger(string name, int value)
 		{
 			parameters = parameters.SetItem(name, value);
+			Condition(name, value);
+		}
+
+		// A transition from any state whose condition is a parameter's value ("name=value" in place of its state): taken
+		// when the parameter is set to that value.
+		void Condition(string name, object value)
+		{
+			foreach (Rule r in rules.ToArray())
+				if (r.next != null && r.state == name + "=" + value && awoken && isActiveAndEnabled)
+					Enter(r.next);
 		}
 
 		public int GetInteger(string name)
