@@ -127,12 +127,12 @@ public class BreakableObject : MonoBehaviour
                                         }
                                     }
                                 }
-                                else if (rb.transform.root.name == "EnemyGunner")
+                                else if (rb.transform.root.name.Contains("EnemyGunner"))
                                 {
                                     rb.transform.root.GetComponentInChildren<EnemyGunnerAI>().ApplyDamage(1000f, myTransform.position, myTransform.position, false);
                                     rb.AddExplosionForce(power, transform.position, radius, 3, ForceMode.Impulse);
                                 }
-                                else if (rb.transform.root.name == "EnemySniper")
+                                else if (rb.transform.root.name.Contains("EnemySniper"))
                                 {
                                     rb.transform.root.GetComponentInChildren<EnemySniperAI>().ApplyDamage(1000f, myTransform.position, myTransform.position, false);
                                     rb.AddExplosionForce(power, transform.position, radius, 3, ForceMode.Impulse);

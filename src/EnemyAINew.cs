@@ -518,7 +518,7 @@ public class EnemyAINew : MonoBehaviour
 
 							if (lastGrenadeTime >= grenadeConfig.throwTime) {
 								lastGrenadeTime = 0;
-								grenadeThrowScript.ThrowGrenade (target, grenadeConfig.damageRadius, grenadeConfig.damageRadius);
+								grenadeThrowScript.ThrowGrenade (target, grenadeConfig.damageRadius, grenadeConfig.damage);
 							}
 							else
 							{
@@ -646,7 +646,7 @@ public class EnemyAINew : MonoBehaviour
 
 							if (lastGrenadeTime >= grenadeConfig.throwTime) {
 								lastGrenadeTime = 0;
-								grenadeThrowScript.ThrowGrenade (target, grenadeConfig.damageRadius, grenadeConfig.damageRadius);
+								grenadeThrowScript.ThrowGrenade (target, grenadeConfig.damageRadius, grenadeConfig.damage);
 							}
 							else
 							{

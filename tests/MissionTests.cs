@@ -9,7 +9,7 @@ using Xunit;
 public class MissionTests
 {
 	// The host, in this process (as a new one: heroic mode, out of training), on a new data folder holding the prefs.
-	sealed class Mission : IDisposable
+	internal sealed class Mission : IDisposable
 	{
 		readonly Game game;
 		readonly TextWriter console = Console.Out;
@@ -69,17 +69,17 @@ public class MissionTests
 		}
 	}
 
-	static string Scene()
+	internal static string Scene()
 	{
 		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 	}
 
-	static T One<T>() where T : UnityEngine.Object
+	internal static T One<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	static GameObject Named(string name)
+	internal static GameObject Named(string name)
 	{
 		return UnityEngine.Host.Loop.Objects.First(g => g.name == name);
 	}

@@ -72,9 +72,14 @@ namespace UnityEngine
 			return Get<bool>(name);
 		}
 
+		// A transition on the parameter's value: setting it to a new value moves the Animator to the state named
+		// "<name>=<value>", when the host gave that state a rule.
 		public void SetInteger(string name, int value)
 		{
+			bool changed = GetInteger(name) != value;
 			parameters = parameters.SetItem(name, value);
+			if (changed && rules.Exists(r => r.state == name + "=" + value))
+				Enter(name + "=" + value);
 		}
 
 		public int GetInteger(string name)

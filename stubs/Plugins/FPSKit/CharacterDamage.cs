@@ -2,7 +2,8 @@
 // idle soldier on the player, and is kept on the soldier's EnemyAINew as a head or body hit with the time since the
 // first (its kill stats). Death (a hit too many, or Die) counts the kill for the HUD and the wave, gives the stats,
 // alerts the soldiers within their deathRange, stops the soldier's AI, gun and agent, and leaves the body to its
-// ragdoll (or under DeadBodies, removed after bodyStayTime).
+// ragdoll (or under DeadBodies, removed after bodyStayTime). It drops an ammo pick-up from the pool where it fell, taken
+// back after bodyStayTime.
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -61,6 +62,12 @@ public class CharacterDamage : MonoBehaviour
 			if (GameObject.FindWithTag("DeadBodies"))
 				transform.parent = GameObject.FindWithTag("DeadBodies").transform;
 			Destroy(gameObject, bodyStayTime);
+		}
+		GameObject ammo = AmmoPickupManager.Instance ? AmmoPickupManager.Instance.GetPickupFromPool() : null;
+		if (ammo)
+		{
+			ammo.transform.position = transform.position;
+			AmmoPickupManager.Instance.ReturnBulletToPool(ammo, bodyStayTime);
 		}
 		if (soldier && soldier.target)
 			soldier.DieStats();

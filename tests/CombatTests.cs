@@ -1,0 +1,341 @@
+// Enemies and combat in a running mission: gunners and snipers, head shots and the knife, enemy grenades, bazookas,
+// suicide bombers, cover, bodies and effects; then the damage rules they rest on.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static MissionTests;
+
+public class CombatTests
+{
+	static System.Collections.Generic.IEnumerable<GameObject> Loop() { return UnityEngine.Host.Loop.Objects; }
+
+	// The player's mouse turns the view onto a point: the turn, then the tilt.
+	static void Aim(Mission m, Vector3 point)
+	{
+		Transform cam = Camera.main.transform;
+		Vector3 to = point - cam.position;
+		Vector3 flat = new Vector3(to.x, 0f, to.z);
+		float pitch = cam.localEulerAngles.x > 180f ? cam.localEulerAngles.x - 360f : cam.localEulerAngles.x;
+		float speed = SensitivityManager.Instance.sensitivity;
+		float x = Vector3.SignedAngle(new Vector3(cam.forward.x, 0f, cam.forward.z), flat, Vector3.up) / speed;
+		float y = (pitch + Mathf.Atan2(to.y, flat.magnitude) * Mathf.Rad2Deg) / speed;
+		m.Do(FormattableString.Invariant($"axis Mouse X {x}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {y}"), "axis Mouse Y 0");
+	}
+
+	[Fact]
+	public void GunnerWakesInRangeFiresWithSpreadAlertsSoldiersAndDiesIntoTheCountsAndFadesAway()
+	{
+		using (Mission m = new Mission("k_PathwayToTunnel_Part2", "GamePlay6", 9, "M4", "autofire=0"))
+		{
+			m.Do("wait 3");
+			EnemyGunnerAI gunner = One<EnemyGunnerAI>();
+			EnemyAI soldier = One<EnemyAI>();
+			FPSPlayer player = One<FPSPlayer>();
+			// 44 m away, beyond its range, the gunner idles; a few steps closer it turns its fire on the player, its
+			// rounds strayed by its accuracy, and sends the stealthy soldier beside it (looking away) on him.
+			Assert.Equal(EnemyGunnerAI.EnemyState.Idle, gunner.enemyState);
+			m.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
+			Assert.Equal(EnemyGunnerAI.EnemyState.Attack, gunner.enemyState);
+			Assert.True(gunner.muzzle.activeSelf);
+			Assert.InRange(player.hitPoints, 1f, 99f);
+			Assert.Equal(1.25f, gunner.inAccuracyFactor, 3);
+			Assert.NotEqual(EnemyAI.EnemyState.Idle, soldier.enemyState);
+
+			// Shot down, it counts for the kills and the wave; its body goes to DeadBodies, its gun stays, and after
+			// five seconds the body fades for five more and is gone.
+			Aim(m, gunner.transform.position);
+			string killed = m.Do("click InputControl.FireDown", "wait 1", "click InputControl.FireUp", "screen");
+			Assert.Contains("killCounter: 1 / 3", killed);
+			Assert.Contains("Sound: dieSound", killed);
+			Assert.Equal(1, GameController.waveIndexCounter);
+			Assert.Equal("DeadBodies", gunner.gunnerBody.parent.name);
+			Assert.Null(gunner.gunBody.parent);
+			FadeOut body = One<FadeOut>();
+			m.Do("wait 7");
+			Assert.InRange(body.smRenderer.material.color.a, 0.1f, 0.9f);
+			m.Do("wait 3");
+			Assert.DoesNotContain(Loop(), g => g.name == "gunnerBody");
+		}
+	}
+
+	[Fact]
+	public void SniperShotInTheHeadCountsForItsObjectiveTheHeadKillsTheLongestShotAndThePopup()
+	{
+		using (Mission m = new Mission("k_SeaPortEnemySnipers", "GamePlay7", 29, "M4", "autofire=0", "soundfx=1"))
+		{
+			string fired = m.Until(() => One<FPSPlayer>().hitPoints < 100f);
+			EnemySniperAI sniper = One<EnemySniperAI>();
+			Assert.Equal(EnemySniperAI.EnemyState.Attack, sniper.enemyState);
+			Assert.Contains("Sound: firesnd", fired);
+
+			// Turned to it and aimed at its head, one round (doubled) kills it: the mission's count, a head kill, the
+			// distance of the shot and the head shot's points.
+			Aim(m, Named("SniperHead").transform.position);
+			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.3", "screen");
+			GameStatisticsManager stats = One<GameStatisticsManager>();
+			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
+			Assert.Contains("Sound: headShotAudio", killed);
+			Assert.Equal(1, stats.headKillsCurrentLevel);
+			Assert.Equal(15.5f, stats.longestShotDistanceCurrentLevel, 0);
+			Assert.Contains("killpointsHeadText: +", killed);
+			Assert.Equal(50, stats.killPointsCurrentLevel);
+			m.Do("wait 1");
+			Assert.False(Named("killPointsHeadObj").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void KnifeKillPlaysItsAnimationAndGivesThePlainKillPoints()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "Knife", "autofire=0"))
+		{
+			m.Do("set GameState.secondaryWeapon Knife", "key Q", "wait 3");
+			Animator knifeKill = One<CanvasBloodEffects>().knifeKillAnimator;
+			// Two metres from the guard, the knife up at his head.
+			m.Do("axis Vertical 1", "wait 2.13", "axis Vertical 0", "axis Mouse Y 14", "axis Mouse Y 0");
+			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "screen");
+			Assert.Equal(1, knifeKill.GetInteger("animState"));
+			Assert.Contains("killCounter: 1 / 3", killed);
+			Assert.Equal(0, One<GameStatisticsManager>().headKillsCurrentLevel);
+			Assert.Contains("killpointsText: +", killed);
+			m.Do("wait 1.2");
+			Assert.Equal(0, knifeKill.GetInteger("animState"));
+			Assert.Equal(25, One<GameStatisticsManager>().killPointsCurrentLevel);
+		}
+	}
+
+	[Fact]
+	public void CoverSoldierShootsFromItsCoverAndThrowsAGrenadeThatGoesOffAfterItsFuseWithinItsRadius()
+	{
+		using (Mission m = new Mission("k_SeaPortSecond", "GamePlay7", 26, "M4", "autofire=0", "soundfx=1"))
+		{
+			m.Until(() => One<EnemyAINew>() != null);
+			EnemyAINew soldier = One<EnemyAINew>();
+			FPSPlayer player = One<FPSPlayer>();
+			CoverParent crates = Named("Crates").GetComponent<CoverParent>();
+			// It takes the free cover point between it and the player, and shoots from it in bursts.
+			m.Until(() => soldier.enemyState == EnemyAINew.EnemyState.CoverShoot);
+			Assert.Same(crates, soldier.coverPoint);
+			Assert.True(crates.occupied);
+			m.Until(() => player.hitPoints < 100f);
+
+			// The player 15 m away, within its throwing window, it throws a grenade of its config's radius and damage.
+			string thrown = m.Until(() => One<GrenadeScript>() != null);
+			Assert.Contains("***Throwing Grenade***", thrown);
+			GrenadeScript grenade = One<GrenadeScript>();
+			Assert.Equal(5f, grenade.radius);
+			Assert.Equal(30f, grenade.damageMultiplier);
+			// It lands by the crates and goes off four seconds later: the soldier within its radius dies (freeing his
+			// cover), the player outside it is unhurt.
+			Assert.Contains("Sound: collideThudSound", m.Do("send Grenade(Clone) OnCollisionEnter Crate", "wait 3.5"));
+			float health = player.hitPoints;
+			string blast = m.Do("wait 0.5", "screen");
+			Assert.Contains("Sound: explosionSound", blast);
+			Assert.Contains("killCounter: 1 / 2", blast);
+			Assert.Equal(health, player.hitPoints);
+			Assert.False(crates.occupied);
+		}
+	}
+
+	[Fact]
+	public void BazookaSoldierFiresARocketThatBlowsUpOnContact()
+	{
+		using (Mission m = new Mission("k_SeaPortEnemyBazookas", "GamePlay7", 31, "M4", "autofire=0", "soundfx=1"))
+		{
+			m.Until(() => Loop().Any(g => g.name == "Rocket(Clone)"));
+			FPSPlayer player = One<FPSPlayer>();
+			Assert.Equal(100f, player.hitPoints);
+			// The rocket goes off at its contact (where it lies: the stand-in's bodies don't fly) and, the player
+			// within its reach, takes half his health.
+			string blast = m.Do("send Rocket(Clone) OnTriggerEnter Player", "wait 0.1");
+			Assert.Contains("Sound: explosionSound", blast);
+			Assert.Equal(50f, player.hitPoints);
+		}
+	}
+
+	[Fact]
+	public void SuicideBomberRunsAtThePlayerAndBlowsUpWhenItsTimerEnds()
+	{
+		using (Mission m = new Mission("k_CompoundDay_Bombers", "GamePlay3", 11, "M4", "autofire=0", "soundfx=1"))
+		{
+			m.Until(() => One<EnemyAI>() != null);
+			EnemyAI bomber = One<EnemyAI>();
+			FPSPlayer player = One<FPSPlayer>();
+			// It runs at the player, the HUD warning of it coming and then of its attack.
+			m.Do("wait 2.5");
+			Assert.InRange(Vector3.Distance(bomber.transform.position, player.transform.position), 1f, 3f);
+			Assert.True(Named("attackWarning").activeSelf);
+			Assert.Equal(100f, player.hitPoints);
+			// Its five seconds up, its vest goes off two metres from the player, who loses half his health; the
+			// bomber counts as killed and is gone once the blast is over.
+			string blast = m.Do("wait 2.5", "screen");
+			Assert.Contains("Sound: explosionSound", blast);
+			Assert.Contains("killCounter: 1 / 2", blast);
+			Assert.InRange(player.hitPoints, 45f, 55f);
+			m.Do("wait 3");
+			Assert.True(bomber == null);
+		}
+	}
+
+	[Fact]
+	public void BodiesFadeAwayAndTrailsAndAmmoPickupsGoBackToTheirPools()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=0"))
+		{
+			m.Do("wait 0.1");
+			// The pools are made at the start.
+			GameObject[] trails = BulletTrailManager.Instance.bulletTrailsPool;
+			GameObject[] pickups = AmmoPickupManager.Instance.ammoPickupPool;
+			// The soldier's rounds take trails from the pool.
+			m.Until(() => trails.Any(t => t.activeSelf));
+			EnemyAI soldier = One<EnemyAI>();
+			Vector3 fell = soldier.transform.position;
+			m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp");
+			// Killed, it falls as a ragdoll under DeadBodies and drops an ammo pick-up from the pool.
+			RagdollManager body = Named("DeadBodies").GetComponentInChildren<RagdollManager>();
+			Assert.True(body.isDead);
+			Assert.False(body.GetComponentInChildren<Rigidbody>().isKinematic);
+			GameObject pickup = Assert.Single(pickups, p => p.activeSelf);
+			Assert.Equal(fell, pickup.transform.position);
+			// Five seconds on, the pick-up is back in its pool and the body starts fading; ten more and it is gone.
+			m.Do("wait 5.1");
+			Assert.False(pickup.activeSelf);
+			Assert.True(body.isFading);
+			m.Do("wait 10");
+			Assert.True(body == null);
+			// The trails come back to the pool 1.5 s after their rounds.
+			m.Until(() => !trails.Any(t => t.activeSelf));
+		}
+	}
+
+	// A prop put into the running mission, as the level's art would hold it.
+	static T Prop<T>(string name, int layer, Vector3 at) where T : Component
+	{
+		GameObject go = new GameObject(name) { layer = layer };
+		go.transform.position = at;
+		go.AddComponent<BoxCollider>();
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void GunnerRoundsHurtWhatTheyStrikeByLayer()
+	{
+		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "M4", "autofire=0"))
+		{
+			FPSPlayer player = One<FPSPlayer>();
+			m.Until(() => player.hitPoints < 100f);
+			// Rounds strayed past the player on either side meet a barrel and a C4 bomb's charge.
+			Vector3 side = Vector3.Cross(Vector3.up, One<EnemyGunnerAI>().transform.position - player.transform.position).normalized;
+			BreakableObject barrel = Prop<BreakableObject>("Barrel", 19, player.transform.position + side);
+			barrel.flame = new GameObject("flame");
+			barrel.flame.SetActive(false);
+			BombScript bomb = new GameObject("Bomb").AddComponent<BombScript>();
+			bomb.enabled = false;
+			GameObject charge = Prop<BoxCollider>("Charge", 10, player.transform.position - side).gameObject;
+			charge.tag = "C4";
+			charge.transform.SetParent(bomb.transform, true);
+			m.Until(() => barrel.hitPoints < 150f && bomb.activated);
+			Assert.Equal(-1f, bomb.timerValue);
+			// A mine in their way goes off.
+			UnityEngine.Object.Destroy(barrel.gameObject);
+			MineExplosion mine = Prop<MineExplosion>("Mine", 19, player.transform.position + side);
+			m.Until(() => mine == null);
+			Assert.Equal(0f, player.hitPoints);
+		}
+	}
+
+	[Fact]
+	public void ExplodingBarrelKillsTheSpawnedGunnersAndSnipersNearIt()
+	{
+		// The spawned gunner's or sniper's name ends in "(Clone)"; the barrel's blast finds it all the same.
+		foreach (var (mission, scene, number, notice) in new[] { ("k_CompoundDay_Gunners", "GamePlay3", 10, "Dead Gunners 1/2"), ("k_SeaPortEnemySnipers", "GamePlay7", 29, "Snipers Killed 1/2") })
+			using (Mission m = new Mission(mission, scene, number, "M4", "autofire=0"))
+			{
+				m.Do("wait 0.1");
+				BreakableObject barrel = Prop<BreakableObject>("Barrel", 19, new Vector3(-4f, 0f, 12f));
+				barrel.flame = new GameObject("flame");
+				barrel.gameObject.AddComponent<MeshRenderer>();
+				barrel.gameObject.AddComponent<AudioSource>();
+				barrel.explosion = new GameObject("explosion");
+				m.Do("wait 0.1");
+				barrel.ApplyDamage(1000f);
+				Assert.Contains("NotificationText: " + notice, m.Do("wait 0.5", "screen"));
+			}
+	}
+
+	[Fact]
+	public void HeadShotDoublesTheDamageToItsSoldierGunnerOrSniper()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=0"))
+		{
+			m.Do("wait 0.1");
+			GameObject gunner = UnityEngine.Object.Instantiate(GameController.Instance.terrorists[5], new Vector3(20f, 0f, 60f), Quaternion.identity);
+			GameObject sniper = UnityEngine.Object.Instantiate(GameController.Instance.terrorists[6], new Vector3(-20f, 0f, 60f), Quaternion.identity);
+			m.Do("wait 0.1");
+			foreach (CharacterDamageHead head in UnityEngine.Object.FindObjectsOfType<CharacterDamageHead>())
+				head.ApplyDamage(30f, Vector3.forward, Vector3.zero);
+			Assert.Equal(40f, One<CharacterDamage>().hitPoints);
+			Assert.Equal(1, One<EnemyAI>().hitHeadShotCount);
+			Assert.Equal(40f, gunner.GetComponentInChildren<EnemyGunnerAI>().hitPoints);
+			Assert.Equal(1, gunner.GetComponentInChildren<EnemyGunnerAI>().hitHeadShotCount);
+			Assert.Equal(40f, sniper.GetComponentInChildren<EnemySniperAI>().hitPoints);
+		}
+	}
+
+	[Fact]
+	public void GrenadeHurtsByDistanceWithinItsRadiusOnly()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=0"))
+		{
+			m.Do("wait 0.1");
+			FPSPlayer player = One<FPSPlayer>();
+			CharacterDamage soldier = One<CharacterDamage>();
+			Transform spine = Named("Bip01_Spine2").transform;
+			// An enemy grenade 4 m from the player takes a quarter of his health; the soldier beyond its radius is
+			// untouched.
+			float health = player.hitPoints;
+			Explode(player.transform.position + new Vector3(4f, 0f, 0f), 0.5f);
+			m.Do("wait 0.03");
+			Assert.Equal(health - 25f, player.hitPoints, 1);
+			Assert.Equal(100f, soldier.hitPoints);
+			// Two metres from the soldier: its hit points over the distance, by the grenade's damage.
+			Explode(spine.position + new Vector3(2f, 0f, 0f), 0.5f);
+			m.Do("wait 0.03");
+			Assert.Equal(75f, soldier.hitPoints, 1);
+		}
+	}
+
+	// An enemy grenade of radius 5 armed where it lies, its fuse run out.
+	static void Explode(Vector3 at, float damage)
+	{
+		GrenadeScript grenade = UnityEngine.Object.Instantiate(One<GrenadeThrow>().GrenadeObject, at, Quaternion.identity).GetComponent<GrenadeScript>();
+		grenade.radius = 5f;
+		grenade.isEnemyGrenade = true;
+		grenade.damageMultiplier = damage;
+		grenade.isTrigger = true;
+		grenade.explodeTimer = 0f;
+	}
+
+	[Fact]
+	public void CoverPointsHandedOutAreTheNearestFreeOnesInRange()
+	{
+		using (Mission m = new Mission("k_SeaPortEnemySnipers", "GamePlay7", 29, "M4", "autofire=0"))
+		{
+			m.Do("wait 0.1");
+			CoverPointsManager covers = CoverPointsManager.Instance;
+			CoverParent crates = Named("Crates").GetComponent<CoverParent>();
+			Vector3 soldier = new Vector3(-4f, 0f, 20f), player = Vector3.zero;
+			CoverParent nearer = Prop<CoverParent>("Nearer", 0, new Vector3(-4f, 0f, 17f));
+			covers.coverPoints.Add(nearer);
+			m.Do("wait 0.1");
+			Assert.Same(nearer, covers.CoverValidAndAvailable(soldier, player, 25f));
+			// Taken, the next one; none within a range that doesn't reach them; freed, the nearer one again.
+			nearer.OccupyCoverPoint(player);
+			Assert.Same(crates, covers.CoverValidAndAvailable(soldier, player, 25f));
+			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 10f));
+			nearer.ReleaseCoverPoint();
+			Assert.Same(nearer, covers.CoverValidAndAvailable(soldier, player, 25f));
+		}
+	}
+}
