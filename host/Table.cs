@@ -23,6 +23,7 @@ public class Table
 	{
 		assemblies = new[] { typeof(Table).Assembly, Assembly.Load("Program"), typeof(GameObject).Assembly };
 		List<string> current = null;
+		List<string> bundleScenes = new List<string>();
 		foreach (string raw in files.SelectMany(File.ReadAllLines))
 		{
 			string line = raw.TrimEnd();
@@ -36,6 +37,8 @@ public class Table
 				SceneOrder.Add(name);
 				scenes[name] = current = new List<string>();
 			}
+			else if (words[0] == "bundle" && line == trimmed)
+				bundleScenes.Add(trimmed.Substring(7));
 			else if (words[0] == "prefab" && line == trimmed)
 				prefabSources[trimmed.Substring(7)] = current = new List<string>();
 			else if (words[0] == "field" && line == trimmed)
@@ -45,7 +48,8 @@ public class Table
 			else
 				current.Add(line);
 		}
-		Loop.BuildScenes = SceneOrder.ToArray();
+		Loop.BuildScenes = SceneOrder.Except(bundleScenes).ToArray();
+		Loop.BundleScenes = bundleScenes.ToArray();
 		Loop.SceneBuilder = BuildScene;
 		Loop.FieldSource = FieldValue;
 		Resources.Prefab = Prefab;

@@ -301,6 +301,8 @@ public class LevelManager : MonoBehaviour
             PlayerPrefs.SetInt ("currentLevel", n);
 			Debug.Log ("Current Mission = " + GameState.GetInstance.currentMission);
 			StartCoroutine (LoadRoutine (n));
+		} else {
+			DownloadScene (missionNum);
 		}
 	}
 
@@ -492,7 +494,7 @@ public class LevelManager : MonoBehaviour
 	{
 		downloadPanel.SetActive (false);
 
-		PlayLevel (missionsCompleted);
+		PlayLevel (lastSelectedMission);
 	}
     
 	public void CloseDownloadPanelButton() {

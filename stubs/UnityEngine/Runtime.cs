@@ -226,6 +226,12 @@ namespace UnityEngine
 			SceneManagement.SceneManager.LoadScene(name);
 		}
 
+		// A scene loads when it is in the build settings or a loaded asset bundle holds it.
+		public static bool CanStreamedLevelBeLoaded(string levelName)
+		{
+			return Array.IndexOf(Host.Loop.BuildScenes, levelName) >= 0 || AssetBundle.HoldsScene(levelName);
+		}
+
 		public static void LoadLevel(int index)
 		{
 			SceneManagement.SceneManager.LoadScene(index);
@@ -580,8 +586,15 @@ namespace UnityEngine.SceneManagement
 			return active;
 		}
 
+		// A scene that comes in an asset bundle loads only while its bundle is loaded; else the engine's error, and the
+		// current scene stays.
 		public static void LoadScene(string sceneName)
 		{
+			if (Array.IndexOf(Loop.BundleScenes, sceneName) >= 0 && !Application.CanStreamedLevelBeLoaded(sceneName))
+			{
+				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+				return;
+			}
 			Loop.RequestScene(sceneName);
 		}
 

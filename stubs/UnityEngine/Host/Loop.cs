@@ -28,6 +28,8 @@ namespace UnityEngine.Host
 		// The host's table: builds a scene's root objects by name (false when it has no such scene).
 		public static Func<string, bool> SceneBuilder;
 		public static string[] BuildScenes = new string[0];
+		// The host's table: the scenes that come in asset bundles, not in the build.
+		public static string[] BundleScenes = new string[0];
 		// The host's table: which object a serialized field holds, when a job needs more than a blank object.
 		public static Func<Component, FieldInfo, object> FieldSource;
 
