@@ -302,6 +302,7 @@ public class LevelManager : MonoBehaviour
 			Debug.Log ("Current Mission = " + GameState.GetInstance.currentMission);
 			StartCoroutine (LoadRoutine (n));
 		} else {
+			GameState.GetInstance.currentMission = (GameState.AllMissions) missionNum;
 			DownloadScene (missionNum);
 		}
 	}
@@ -497,7 +498,7 @@ public class LevelManager : MonoBehaviour
 	{
 		downloadPanel.SetActive (false);
 
-		PlayLevel (lastSelectedMission);
+		PlayLevel ((int)GameState.GetInstance.currentMission);
 	}
     
 	public void CloseDownloadPanelButton() {
