@@ -25,7 +25,7 @@ public class DownloadTests
 		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage", "firstTimeLoaded" }
 			.Concat(Enumerable.Range(1, 10).Select(n => "rewardsHeroic" + n)).Select(k => k + "\tint\t" + (k.StartsWith("first") ? 1 : 3)));
 		string down = Play.RunIn(data, Menu.Concat(new[] { Seaport, "screen", "click LevelManager.CloseDownloadPanelButton", Seaport, "screen" }).ToArray());
-		Assert.Equal(2, Count(down, "errorText: Download Error: "));
+		Assert.Equal(2, Count(down, "downloadErrorText: Download Error: "));
 		Assert.Equal(2, Count(down, "JSON QUERY PARAMETERS = Android/gameplay7scene.unity3d"));
 		Assert.DoesNotContain("downloadText:", down);
 		using (new Server())
