@@ -65,7 +65,8 @@ public class Game
 				Frames(1);
 				break;
 			case "load":
-				SceneManager.LoadScene(rest);
+				// As the editor opens a scene: one that comes in an asset bundle too.
+				Loop.RequestScene(rest);
 				Frames(1);
 				break;
 			case "set":
