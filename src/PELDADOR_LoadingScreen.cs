@@ -1,6 +1,6 @@
 /*
  * On start, loads the scene whose name GameState gives for the current mission or, with
- * testBundleLocal and that scene not in the build, takes the copy path below; while enabled
+ * testBundleLocal, takes the copy path below when that scene is not in the build; while enabled
  * it listens to LoadLocalGame's events. When both bundles report ready it waits half a second and
  * opens the first scene inside the scene bundle. Its copy path walks a list of bundle names,
  * copies each missing one from streaming assets into persistent storage, and finishes by calling

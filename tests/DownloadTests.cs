@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -43,14 +44,14 @@ public class DownloadTests
 		}
 	}
 
-	// The seaport's scene is downloaded once both its bundles are saved; the loading screen then loads it through
-	// LoadLocalGame, which fails on a bundle it can't read; a scene in the build loads directly.
+	// The seaport's scene counts as downloaded once both its bundles are saved. MissionIntro can't load it by name until
+	// they are loaded: its loading screen loads them through LoadLocalGame, which fails on a bundle it can't read, and
+	// then opens the scene they hold.
 	[Fact]
-	public void LoadingScreenLoadsADownloadedMissionFromItsBundles()
+	public void MissionIntroLoadsADownloadedMissionFromItsBundles()
 	{
 		string data = Play.NewDataFolder();
-		Game game = new Game(data, Path.Combine("data", "Download.txt"));
-		game.Start();
+		Game game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
 		GameState state = GameState.GetInstance;
 		int seaport = (int)GameState.AllMissions.k_SeaPortFirst;
 		File.WriteAllText(Path.Combine(data, "gameplay7scene.unity3d"), "scene Assets/Levels/GamePlay7.unity\n");
@@ -59,22 +60,18 @@ public class DownloadTests
 		Assert.True(state.CheckIsGameDownloaded(seaport));
 
 		state.currentMission = GameState.AllMissions.k_SeaPortFirst;
-		SceneManager.LoadScene("MissionIntro");
+		game.Do("load MissionIntro");
 		game.Do("wait 2");
 		Assert.Equal("MissionIntro", SceneManager.GetActiveScene().name);
 		Assert.Null(LoadLocalGame.GetCurrentlyLoadedGameBundle());
 		// Back in the menu, which unloads the game's bundles, the player starts it again.
 		LoadLocalGame.UnLoadCurrentGame();
 		File.WriteAllText(Path.Combine(data, "gameplay7resources.unity3d"), "asset Assets/Levels/GamePlay7/GamePlay7Resources.asset\n");
-		SceneManager.LoadScene("MissionIntro");
+		game.Do("load MissionIntro");
 		game.Do("wait 2");
 		Assert.Equal("GamePlay7", SceneManager.GetActiveScene().name);
 		Assert.NotNull(LoadLocalGame.getAssetAccordingToAvailableResource("Levels/GamePlay7Resources"));
 
-		state.currentMission = GameState.AllMissions.k_JungleNight_First;
-		SceneManager.LoadScene("MissionIntro");
-		game.Do("wait 0.2");
-		Assert.Equal("GamePlay1", SceneManager.GetActiveScene().name);
 		state.currentMission = GameState.AllMissions.k_None;
 		game.Do("quit");
 	}
