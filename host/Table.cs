@@ -139,9 +139,9 @@ public class Table
 	}
 
 	// "field [object/]Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of
-	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names); several values make
-	// an array or a list, a single value (a text) may have spaces. With an object name first, only that object's
-	// component; that line comes first.
+	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names, a struct's values
+	// joined by commas); several values make an array or a list, a single value (a text) may have spaces. With an object
+	// name first, only that object's component; that line comes first.
 	object FieldValue(Component holder, FieldInfo field)
 	{
 		string key = holder.GetType().Name + "." + field.Name;
@@ -167,6 +167,15 @@ public class Table
 
 	object Value(string v, Type type)
 	{
+		// A plain struct: its fields' values in order, joined by commas.
+		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && type != typeof(decimal))
+		{
+			object s = Activator.CreateInstance(type);
+			string[] parts = v.Split(',');
+			for (int i = 0; i < parts.Length; i++)
+				type.GetFields()[i].SetValue(s, Value(parts[i], type.GetFields()[i].FieldType));
+			return s;
+		}
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
 		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))

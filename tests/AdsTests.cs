@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -149,39 +150,87 @@ public class AdsTests : IDisposable
 		Assert.Equal(new[] { false, false, true, false }, shown());
 	}
 
-	[Fact]
-	public void PaidPurchaseIsRefusedByTheReceiptCheckAndGrantsNothing()
+	// A returning player's data folder with saved PlayerPrefs ("key = int").
+	static string Saved(params string[] prefs)
 	{
-		GameStatisticsManager stats = Make("Managers", typeof(GameStatisticsManager)).GetComponent<GameStatisticsManager>();
-		// The store the last IAP set up outlives it (a static); this one sets up its own.
+		string data = Play.NewDataFolder();
+		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 10", "StatstotalCash = 100" }
+			.Concat(prefs).Select(p => p.Replace(" = ", "\tint\t")));
+		return data;
+	}
+
+	static string[] Screens(string output)
+	{
+		return output.Split("scene: ").Skip(1).ToArray();
+	}
+
+	[Fact]
+	public void RewardedAdsInTheMenuGiveMedalsCashAndTheNextMission()
+	{
+		string output = Play.RunIn(Saved(), "wait 4", "click IAP.ShowIAPMenu", "screen", "click FreeMedals.WatchAd", "screen", "wait 3.1", "screen",
+			"click FreeCash.WatchAd", "wait 3.1", "key Escape", "click GUIManager.ShowMapGui", "wait 1", "click LevelManager.SelectChapter 0", "screen",
+			"click GUIManager.WatchVideoForMission", "wait 1", "screen", "prefs");
+		string[] s = Screens(output);
+		Assert.Contains("FreeMedalsQuantity: +5", s[0]);
+		Assert.Contains("FreeCashQuantity: +250", s[0]);
+		Assert.Contains("rewardText: Medals +5", s[1]);
+		// The popup hides itself after 3 s.
+		Assert.DoesNotContain("rewardText", s[2]);
+		Assert.Contains("medalLabel: 15", s[2]);
+		Assert.Contains("WatchVideoLabel: Watch a video to unlock the next mission", s[3]);
+		Assert.Contains("missionTitle: Captives\nmissionTitle", s[3]);
+		Assert.Contains("missionTitle: Captives\nmissionDescription", s[4]);
+		Assert.Contains("StatstotalMedals = 15", output);
+		Assert.Contains("StatstotalCash = 350", output);
+		Assert.Contains("MissionsCompleted = 1", output);
+	}
+
+	[Fact]
+	public void StoreListsProductsAndOwnedFlagsAndAnswersAPurchaseUnpaid()
+	{
+		string output = Play.RunIn(Saved("NoAds = 1", "MissionsCompletedLegendary = 7"), "wait 4", "click IAP.ShowIAPMenu", "screen",
+			"click IAP.PurchaseItemButton com.dorradexgames.battlefield.noads", "click IAP.PurchaseItemButton com.dorradex.games.starterpack", "screen", "prefs");
+		string[] s = Screens(output);
+		Assert.Contains("MedalsSmall: 45 Medals", s[0]);
+		Assert.Contains("starterPackBtn: Starter Pack", s[0]);
+		Assert.Contains("missionsPurchased: Owned", s[0]);
+		Assert.Contains("adsPurchased: Owned", s[0]);
+		Assert.DoesNotContain("Purchase failed", s[0]);
+		// Ads already removed: no second purchase. The starter pack's payment is declined.
+		Assert.DoesNotContain("'com.dorradexgames.battlefield.noads'", output);
+		Assert.Contains("Product: 'com.dorradex.games.starterpack', PurchaseFailureReason: PaymentDeclined", output);
+		Assert.Contains("purchaseFailedObj: Purchase failed", s[1]);
+		Assert.DoesNotContain("StarterPack", s[1]);
+		Assert.Contains("StatstotalMedals = 10", s[1]);
+	}
+
+	[Fact]
+	public void PaidPurchaseRunsProcessPurchaseAndTheReceiptCheckRefusesIt()
+	{
+		// The store an earlier IAP set up outlives it (a static); this run sets up its own.
 		typeof(IAP).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		IAP iap = null;
-		Loop.Build(false, () =>
-		{
-			iap = new GameObject("IAP").AddComponent<IAP>();
-			iap.inAppProducts = new[] { new IAP.StoreItem { productID = "com.dorradex.games.medals.small", type = ProductType.Consumable } };
-		});
-		Loop.Step();
-		iap.purchaseFailedObj.SetActive(false);
-		iap.purchaseSuccessfulObj.SetActive(false);
-		int medals = stats.totalMedals;
-		System.IO.StringWriter log = new System.IO.StringWriter();
-		System.IO.TextWriter stdout = Console.Out;
+		Game game = new Game(Saved("Grenades = 2"), Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
 		Console.SetOut(log);
 		StandardPurchasingModule.Paid = id => true;
 		try
 		{
-			iap.PurchaseItemButton("com.dorradex.games.medals.small");
+			game.Start();
+			foreach (string c in new[] { "wait 4", "click IAP.ShowIAPMenu", "click IAP.PurchaseItemButton com.dorradex.games.starterpack", "screen", "prefs", "quit" })
+				game.Do(c);
 		}
 		finally
 		{
 			StandardPurchasingModule.Paid = null;
 			Console.SetOut(stdout);
 		}
-		Assert.Contains("Invalid receipt, not unlocking content", log.ToString());
-		Assert.True(iap.purchaseFailedObj.activeSelf);
-		Assert.False(iap.purchaseSuccessfulObj.activeSelf);
-		Assert.Equal(medals, stats.totalMedals);
-		Assert.Equal(medals, PlayerPrefs.GetInt("StatstotalMedals"));
+		string output = log.ToString();
+		Assert.Contains("Invalid receipt, not unlocking content", output);
+		Assert.Contains("purchaseFailedObj: Purchase failed", output);
+		Assert.DoesNotContain("Purchase successful", output);
+		Assert.DoesNotContain("StarterPack", output);
+		Assert.Contains("StatstotalMedals = 10", output);
+		Assert.Contains("Grenades = 2", output);
 	}
 }
