@@ -22,6 +22,7 @@ public class AdsTests : IDisposable
 		Loop.Reset();
 		Time.timeScale = 1f;
 		GameState.GetInstance.currentMission = GameState.AllMissions.nothing;
+		AdButton.timerAdWatched = false;
 	}
 
 	// An object made as a scene would hold it: its serialized fields wired before it wakes.
@@ -37,61 +38,62 @@ public class AdsTests : IDisposable
 		return go;
 	}
 
-	static void Wait(float seconds)
-	{
-		for (float t = 0f; t < seconds; t += Loop.FrameTime)
-			Loop.Step();
-	}
-
 	static void Watch(GameState.AdRewardType type, int quantity)
 	{
 		AdsManagerRG.Instance.UnityShowRewardedAd(type, "rewardedVideo", quantity);
 		Loop.Step();
 	}
 
+	// The rewards the missions' HUD buttons give that the start command's tests don't reach (the hostage and bomb
+	// missions' timers come with their issue): through AdsManagerRG's grant path, in a mission's objects made here.
 	[Fact]
 	public void InGameRewardsGoToTheRunningMission()
 	{
 		GameState.GetInstance.currentMission = GameState.AllMissions.k_JungleNight_First;
-		GameState.GetInstance.primaryWeapon = GameState.AllGuns.M1911;
-		PlayerPrefs.SetInt("currentLevel", 3);
-		GameStatisticsManager stats = Make("Managers", typeof(GameStatisticsManager), typeof(AdsManagerRG)).GetComponent<GameStatisticsManager>();
-		stats.missionCashOnSuccess = new[] { 65, 70, 75 };
+		Make("Managers", typeof(GameStatisticsManager), typeof(AdsManagerRG));
 		AdRewardPopup popup = Make("AdRewardPopup", typeof(AudioSource), typeof(AdRewardPopup)).GetComponent<AdRewardPopup>();
 		GUIManagerInGame gui = Make("GUIManagerInGame", typeof(AudioSource), typeof(GUIManagerInGame)).GetComponent<GUIManagerInGame>();
 		gui.enabled = false;
 		GameObject player = Make("Player", typeof(FPSPlayer));
 		player.tag = "Player";
-		FPSPlayer fps = player.GetComponent<FPSPlayer>();
 		gui.playerObj = player;
-		WeaponBehavior gun = Make("Weapons", typeof(PlayerWeapons)).GetComponent<PlayerWeapons>().weaponOrder[(int)GameState.AllGuns.M1911].GetComponent<WeaponBehavior>();
-		GameState.GetInstance.currentWeapon = GameState.AllGuns.M1911;
+		FPSPlayer fps = player.GetComponent<FPSPlayer>();
 		Loop.Step();
-		int grenades = PlayerPrefs.GetInt("Grenades"), armor = PlayerPrefs.GetInt("HasArmor"), cash = stats.totalCash;
+		int grenades = PlayerPrefs.GetInt("Grenades"), armor = PlayerPrefs.GetInt("HasArmor");
 
 		Watch(GameState.AdRewardType.grenade_buy, 2);
 		Assert.Equal(grenades + 2, PlayerPrefs.GetInt("Grenades"));
 		Assert.Equal("Grenade +2", popup.rewardText.text);
 		Watch(GameState.AdRewardType.armor_buy, 2);
 		Assert.Equal(armor + 2, PlayerPrefs.GetInt("HasArmor"));
-		Watch(GameState.AdRewardType.armor_equip, 1);
-		Assert.True(fps.armorPoints > 0f);
-		// additional_cash: a share (in %) of the mission's success cash, added to what the end screen counts.
-		gui.randomCash = 75;
-		Watch(GameState.AdRewardType.additional_cash, 40);
-		Assert.Equal(cash + 30, stats.totalCash);
-		Assert.Equal("105", gui.totalCahsOnSuccessText.text);
+		Assert.Equal("Armor +2", popup.rewardText.text);
 		// hp_refill: a share (in %) of the mission's player health.
 		fps.hitPoints = fps.maximumHitPoints / 2f;
 		Watch(GameState.AdRewardType.hp_refill, 25);
 		Assert.Equal(fps.maximumHitPoints * 0.75f, fps.hitPoints, 0);
 		Assert.Equal("Health +25%", popup.rewardText.text);
-		gun.ammo = 0;
-		gun.bulletsLeft = 1;
-		Watch(GameState.AdRewardType.ammo_refill, 25);
-		Assert.Equal(25, gun.ammo);
-		Assert.Equal(gun.bulletsPerClip, gun.bulletsLeft);
-		Assert.Equal("Ammo +25", popup.rewardText.text);
+
+		// timer_refill: time for the running countdown, only in a mission that has one.
+		Watch(GameState.AdRewardType.timer_refill, 15);
+		Assert.Equal("Health +25%", popup.rewardText.text);
+		Assert.False(AdButton.timerAdWatched);
+		GameState.GetInstance.currentMission = GameState.AllMissions.k_TunnelBombs;
+		Make("GameController", typeof(GameController)).GetComponent<GameController>().missionBegun = true;
+		BombScript bomb = null;
+		Loop.Build(false, () =>
+		{
+			GameObject wave = new GameObject("Wave");
+			bomb = new GameObject("Bomb").AddComponent<BombScript>();
+			bomb.transform.SetParent(wave.transform);
+			new GameObject("BombManager").AddComponent<BombManager>().bombWaves = new[] { wave };
+		});
+		BombManager.Instance.currentWave = 0;
+		bomb.activated = true;
+		bomb.timerValue = 10f;
+		Watch(GameState.AdRewardType.timer_refill, 15);
+		Assert.Equal(25f, bomb.timerValue);
+		Assert.Equal("Time +15", popup.rewardText.text);
+		Assert.True(AdButton.timerAdWatched);
 	}
 
 	static AdButton Button(GameState.AdRewardType type, int quantity)
@@ -183,6 +185,50 @@ public class AdsTests : IDisposable
 		Assert.Contains("StatstotalMedals = 15", output);
 		Assert.Contains("StatstotalCash = 350", output);
 		Assert.Contains("MissionsCompleted = 1", output);
+	}
+
+	// A mission started as the menu leaves it: the mission and the gun chosen, its scene loaded.
+	static string[] Mission(params string[] commands)
+	{
+		return new[] { "set GameState.currentMission k_JungleDay_Easy", "set GameState.primaryWeapon M4", "load GamePlay4" }.Concat(commands).ToArray();
+	}
+
+	[Fact]
+	public void RewardedAdsInAMissionRefillAndArmThePlayerWhilePlayWaits()
+	{
+		string output = Play.RunIn(Saved("currentLevel = 1", "autofire = 0"), Mission("wait 4", "screen", "click AmmoAd.WatchAd", "screen", "wait 2", "screen",
+			"click AdRewardPopup.HidePopup", "click armorHUDAdButton.WatchAd", "wait 0.5", "screen", "prefs"));
+		string[] s = Screens(output);
+		// The HUD offers ammo first, and an armor while none is owned.
+		Assert.Contains("ammoCounter: 30 / 120", s[0]);
+		Assert.Contains("AmmoAdQuantity: +25", s[0]);
+		Assert.Contains("ArmorHUDAdQuantity: +1", s[0]);
+		// The popup stops the game until the player closes it.
+		Assert.Contains("rewardText: Ammo +25\n", s[1]);
+		Assert.Contains(s[1].Split('\n').First(l => l.StartsWith("levelTimeText")) + "\n", s[2]);
+		Assert.Contains("rewardText: Ammo +25\n", s[2]);
+		Assert.Contains("ammoCounter: 30 / 145", s[3]);
+		Assert.DoesNotContain("rewardText", s[3]);
+		// The armor is put on at once.
+		Assert.DoesNotContain("ArmorHUDAdQuantity", s[3]);
+		Assert.Contains("HasArmor = 0", s[3]);
+	}
+
+	[Fact]
+	public void AWinShowsAnInterstitialUnlessAdsAreRemovedAndOffersExtraCash()
+	{
+		string output = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1"), Mission("wait 12", "click ExtraCashAd.WatchAd", "screen", "wait 3.1", "screen", "prefs"));
+		string[] s = Screens(output);
+		Assert.Contains("Ad played: video", output);
+		// Half the mission's 65 cash again.
+		Assert.Contains("ExtraCashAdQuantity: +50%", s[0]);
+		Assert.Contains("rewardText: Cash +32", s[0]);
+		Assert.Contains("totalCahsOnSuccessText: 97", s[0]);
+		Assert.DoesNotContain("rewardText", s[1]);
+		Assert.Contains("StatstotalCash = 197", s[1]);
+		string noAds = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1", "NoAds = 1"), Mission("wait 12", "prefs"));
+		Assert.Contains("missionsSucceeded = 1", noAds);
+		Assert.DoesNotContain("Ad played", noAds);
 	}
 
 	[Fact]
