@@ -307,6 +307,7 @@ public class GetLeaderboardWebService : MonoBehaviour {
 	}
 
 	public void LegendaryClicked(){
+		gameModeString = GameState.GameMode.Legendary.ToString();
 		HeroicSelected.SetActive (false);
 		Heroic.SetActive (true);
 		LegendarySelected.SetActive (true);

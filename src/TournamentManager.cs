@@ -105,6 +105,8 @@ public class TournamentManager : MonoBehaviour {
         TournamentServices.registerUserFailed -= OnRegisterUserFailed;
         TournamentServices.getScoresComplete -= OnGetScoresComplete;
         TournamentServices.getScoresFailed -= OnGetScoresFailed;
+        TournamentServices.getScoresDummyComplete -= OnGetScoresDummyComplete;
+        TournamentServices.getScoresDummyFailed -= OnGetScoresDummyFailed;
         TournamentServices.pushScoresComplete -= OnPushScoresComplete;
         TournamentServices.pushScoresFailed -= OnPushScoresFailed;
         TournamentServices.updateUserComplete -= OnUpdateUserComplete;
@@ -850,7 +852,7 @@ public class TournamentManager : MonoBehaviour {
             }
             userEntry.PopulateTextItems(pScore["rank"].ToString(), pScore["user_name"].ToString(), pointsValue);
 			int userRank = (int)pScore ["rank"]-1;
-            if (!tActive && userRank < GetNumberOfPeopleToReward() + 1 && PlayerPrefs.GetInt(rewardClaimedFor + tID + flag, 0) == 0)
+            if (!tActive && userRank < GetNumberOfPeopleToReward() && PlayerPrefs.GetInt(rewardClaimedFor + tID + flag, 0) == 0)
             {
 				if (userRank < rewardValueList.Count) {
 					rewardValue = rewardValueList[userRank];
@@ -962,7 +964,7 @@ public class TournamentManager : MonoBehaviour {
 
     private void OnUpdateUserComplete(string responce)
     {
-		PlayerPrefs.SetInt(rewardClaimedFor+tID,1);
+		PlayerPrefs.SetInt(rewardClaimedFor+tID+flag,1);
 		PlayerPrefs.Save ();
 		CloseRewardPopup ();
     }

@@ -1,7 +1,8 @@
 // Stand-in for the game's web services, on 127.0.0.1:<port>: the leaderboard, the endless-mode tournaments, the
 // mission bundle downloads and the cinema booking service. State lives in memory; the tournaments, the booking
 // data and the thumbnail come from the Data folder beside the program (or the folder named after the port).
-// Dates in the data are seconds (tournaments) or days (shows) from the server's start.
+// The leaderboard starts with the players of leaderboard.json, if any. Dates in the data are seconds (tournaments) or days
+// (shows) from the server's start.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -75,6 +76,15 @@ static class Program
 	static void Main(string[] args)
 	{
 		string dir = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "Data");
+		string players = Path.Combine(dir, "leaderboard.json");
+		foreach (KeyValuePair<string, JsonNode> mode in File.Exists(players) ? JsonNode.Parse(File.ReadAllText(players)).AsObject() : new JsonObject())
+			foreach (JsonObject p in mode.Value.AsArray())
+			{
+				NameValueCollection q = new NameValueCollection { { "gameMode", mode.Key } };
+				foreach (KeyValuePair<string, JsonNode> k in p)
+					q[k.Key] = k.Value.ToString();
+				AddLeaderBoard(q);
+			}
 		tournamentData = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "tournaments.json"))).AsObject();
 		foreach (JsonObject t in tournamentData["tournaments"].AsArray())
 		{
@@ -301,7 +311,10 @@ static class Program
 		return new JsonObject { ["status"] = "registered" };
 	}
 
-	// The game sends its running totals for the tournament, so each stored total only grows.
+	// The scores are added to the player's entry as the game keeps them: each push carries the player's running totals
+	// for the tournament (GameStatisticsManager adds each endless game to them; the longest shot is the best one), and
+	// registration pushes zeros. So an entry keeps the larger of its total and the pushed one: summing the pushes would
+	// count every earlier game again, and taking the last push would let registration's zeros wipe the totals.
 	static object PushStats(NameValueCollection q)
 	{
 		Entry e = Player(Running(q), Text(q, "userId"));
