@@ -1,6 +1,7 @@
 // The leaderboard's and the tournaments' jobs (issue 7), typed into the start command with the stand-in servers
 // running, and the rules they rest on.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -96,9 +97,9 @@ public class LeaderboardTests
 				"click TournamentManager.SwitchList 1", "wait 1", "screen", "click TournamentManager.SwitchList 2", "wait 1", "screen"));
 			Assert.Matches("tournamentButtonTitle: Endless Strike Week\ntournamentButtonTimer: 06:23:5\\d:\\d\\d\n", s[0]);
 			// The countdown runs while the popup is open.
-			int left = int.Parse(Regex.Match(s[0], "tournamentButtonTimer: 06:23:(\\d\\d):(\\d\\d)").Result("$1$2"));
+			Func<string, string, TimeSpan> timer = (text, name) => TimeSpan.ParseExact(Regex.Match(text, name + ": (\\S+)").Groups[1].Value, "dd\\:hh\\:mm\\:ss", CultureInfo.InvariantCulture);
 			Assert.Matches("tournamentPanelTitle: Endless Strike Week\ntournamentPanelTimer: 06:23:5\\d:\\d\\d\ntournamentRewards: 500,300,100\nParticipateLabel: Participate", s[1]);
-			Assert.InRange(left - int.Parse(Regex.Match(s[1], "tournamentPanelTimer: 06:23:(\\d\\d):(\\d\\d)").Result("$1$2")), 10, 11);
+			Assert.InRange((timer(s[0], "tournamentButtonTimer") - timer(s[1], "tournamentPanelTimer")).TotalSeconds, 10, 11);
 			Assert.Contains("TournamentLoginLabel: Enter your name", s[2]);
 			// Registered, pushed and shown by kills, time played and points.
 			Assert.Contains("ResgisterUserForTournament RESPONCE = {\"status\":\"registered\"}", s[2]);
