@@ -86,6 +86,7 @@ public class LeaderboardTests
 			}
 		}
 	}
+
 	[Fact]
 	public void TournamentRunsFromTheMenuButtonToTheBoardAndAFinishedOnePaysTheTopPlayersOnce()
 	{
