@@ -17,11 +17,12 @@ public class LeaderboardTests
 		return output.Split("scene: ").Skip(1).ToArray();
 	}
 
-	// A data folder as earlier runs left it: a returning player's saved PlayerPrefs.
+	// A data folder as earlier runs left it: a returning player's saved PlayerPrefs ("key = 1", "key = \"text\"").
 	static string Saved(params string[] prefs)
 	{
 		string data = Play.NewDataFolder();
-		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage\tint\t1", "firstTimeLoaded\tint\t1", "StatstotalMedals\tint\t40" }.Concat(prefs));
+		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 40" }.Concat(prefs)
+			.Select(p => p.Split(" = ")).Select(p => p[0] + (p[1].StartsWith("\"") ? "\tstring\t" + p[1].Trim('"') : "\tint\t" + p[1])));
 		return data;
 	}
 
@@ -39,16 +40,20 @@ public class LeaderboardTests
 	}
 
 	[Fact]
-	public void GlobalLeaderboardShowsEachListInBothModesAndAFinishedMissionsStats()
+	public void GlobalLeaderboardShowsEachListInBothModesAndAWonMissionsStats()
 	{
 		using (new Server())
 		{
-			string data = Saved();
-			string[] s = Screens(Play.RunIn(data, "wait 4", "click GUIManager.LeaderBoardButton", "screen",
+			// Past the training, with the M4 bought and chosen and autofire on.
+			string[] s = Screens(Play.RunIn(Saved("ShopTutorial = 1", "TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1",
+				"WeaponPurchasedM4 = 1", "WeaponLevelM4 = 1", "primaryWeaponGun = 5"), "wait 4", "click GUIManager.LeaderBoardButton", "screen",
 				"click leaderboardNameField.set_text Ace", "click GooglePlayServicesManager.LoginLeaderboardPressedFromMenu", "wait 1", "screen",
 				"click GetLeaderboardWebService.SwitchList 1", "wait 1", "screen", "click GetLeaderboardWebService.SwitchList 2", "wait 1", "screen",
 				"click GetLeaderboardWebService.SwitchList 3", "wait 1", "screen", "click GetLeaderboardWebService.SwitchList 4", "wait 1", "screen",
-				"click GetLeaderboardWebService.SwitchList 5", "wait 1", "screen", "click GetLeaderboardWebService.LegendaryClicked", "wait 1", "screen"));
+				"click GetLeaderboardWebService.SwitchList 5", "wait 1", "screen", "click GetLeaderboardWebService.LegendaryClicked", "wait 1", "screen",
+				// The first mission, won; back in the menu, the board again.
+				"click GUIManager.LeaderBoardBack", "click GUIManager.ShowMapGui", "click MissionCard(Clone).PlayMission", "wait 20",
+				"click GUIManagerInGame.Menu", "wait 2", "click GUIManager.LeaderBoardButton", "wait 1", "click GetLeaderboardWebService.SwitchList 5", "wait 1", "screen"));
 			Assert.Contains("LeaderboardLoginLabel: Enter your name", s[0]);
 			Assert.Contains("boardTitle: High Score", s[1]);
 			Assert.Contains("rankText: 1\nnameText: Viper\nscoreText: 6900\nrankText: 2\nnameText: Hawk\nscoreText: 5775\nrankText: 3\nnameText: Ghost", s[1]);
@@ -61,29 +66,10 @@ public class LeaderboardTests
 			// Legendary shows its own players.
 			Assert.Contains("rankText: 1\nnameText: Hawk\nscoreText: 58\nrankText: 2\nnameText: Viper\nscoreText: 40\n", s[7]);
 			Assert.DoesNotContain("ownRank", s[7]);
-
-			// A mission's end: its kills join the totals and GUIManagerInGame.PushScores makes the push; then the board again.
-			Game game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
-			Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
-			try
-			{
-				game.Start();
-				game.Do("wait 4");
-				GameStatisticsManager.Instance.totalKills += 250;
-				new GameObject("PushScores").AddComponent<PushStatsWebService>();
-				game.Do("wait 1");
-				GUIManager.Instance.LeaderBoardButton();
-				game.Do("wait 1");
-				GetLeaderboardWebService.Instance.SwitchList(5);
-				game.Do("wait 1");
-				LeaderBoardEntry own = GetLeaderboardWebService.Instance.playerScore;
-				Assert.Equal(new[] { "1", "Ace", "250" }, new[] { own.rankText.text, own.nameText.text, own.scoreText.text });
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("SERVER_MAP", null);
-				game.Do("quit");
-			}
+			// The win pushed the totals (PushStatsWebService); now the player ranks by them.
+			Assert.Contains("Success Push Stats = {\"status\":\"saved\"}", s[7]);
+			Assert.Contains("ownRank: 4\nownName: Ace\nownScore: 3\n", s[8]);
+			Assert.Contains("rankText: 3\nnameText: Ghost\nscoreText: 96\nrankText: 4\nnameText: Ace\nscoreText: 3\n", s[8]);
 		}
 	}
 
@@ -143,8 +129,8 @@ public class LeaderboardTests
 	{
 		using (new Server(FinishedTournament()))
 		{
-			Game game = new Game(Saved("TournamentID\tstring\t13", "userID_tournament\tstring\tAce" + SystemInfo.deviceUniqueIdentifier, "userName_tournament\tstring\tAce",
-				"numberOfPeopleToReward_tournament13\tint\t3", "numberOfPeopleToShowInLeaderboard_tournament13\tint\t10", "rewardText_tournament13\tstring\t500,300,100"),
+			Game game = new Game(Saved("TournamentID = \"13\"", "userID_tournament = \"Ace" + SystemInfo.deviceUniqueIdentifier + "\"", "userName_tournament = \"Ace\"",
+				"numberOfPeopleToReward_tournament13 = 3", "numberOfPeopleToShowInLeaderboard_tournament13 = 10", "rewardText_tournament13 = \"500,300,100\""),
 				Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
 			Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
 			TextWriter console = Console.Out;
