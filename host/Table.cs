@@ -184,23 +184,10 @@ public class Table
 	// An object's name is looked for first among the holder's prefab (or root object) and its children.
 	object Value(string v, Type type, Component holder)
 	{
-		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && v.Contains(","))
+		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
 			return Compound(new Queue<string>(v.Split(',')), type, holder);
-		if (!typeof(UnityEngine.Object).IsAssignableFrom(type) && (type.IsPrimitive || type.IsEnum || type == typeof(string)))
-			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
-		{
-			// A serializable struct named by one object of the scene: its object fields take the first components of
-			// their types on that object and its children; its strings stay empty.
-			object value = Activator.CreateInstance(type);
-			GameObject named = Loop.Objects.FirstOrDefault(g => g.name == v);
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Component).IsAssignableFrom(f.FieldType) && named != null)
-					f.SetValue(value, named.GetComponentsInChildren<Component>(true).FirstOrDefault(c => f.FieldType.IsInstanceOfType(c)));
-				else if (f.FieldType == typeof(string))
-					f.SetValue(value, "");
-			return value;
-		}
+			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
 		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))
 			return Resources.Load(v, type);
 		GameObject go = holder.transform.root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == v)
