@@ -100,6 +100,8 @@ public class Game
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (text.enabled && !string.IsNullOrEmpty(text.text))
 				Console.WriteLine(text.name + ": " + text.text);
+		foreach (string label in GUI.Labels)
+			Console.WriteLine("GUI: " + label);
 	}
 
 	// An object by name (or path), the active ones first; "name[n]" is the n-th object of that name (from 0, in the
