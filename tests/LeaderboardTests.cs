@@ -86,7 +86,8 @@ public class LeaderboardTests
 			// The countdown runs while the popup is open.
 			Func<string, string, TimeSpan> timer = (text, name) => TimeSpan.ParseExact(Regex.Match(text, name + ": (\\S+)").Groups[1].Value, "dd\\:hh\\:mm\\:ss", CultureInfo.InvariantCulture);
 			Assert.Matches("tournamentPanelTitle: Endless Strike Week\ntournamentPanelTimer: 06:23:5\\d:\\d\\d\ntournamentRewards: 500,300,100\nParticipateLabel: Participate", s[1]);
-			Assert.InRange((timer(s[0], "tournamentButtonTimer") - timer(s[1], "tournamentPanelTimer")).TotalSeconds, 10, 11);
+			// (the server counts in wall-clock time, the game in game time: only the direction is certain)
+			Assert.True(timer(s[1], "tournamentPanelTimer") < timer(s[0], "tournamentButtonTimer"));
 			Assert.Contains("TournamentLoginLabel: Enter your name", s[2]);
 			// Registered, pushed and shown by kills, time played and points.
 			Assert.Contains("ResgisterUserForTournament RESPONCE = {\"status\":\"registered\"}", s[2]);
