@@ -65,7 +65,8 @@ public class Game
 				Frames(1);
 				break;
 			case "load":
-				SceneManager.LoadScene(rest);
+				// As the editor opens a scene: one that comes in an asset bundle too.
+				Loop.RequestScene(rest);
 				Frames(1);
 				break;
 			case "set":
@@ -100,6 +101,8 @@ public class Game
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (text.enabled && !string.IsNullOrEmpty(text.text))
 				Console.WriteLine(text.name + ": " + text.text);
+		foreach (string label in GUI.Labels)
+			Console.WriteLine("GUI: " + label);
 	}
 
 	// An object by name (or path), the active ones first; "name[n]" is the n-th object of that name (from 0, in the
