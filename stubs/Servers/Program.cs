@@ -192,7 +192,7 @@ static class Program
 
 	static string Date(DateTime time)
 	{
-		return time.ToString("yyyy-MM-dd HH:mm:ss");
+		return time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 	}
 
 	// Leaderboard: a player's totals per game mode, replaced by each push.
