@@ -301,6 +301,9 @@ public class LevelManager : MonoBehaviour
             PlayerPrefs.SetInt ("currentLevel", n);
 			Debug.Log ("Current Mission = " + GameState.GetInstance.currentMission);
 			StartCoroutine (LoadRoutine (n));
+		} else {
+			GameState.GetInstance.currentMission = (GameState.AllMissions) missionNum;
+			DownloadScene (missionNum);
 		}
 	}
 
@@ -495,7 +498,7 @@ public class LevelManager : MonoBehaviour
 	{
 		downloadPanel.SetActive (false);
 
-		PlayLevel (missionsCompleted);
+		PlayLevel ((int)GameState.GetInstance.currentMission);
 	}
     
 	public void CloseDownloadPanelButton() {

@@ -127,7 +127,8 @@ public class MissionTypeTests
 		}
 		using (Mission m = new Mission("k_PathwayBlockage", "GamePlay6", 24, "M4"))
 		{
-			Assert.Contains("NotificationText: Blockage Destroyed: 2/2", m.Do("wait 4", "send Barrel ApplyDamage 200", "wait 0.5", "screen"));
+			Assert.Contains("NotificationText: Area locked. Clear the other location first.", m.Do("wait 4", "send Closed OnCollisionEnter Player", "wait 0.5", "screen"));
+			Assert.Contains("NotificationText: Blockage Destroyed: 2/2", m.Do("wait 3", "send FuelBarrel ApplyDamage 200", "wait 0.5", "screen"));
 			Assert.True(One<ObjectivesManager>().missionObjectives[0].isComplete);
 		}
 	}
