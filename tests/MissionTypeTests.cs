@@ -65,6 +65,8 @@ public class MissionTypeTests
 		{
 			Assert.Matches("levelTimeText: 00:5[0-9]", m.Do("wait 6", "screen"));
 			HostageScript first = Named("Hostage1").GetComponent<HostageScript>();
+			// (the soldiers fire on the player, who stands still at the hostage all along: he holds out)
+			One<FPSPlayer>().hitPoints = 1000f;
 			// Let go before 5 s, the hold starts over; held 5 s, he is untied.
 			m.Do(Enumerable.Repeat("send Hostage1 OnTriggerStay Player", 45).Concat(new[] { "send Hostage1 OnTriggerExit Player" }).ToArray());
 			Assert.Equal(HostageScript.HostageState.TiedUp, first.hostageState);
