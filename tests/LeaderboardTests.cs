@@ -82,7 +82,8 @@ public class LeaderboardTests
 			string[] s = Screens(Play.RunIn(data, "wait 4", "screen", "click TournamentManager.OpenTournamentPopup", "wait 10", "screen",
 				"click TournamentManager.Participate", "screen", "click tournamentNameField.set_text Ace", "click GooglePlayServicesManager.LoginTournamentPressedFromMenu", "wait 1", "screen",
 				"click TournamentManager.SwitchList 1", "wait 1", "screen", "click TournamentManager.SwitchList 2", "wait 1", "screen"));
-			Assert.True(Regex.IsMatch(s[0], "tournamentButtonTitle: Endless Strike Week\ntournamentButtonTimer: 06:23:\\d\\d:\\d\\d\n"), s[0]);
+			// (a week from the server's start, in whole seconds: all of it when the menu asks within that second)
+			Assert.Matches("tournamentButtonTitle: Endless Strike Week\ntournamentButtonTimer: (06:23:\\d\\d:\\d\\d|07:00:00:00)\n", s[0]);
 			// The countdown runs while the popup is open.
 			Func<string, string, TimeSpan> timer = (text, name) => TimeSpan.ParseExact(Regex.Match(text, name + ": (\\S+)").Groups[1].Value, "dd\\:hh\\:mm\\:ss", CultureInfo.InvariantCulture);
 			Assert.Matches("tournamentPanelTitle: Endless Strike Week\ntournamentPanelTimer: 06:23:\\d\\d:\\d\\d\ntournamentRewards: 500,300,100\nParticipateLabel: Participate", s[1]);
