@@ -27,9 +27,7 @@ namespace UnityEngine.AI
 		public float stoppingDistance;
 		public bool updateRotation = true;
 		public bool hasPath { get; private set; }
-		public Vector3 velocity { get; private set; }
 		public NavMeshPathStatus pathStatus { get { return hasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid; } }
-		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; } }
 
 		public Vector3 destination
 		{
@@ -40,7 +38,7 @@ namespace UnityEngine.AI
 		public bool isStopped
 		{
 			get { return stopped; }
-			set { stopped = value; if (value) velocity = Vector3.zero; }
+			set { stopped = value; }
 		}
 
 		bool Placed(string member)
@@ -82,7 +80,6 @@ namespace UnityEngine.AI
 		public void ResetPath()
 		{
 			hasPath = false;
-			velocity = Vector3.zero;
 		}
 
 		// One frame of walking; the step goes on each frame while the agent has a path and is enabled.
@@ -98,12 +95,8 @@ namespace UnityEngine.AI
 			Vector3 to = target - transform.position;
 			float move = stopped ? 0f : Mathf.Min(speed * Time.deltaTime, to.magnitude - stoppingDistance);
 			if (move <= 0f)
-			{
-				velocity = Vector3.zero;
 				return;
-			}
 			transform.position += to.normalized * move;
-			velocity = to.normalized * (move / Time.deltaTime);
 			Vector3 flat = new Vector3(to.x, 0f, to.z);
 			if (updateRotation && flat.sqrMagnitude > 0f)
 				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);

@@ -87,26 +87,11 @@ namespace UnityEngine
 			return Get<int>(name);
 		}
 
-		public void SetFloat(string name, float value)
-		{
-			parameters = parameters.SetItem(name, value);
-		}
-
-		public float GetFloat(string name)
-		{
-			return Get<float>(name);
-		}
-
 		// A trigger is taken at once by the transition of the same name: the Animator moves to the state it names.
 		public void SetTrigger(string name)
 		{
 			parameters = parameters.Remove(name);
 			Enter(name);
-		}
-
-		public void ResetTrigger(string name)
-		{
-			parameters = parameters.Remove(name);
 		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -216,10 +201,7 @@ namespace UnityEngine
 		}
 
 		public float normalizedTime { get; private set; }
-		public float length { get { return 1f; } }
 		public float speed { get; private set; }
-		public int shortNameHash { get { return Animator.StringToHash(name); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + name); } }
 
 		public bool IsName(string name)
 		{

@@ -5,13 +5,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Host;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
 	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public partial class Object
 	{
@@ -22,11 +20,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID()
-		{
-			return id;
-		}
 
 		public override string ToString()
 		{
@@ -86,11 +79,6 @@ namespace UnityEngine
 			return (T)Loop.Clone(original, null);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return Instantiate(original, parent, false);
-		}
-
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
 			return (T)Loop.Clone(original, go => go.transform.SetParent(parent, worldPositionStays));
@@ -99,16 +87,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Loop.Clone(original, go => { go.transform.position = position; go.transform.rotation = rotation; });
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Loop.Clone(original, go => { go.transform.SetParent(parent, false); go.transform.position = position; go.transform.rotation = rotation; });
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate<Object>(original, position, rotation);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -125,16 +103,6 @@ namespace UnityEngine
 		{
 			return Loop.FindObjects(typeof(T)).Cast<T>().ToArray();
 		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Loop.FindObjects(type).ToArray();
-		}
-	}
-
-	// An asset that has no content here (art, sound, materials): a named blank placeholder.
-	public partial class Asset : Object
-	{
 	}
 
 	public sealed partial class GameObject : Object
@@ -142,7 +110,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfFlag = true;
 		internal bool keepOnLoad;
-		internal bool isPrefab;
 		internal bool live;
 
 		public string tag = "Untagged";
@@ -169,17 +136,10 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components[0]; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool isStatic { get; set; }
-		public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
 			Loop.SetActive(this, value);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -191,9 +151,6 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform) || (type == typeof(RectTransform) && transform is RectTransform))
 				return transform;
-			foreach (Type required in RequireComponent.Of(type))
-				if (GetComponent(required) == null)
-					AddComponent(required);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			if (c is RectTransform)
@@ -221,22 +178,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -269,11 +213,6 @@ namespace UnityEngine
 			Loop.SendMessage(this, methodName, parameter, true);
 		}
 
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
 		public static GameObject Find(string name)
 		{
 			return Loop.Find(name);
@@ -292,16 +231,6 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Loop.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer));
-			if (type == PrimitiveType.Sphere)
-				go.AddComponent<SphereCollider>();
-			else
-				go.AddComponent<BoxCollider>();
-			return go;
 		}
 	}
 
@@ -322,16 +251,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -360,14 +279,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> all = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				all.AddRange(t.owner.GetComponents<T>());
-			return all.ToArray();
-		}
-
 		static IEnumerable<Transform> Walk(Transform t, bool includeInactive)
 		{
 			if (!includeInactive && !t.owner.activeInHierarchy)
@@ -378,11 +289,6 @@ namespace UnityEngine
 					yield return d;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			owner.SendMessage(methodName, null, options);
@@ -391,12 +297,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			owner.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				Loop.SendMessage(t.owner, methodName, value, false);
 		}
 	}
 
@@ -417,8 +317,6 @@ namespace UnityEngine
 
 	public partial class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -433,21 +331,6 @@ namespace UnityEngine
 		{
 			object routine = Loop.CallMethod(this, methodName, value);
 			return Loop.StartCoroutine(this, routine as IEnumerator, methodName);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Loop.StopCoroutines(this, c => c.methodName == methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Loop.StopCoroutines(this, c => c.root == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Loop.StopCoroutines(this, c => c == routine);
 		}
 
 		public void StopAllCoroutines()
@@ -474,39 +357,10 @@ namespace UnityEngine
 		{
 			Loop.CancelInvoke(this, methodName);
 		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Loop.IsInvoking(this, methodName);
-		}
 	}
 
 	public partial class ScriptableObject : Object
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed partial class RequireComponent : Attribute
-	{
-		readonly Type[] types;
-
-		public RequireComponent(Type type) : this(type, null, null)
-		{
-		}
-
-		public RequireComponent(Type type, Type type2) : this(type, type2, null)
-		{
-		}
-
-		public RequireComponent(Type type, Type type2, Type type3)
-		{
-			types = new[] { type, type2, type3 }.Where(t => t != null).ToArray();
-		}
-
-		internal static IEnumerable<Type> Of(Type type)
-		{
-			return type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>().SelectMany(r => r.types);
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -527,27 +381,6 @@ namespace UnityEngine
 	public sealed partial class HeaderAttribute : PropertyAttribute
 	{
 		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	public sealed partial class RangeAttribute : PropertyAttribute
-	{
-		public RangeAttribute(float min, float max)
-		{
-		}
-	}
-
-	public sealed partial class SpaceAttribute : PropertyAttribute
-	{
-		public SpaceAttribute(float height = 8f)
-		{
-		}
-	}
-
-	public sealed partial class TooltipAttribute : PropertyAttribute
-	{
-		public TooltipAttribute(string tooltip)
 		{
 		}
 	}

@@ -40,16 +40,6 @@ namespace UnityEngine
 				userLayers.Add(layerName);
 			return 8 + userLayers.IndexOf(layerName);
 		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer < 8 ? (layer < names.Length ? names[layer] : "") : (layer - 8 < userLayers.Count ? userLayers[layer - 8] : "");
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
-		}
 	}
 
 	public partial class Collider : Component
@@ -71,16 +61,6 @@ namespace UnityEngine
 				Vector3 size = Vector3.Scale(LocalSize, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
 				return new Bounds(transform.TransformPoint(LocalCenter), size);
 			}
-		}
-
-		public Vector3 ClosestPoint(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
-		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Physics.Cast(new[] { this }, ray, maxDistance, out hitInfo);
 		}
 	}
 
@@ -113,54 +93,24 @@ namespace UnityEngine
 		protected override Vector3 LocalCenter { get { return center; } }
 	}
 
-	public partial class MeshCollider : Collider
-	{
-		public bool convex;
-	}
-
 	public partial class CharacterController : Collider
 	{
 		public float radius = 0.5f;
 		public float height = 2f;
 		public Vector3 center;
-		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get { return true; } }
 
 		protected override Vector3 LocalSize { get { return new Vector3(radius * 2f, height, radius * 2f); } }
 		protected override Vector3 LocalCenter { get { return center; } }
-
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			Move(speed * Time.deltaTime);
-			return true;
-		}
 	}
-
-	[Flags]
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public Vector3 centerOfMass;
 		public RigidbodyConstraints constraints;
-		public bool detectCollisions = true;
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -176,23 +126,9 @@ namespace UnityEngine
 				velocity += force * Time.fixedDeltaTime / mass;
 		}
 
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(new Vector3(x, y, z), mode);
-		}
-
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(transform.TransformDirection(force), mode);
-		}
-
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
 		{
 			AddForce(force, mode);
-		}
-
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
 		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -204,25 +140,6 @@ namespace UnityEngine
 			float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
 			AddForce((away.normalized + Vector3.up * upwardsModifier).normalized * explosionForce * falloff, mode);
 		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
-
-		public void MoveRotation(Quaternion rotation)
-		{
-			transform.rotation = rotation;
-		}
-
-		public void Sleep()
-		{
-			velocity = Vector3.zero;
-		}
-
-		public void WakeUp()
-		{
-		}
 	}
 
 	public struct RaycastHit
@@ -232,33 +149,18 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	public struct ContactPoint
-	{
-		public Vector3 point;
-		public Vector3 normal;
-	}
-
-	// A contact the host delivers: the other object, its collider and body.
+	// A contact the host delivers: the other object.
 	public partial class Collision
 	{
 		public Collision(GameObject other)
 		{
 			gameObject = other;
-			collider = other.GetComponent<Collider>();
-			rigidbody = other.GetComponent<Rigidbody>();
-			contacts = new[] { new ContactPoint { point = other.transform.position, normal = Vector3.up } };
 		}
 
 		public GameObject gameObject { get; private set; }
-		public Collider collider { get; private set; }
-		public Rigidbody rigidbody { get; private set; }
-		public Transform transform { get { return gameObject.transform; } }
-		public ContactPoint[] contacts { get; private set; }
-		public Vector3 relativeVelocity;
 		public Vector3 impulse;
 		public Vector3 impactForceSum { get { return impulse; } }
 	}
@@ -301,17 +203,6 @@ namespace UnityEngine
 			return Raycast(origin, direction, out hit, maxDistance, layerMask);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-		}
-
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			Ray ray = new Ray(origin, direction);
@@ -339,19 +230,6 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
 			return Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			return OverlapSphere(position, radius, layerMask).Length > 0;
-		}
-
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
-		{
-		}
-
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-		{
 		}
 	}
 }

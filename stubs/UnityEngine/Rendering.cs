@@ -183,12 +183,9 @@ namespace UnityEngine
 
 	public partial class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite();
 		}
 	}
 
@@ -204,16 +201,8 @@ namespace UnityEngine
 
 	public static partial class QualitySettings
 	{
-		static int level;
-
-		public static int GetQualityLevel()
-		{
-			return level;
-		}
-
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
 		{
-			level = index;
 		}
 	}
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
 		internal static void Advance(float frame)
 		{
 			frameCount++;
-			unscaledDeltaTime = frame;
 			deltaTime = frame * timeScale;
 			time += deltaTime;
 			unscaledTime += frame;
@@ -113,24 +111,15 @@ namespace UnityEngine
 	public partial class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get; internal set; }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static partial class Debug
 	{
-		public static bool isDebugBuild = true;
-
 		public static void Log(object message)
 		{
 			Application.Write(LogType.Log, Convert.ToString(message, CultureInfo.InvariantCulture), "");
-		}
-
-		public static void Log(object message, Object context)
-		{
-			Log(message);
 		}
 
 		public static void LogWarning(object message)
@@ -138,19 +127,9 @@ namespace UnityEngine
 			Application.Write(LogType.Warning, Convert.ToString(message, CultureInfo.InvariantCulture), "");
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Application.Write(LogType.Error, Convert.ToString(message, CultureInfo.InvariantCulture), "");
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
 		}
 
 		public static void LogException(Exception exception)
@@ -165,17 +144,11 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true)
 		{
 		}
-
-		public static void Break()
-		{
-		}
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42 }
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static partial class Application
 	{
@@ -183,13 +156,10 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
 		public static string identifier = "com.example.game";
-		public static string version = "1.0";
 		// Set by the host: what happens on Quit.
 		public static Action quitting;
 
@@ -197,10 +167,7 @@ namespace UnityEngine
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string bundleIdentifier { get { return identifier; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
@@ -346,7 +313,6 @@ namespace UnityEngine
 		}
 
 		public string text { get; internal set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
 	}
 
 	// Resources.Load reads the game's Resources folder (copied beside the program); a prefab comes from the
@@ -438,7 +404,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static Vector2 mouseScrollDelta;
 		public static Touch[] touches = new Touch[0];
-		public static bool multiTouchEnabled;
 
 		public static int touchCount { get { return touches.Length; } }
 
@@ -480,11 +445,6 @@ namespace UnityEngine
 			return up.Contains(key);
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return GetKey(KeyCode.Mouse0 + button);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return GetKeyDown(KeyCode.Mouse0 + button);
@@ -518,7 +478,6 @@ namespace UnityEngine
 		public static int width = 1280;
 		public static int height = 720;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi = 320f;
 	}
 
 	public enum CursorLockMode { None, Locked, Confined }
@@ -534,7 +493,6 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier = "device-0001";
 		public static string deviceModel = "Stand-in device";
 		public static string operatingSystem = "Android OS 9 / API-28";
-		public static string deviceName = "device";
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
@@ -546,10 +504,6 @@ namespace UnityEngine
 		{
 			Console.WriteLine("Movie: " + path + " (" + controlMode + ")");
 			return true;
-		}
-
-		public static void Vibrate()
-		{
 		}
 	}
 }
@@ -569,7 +523,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return sceneName; } }
 		public int buildIndex { get { return index; } }
-		public bool isLoaded { get { return sceneName != null; } }
 	}
 
 	public enum LoadSceneMode { Single, Additive }
@@ -579,7 +532,6 @@ namespace UnityEngine.SceneManagement
 		internal static Scene active;
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCountInBuildSettings { get { return Loop.BuildScenes.Length; } }
 
 		public static Scene GetActiveScene()
 		{
@@ -601,12 +553,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex)
 		{
 			Loop.RequestScene(Loop.BuildScenes[sceneBuildIndex]);
-		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			LoadScene(sceneName);
-			return new AsyncOperation { isDone = true };
 		}
 
 		internal static void Loaded()

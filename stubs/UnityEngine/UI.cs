@@ -39,19 +39,9 @@ namespace UnityEngine.Events
 				Calls.Add(call);
 		}
 
-		protected void Remove(Delegate call)
-		{
-			Calls.RemoveAll(c => c.Equals(call));
-		}
-
 		protected Delegate[] Current()
 		{
 			return Calls.ToArray();
-		}
-
-		public void RemoveAllListeners()
-		{
-			Calls.Clear();
 		}
 	}
 
@@ -61,11 +51,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			Remove(call);
 		}
 
 		public void Invoke()
@@ -78,16 +63,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Remove(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate call in Current())
@@ -156,31 +131,6 @@ namespace UnityEngine.EventSystems
 		void OnPointerClick(PointerEventData eventData);
 	}
 
-	public interface IPointerEnterHandler : IEventSystemHandler
-	{
-		void OnPointerEnter(PointerEventData eventData);
-	}
-
-	public interface IPointerExitHandler : IEventSystemHandler
-	{
-		void OnPointerExit(PointerEventData eventData);
-	}
-
-	public interface IBeginDragHandler : IEventSystemHandler
-	{
-		void OnBeginDrag(PointerEventData eventData);
-	}
-
-	public interface IDragHandler : IEventSystemHandler
-	{
-		void OnDrag(PointerEventData eventData);
-	}
-
-	public interface IEndDragHandler : IEventSystemHandler
-	{
-		void OnEndDrag(PointerEventData eventData);
-	}
-
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem)
@@ -196,10 +146,7 @@ namespace UnityEngine.EventSystems
 		{
 		}
 
-		public int pointerId;
 		public Vector2 position;
-		public Vector2 delta;
-		public Vector2 pressPosition;
 		public InputButton button;
 	}
 
@@ -283,16 +230,9 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		Sprite overrideImage;
 		float fill = 1f;
 
 		public Sprite sprite;
-
-		public Sprite overrideSprite
-		{
-			get { return overrideImage != null ? overrideImage : sprite; }
-			set { overrideImage = value; }
-		}
 
 		public float fillAmount
 		{
@@ -303,7 +243,6 @@ namespace UnityEngine.UI
 
 	public class RawImage : MaskableGraphic
 	{
-		public Texture texture;
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler
@@ -421,7 +360,6 @@ namespace UnityEngine.UI
 
 		float min;
 		float max = 1f;
-		bool whole;
 		float current;
 		RectTransform fill;
 
@@ -429,9 +367,8 @@ namespace UnityEngine.UI
 
 		public float minValue { get { return min; } set { min = value; Set(current); } }
 		public float maxValue { get { return max; } set { max = value; Set(current); } }
-		public bool wholeNumbers { get { return whole; } set { whole = value; Set(current); } }
 
-		// Clamped to minValue..maxValue (and rounded for whole numbers); onValueChanged only on a change.
+		// Clamped to minValue..maxValue; onValueChanged only on a change.
 		public float value
 		{
 			get { return current; }
@@ -459,8 +396,6 @@ namespace UnityEngine.UI
 		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, min, max);
-			if (whole)
-				v = Mathf.Round(v);
 			if (v == current)
 				return;
 			current = v;
@@ -571,34 +506,10 @@ namespace UnityEngine.UI
 		{
 			captionText.text = current >= 0 && current < list.Count ? list[current].text : "";
 		}
-
-		public void ClearOptions()
-		{
-			list.Clear();
-			current = 0;
-			RefreshShownValue();
-		}
-
-		public void AddOptions(List<OptionData> options)
-		{
-			list.AddRange(options);
-			RefreshShownValue();
-		}
-
-		public void AddOptions(List<string> options)
-		{
-			list.AddRange(options.Select(o => new OptionData(o)));
-			RefreshShownValue();
-		}
 	}
 
 	public class InputField : Selectable
 	{
-		[Serializable]
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string>
 		{
@@ -608,7 +519,6 @@ namespace UnityEngine.UI
 		Text shown;
 
 		public int characterLimit;
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 
 		// Never null, cut to characterLimit; onValueChanged only on a change. The text child shows it.
@@ -676,7 +586,6 @@ namespace UnityEngine
 		float opacity = 1f;
 
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 		public bool ignoreParentGroups;
 
 		public float alpha

@@ -58,7 +58,7 @@ public class OneSignal : MonoBehaviour
 
 	public static OSPermissionSubscriptionState GetPermissionSubscriptionState()
 	{
-		return new OSPermissionSubscriptionState { subscriptionStatus = subscription };
+		return new OSPermissionSubscriptionState();
 	}
 
 	public static void SendTag(string key, string value)
@@ -97,7 +97,6 @@ public class OSSubscriptionStateChanges
 
 public class OSPermissionSubscriptionState
 {
-	public OSSubscriptionState subscriptionStatus;
 }
 
 public class OSNotificationPayload

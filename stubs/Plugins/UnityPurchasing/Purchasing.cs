@@ -61,25 +61,15 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	// The stand-in store has no catalog, so no price, title or description is known.
-	public class ProductMetadata
-	{
-		public string localizedPriceString = "", localizedTitle = "", localizedDescription = "", isoCurrencyCode = "";
-		public decimal localizedPrice;
-	}
-
 	public class Product
 	{
 		public ProductDefinition definition { get; private set; }
-		public ProductMetadata metadata { get; private set; }
 		public bool availableToPurchase { get { return true; } }
 		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return receipt != null; } }
 
 		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			metadata = new ProductMetadata();
 		}
 	}
 

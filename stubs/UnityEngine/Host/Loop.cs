@@ -46,7 +46,6 @@ namespace UnityEngine.Host
 
 		internal static void Register(GameObject go)
 		{
-			go.isPrefab = prefabMode;
 			go.live = !prefabMode;
 			if (go.live)
 				objects.Add(go);
@@ -635,11 +634,6 @@ namespace UnityEngine.Host
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invocations.Any(i => i.target == (object)target && i.method == method);
 		}
 
 		static void RunInvocations()
