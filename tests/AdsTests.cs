@@ -155,15 +155,7 @@ public class AdsTests : IDisposable
 	// A returning player's data folder with saved PlayerPrefs ("key = int").
 	static string Saved(params string[] prefs)
 	{
-		string data = Play.NewDataFolder();
-		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 10", "StatstotalCash = 100" }
-			.Concat(prefs).Select(p => p.Replace(" = ", "\tint\t")));
-		return data;
-	}
-
-	static string[] Screens(string output)
-	{
-		return output.Split("scene: ").Skip(1).ToArray();
+		return Play.Saved(new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 10", "StatstotalCash = 100" }.Concat(prefs).ToArray());
 	}
 
 	[Fact]
@@ -172,7 +164,7 @@ public class AdsTests : IDisposable
 		string output = Play.RunIn(Saved(), "wait 4", "click IAP.ShowIAPMenu", "screen", "click FreeMedals.WatchAd", "screen", "wait 3.1", "screen",
 			"click FreeCash.WatchAd", "wait 3.1", "key Escape", "click GUIManager.ShowMapGui", "wait 1", "click LevelManager.SelectChapter 0", "screen",
 			"click GUIManager.WatchVideoForMission", "wait 1", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("FreeMedalsQuantity: +5", s[0]);
 		Assert.Contains("FreeCashQuantity: +250", s[0]);
 		Assert.Contains("rewardText: Medals +5", s[1]);
@@ -198,7 +190,7 @@ public class AdsTests : IDisposable
 	{
 		string output = Play.RunIn(Saved("currentLevel = 1", "autofire = 0"), Mission("wait 4", "screen", "click AmmoAd.WatchAd", "screen", "wait 2", "screen",
 			"click AdRewardPopup.HidePopup", "click armorHUDAdButton.WatchAd", "wait 0.5", "screen", "prefs"));
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		// The HUD offers ammo first, and an armor while none is owned.
 		Assert.Contains("ammoCounter: 30 / 120", s[0]);
 		Assert.Contains("AmmoAdQuantity: +25", s[0]);
@@ -218,7 +210,7 @@ public class AdsTests : IDisposable
 	public void AWinShowsAnInterstitialUnlessAdsAreRemovedAndOffersExtraCash()
 	{
 		string output = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1"), Mission("wait 12", "click ExtraCashAd.WatchAd", "screen", "wait 3.1", "screen", "prefs"));
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("Ad played: video", output);
 		// Half the mission's 65 cash again.
 		Assert.Contains("ExtraCashAdQuantity: +50%", s[0]);
@@ -236,7 +228,7 @@ public class AdsTests : IDisposable
 	{
 		string output = Play.RunIn(Saved("NoAds = 1", "MissionsCompletedLegendary = 7"), "wait 4", "click IAP.ShowIAPMenu", "screen",
 			"click IAP.PurchaseItemButton com.dorradexgames.battlefield.noads", "click IAP.PurchaseItemButton com.dorradex.games.starterpack", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("MedalsSmall: 45 Medals", s[0]);
 		Assert.Contains("starterPackBtn: Starter Pack", s[0]);
 		Assert.Contains("missionsPurchased: Owned", s[0]);

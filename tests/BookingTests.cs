@@ -16,11 +16,6 @@ public class BookingTests
 		"click TicketsManager.OnDateSelect dateDropDown", "click timeDropDown.set_value 2", "click TicketsManager.OnTimeSelect timeDropDown", "screen",
 		"click TicketsManager.GoToSeatSelection", "wait 0.5" };
 
-	static string[] Screens(string output)
-	{
-		return output.Split("scene: ").Skip(1).ToArray();
-	}
-
 	[Fact]
 	public void BookingFlowHoldsSeatsPlacesTheOrderAndOpensThePayment()
 	{
@@ -30,7 +25,7 @@ public class BookingTests
 			string first = Play.RunIn(data, ChooseShow.Concat(new[] { "click Seat(Clone)[0].SeatClicked", "click Seat(Clone)[10].SeatClicked", "click Seat(Clone)[24].SeatClicked",
 				"screen", "click TicketsManager.GoToProceedPayment", "wait 0.5", "click mobileField.set_text 03001234567", "click emailField.set_text me@mail.example",
 				"click TicketsManager.PayWithCreditCard", "click TicketsManager.GoToProceedPayment", "wait 0.5", "screen" }).ToArray());
-			string[] s = Screens(first);
+			string[] s = Play.Screens(first);
 			Assert.Contains("ticketsButtonLabel: Book Tickets", s[0]);
 			Assert.Contains("Label: Northport\nLabel: Harbour Cinema\nLabel: " + DateTime.UtcNow.ToString("yyyy-MM-dd") + "\nLabel: 15:00", s[0]);
 			Assert.Contains("seatsButtonLabel: Select Seats", s[0]);
@@ -44,7 +39,7 @@ public class BookingTests
 			// Next time A1 is booked; A2 makes a new order, and the phone and e-mail are filled in.
 			string second = Play.RunIn(data, ChooseShow.Concat(new[] { "click Seat(Clone)[0].SeatClicked", "click Seat(Clone)[1].SeatClicked", "screen",
 				"click TicketsManager.GoToProceedPayment", "wait 0.5", "screen", "click TicketsManager.PayWithJazzCash" }).ToArray());
-			s = Screens(second);
+			s = Play.Screens(second);
 			Assert.Contains("proceedButtonText: Proceed To Payment (1)", s[1]);
 			Assert.Contains("Text: 03001234567\nText: me@mail.example", s[2]);
 			Assert.Contains("amount=600&orderId=IO1002_31&internalId=5002&mode=MWALLET", second);

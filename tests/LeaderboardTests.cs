@@ -11,19 +11,10 @@ using Xunit;
 
 public class LeaderboardTests
 {
-	// What each `screen` showed (with the logs up to the next one), in order.
-	static string[] Screens(string output)
-	{
-		return output.Split("scene: ").Skip(1).ToArray();
-	}
-
 	// A data folder as earlier runs left it: a returning player's saved PlayerPrefs ("key = 1", "key = \"text\"").
 	static string Saved(params string[] prefs)
 	{
-		string data = Play.NewDataFolder();
-		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 40" }.Concat(prefs)
-			.Select(p => p.Split(" = ")).Select(p => p[0] + (p[1].StartsWith("\"") ? "\tstring\t" + p[1].Trim('"') : "\tint\t" + p[1])));
-		return data;
+		return Play.Saved(new[] { "firstTimeLanguage = 1", "firstTimeLoaded = 1", "StatstotalMedals = 40" }.Concat(prefs).ToArray());
 	}
 
 	// The server's data with tournament 13 over (top 3 rewarded 500, 300, 100): this device's player Ace is 3rd by
@@ -45,7 +36,7 @@ public class LeaderboardTests
 		using (new Server())
 		{
 			// Past the training, with the M4 bought and chosen and autofire on.
-			string[] s = Screens(Play.RunIn(Saved("ShopTutorial = 1", "TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1",
+			string[] s = Play.Screens(Play.RunIn(Saved("ShopTutorial = 1", "TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1",
 				"WeaponPurchasedM4 = 1", "WeaponLevelM4 = 1", "primaryWeaponGun = 5"), "wait 4", "click GUIManager.LeaderBoardButton", "screen",
 				"click leaderboardNameField.set_text Ace", "click GooglePlayServicesManager.LoginLeaderboardPressedFromMenu", "wait 1", "screen",
 				"click GetLeaderboardWebService.SwitchList 1", "wait 1", "screen", "click GetLeaderboardWebService.SwitchList 2", "wait 1", "screen",
@@ -79,7 +70,7 @@ public class LeaderboardTests
 		string data = Saved();
 		using (new Server())
 		{
-			string[] s = Screens(Play.RunIn(data, "wait 4", "screen", "click TournamentManager.OpenTournamentPopup", "wait 10", "screen",
+			string[] s = Play.Screens(Play.RunIn(data, "wait 4", "screen", "click TournamentManager.OpenTournamentPopup", "wait 10", "screen",
 				"click TournamentManager.Participate", "screen", "click tournamentNameField.set_text Ace", "click GooglePlayServicesManager.LoginTournamentPressedFromMenu", "wait 1", "screen",
 				"click TournamentManager.SwitchList 1", "wait 1", "screen", "click TournamentManager.SwitchList 2", "wait 1", "screen"));
 			// (a week from the server's start, in whole seconds: all of it when the menu asks within that second)
@@ -100,7 +91,7 @@ public class LeaderboardTests
 			Assert.Contains("rankText: 1\nnameText: Hawk\nscoreText: 00:40:00\nrankText: 2\nnameText: Viper\nscoreText: 00:21:00\n", s[4]);
 			Assert.Contains("rankText: 1\nnameText: Viper\nscoreText: 475\n", s[5]);
 			// Next time the popup opens the board: no name is asked again.
-			string again = Screens(Play.RunIn(data, "wait 4", "click TournamentManager.OpenTournamentPopup", "wait 1", "screen"))[0];
+			string again = Play.Screens(Play.RunIn(data, "wait 4", "click TournamentManager.OpenTournamentPopup", "wait 1", "screen"))[0];
 			Assert.Contains("myRank: 3\nmyName: Ace", again);
 			Assert.DoesNotContain("TournamentLoginLabel", again);
 		}
@@ -109,7 +100,7 @@ public class LeaderboardTests
 			string output = Play.RunIn(data, "wait 4", "screen", "click TournamentManager.OpenTournamentPopup", "wait 1", "screen",
 				"click tournamentUserEntry.Claim", "screen", "click TournamentManager.Claim", "wait 4", "click TournamentManager.FetchScores", "wait 1", "screen",
 				"click TournamentManager.OpenRewardPopup", "click mobileNumberField.set_text 0100555123", "click TournamentManager.SubmitPhone", "wait 1", "prefs");
-			string[] s = Screens(output);
+			string[] s = Play.Screens(output);
 			Assert.Contains("tournamentButtonTitle: Endless Strike Week\nrewardNotificationTournament: 1\n", s[0]);
 			Assert.DoesNotContain("tournamentButtonTimer", s[0]);
 			Assert.Contains("headingText: Congratulations Winners", s[1]);

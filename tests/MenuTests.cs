@@ -14,15 +14,7 @@ public class MenuTests
 	// A data folder as earlier runs left it: saved PlayerPrefs ("key = int").
 	static string Saved(params string[] prefs)
 	{
-		string data = Play.NewDataFolder();
-		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), Returning.Concat(prefs).Select(p => p.Replace(" = ", "\tint\t")));
-		return data;
-	}
-
-	// What each `screen` showed (with the logs up to the next one), in order.
-	static string[] Screens(string output)
-	{
-		return output.Split("scene: ").Skip(1).ToArray();
+		return Play.Saved(Returning.Concat(prefs).ToArray());
 	}
 
 	[Fact]
@@ -30,7 +22,7 @@ public class MenuTests
 	{
 		string data = Play.NewDataFolder();
 		string output = Play.RunIn(data, "wait 2", "screen", "wait 0.5", "screen", "wait 1", "screen", "click SettingsManager.selectLanguage EnglishName", "quit");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.StartsWith("SplashScene", s[0]);
 		Assert.StartsWith("VideoScene", s[1]);
 		Assert.StartsWith("Menu 1", s[2]);
@@ -49,7 +41,7 @@ public class MenuTests
 			"click GUIManager.ShowStatsGui", "screen", "key Escape", "screen",
 			"click GUIManager.ShowSetting", "screen", "key Escape", "click GUIManager.ShowMapGui", "wait 1", "screen", "key Escape", "key Escape",
 			"click GUIManager.ShowAchievements", "screen", "key Escape", "screen", "key Escape", "screen", "key Escape", "screen", "click GUIManager.QuitApplication");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("MainMenuMedals: 12\n", s[0]);
 		Assert.Contains("starsText: 345\n", s[0]);
 		Assert.Contains("starsTextReal: 3/72\n", s[0]);
@@ -76,7 +68,7 @@ public class MenuTests
 			"click senSlider.set_value 0.5", "click SensitivityManager.saveSensitivity",
 			"click SettingsManager.LanguagesButtonTap", "click SettingsManager.selectLanguage SettingsFrenchName", "quit");
 		string output = Play.RunIn(data, "wait 4", "click GUIManager.ShowSetting", "screen", "key Escape", "click GUIManager.ShowStatsGui", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("SoundOffLabel: Sound off", s[0]);
 		Assert.Contains("MusicOffLabel: Music off", s[0]);
 		Assert.Contains("AutoFireOffLabel: Auto fire off", s[0]);
@@ -90,11 +82,11 @@ public class MenuTests
 	public void LegendaryIsRefusedUntilTheHeroicMissionsAreDone()
 	{
 		string[] commands = { "wait 4", "click GUIManager.ShowSetting", "click GUIManager.LegendaryModeSelected", "key Escape", "click GUIManager.ShowStatsGui", "screen" };
-		string refused = Screens(Play.RunIn(Saved("MissionsCompleted = 23", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
+		string refused = Play.Screens(Play.RunIn(Saved("MissionsCompleted = 23", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
 		Assert.Contains("ModeErrorLabel", refused);
 		Assert.Contains("gameModeText: Heroic", refused);
 		Assert.Contains("totalKillStats: 10", refused);
-		string done = Screens(Play.RunIn(Saved("MissionsCompleted = 24", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
+		string done = Play.Screens(Play.RunIn(Saved("MissionsCompleted = 24", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
 		Assert.DoesNotContain("ModeErrorLabel", done);
 		Assert.Contains("gameModeText: Legendary", done);
 		Assert.Contains("totalKillStats: 3", done);
@@ -106,7 +98,7 @@ public class MenuTests
 		string output = Play.RunIn(Saved("MissionsCompleted = 2", "rewardsHeroic1 = 3", "rewardsHeroic2 = 3", "rewardsHeroic3 = 1"),
 			"wait 4", "click GUIManager.ShowMapGui", "wait 1", "screen", "key Escape", "screen",
 			"click LevelManager.SelectChapter 1", "screen", "click MissionCard(Clone).PlayMission", "screen");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		// Unlocked cards show their description, locked ones only their title.
 		Assert.Contains("missionTitle: Silent Night\nmissionDescription: Take out the guard", s[0]);
 		Assert.Contains("missionTitle: Overwatch\nmissionTitle: Getaway", s[0]);
@@ -127,7 +119,7 @@ public class MenuTests
 		// A mission that isn't downloaded is refused first; the next click still starts.
 		string output = Play.RunIn(Saved(), "wait 4", "click GUIManager.ShowMapGui", "click LevelManager.OpenMissionStatement 25",
 			"click MissionCard(Clone).PlayMission", "wait 1.5", "screen", "wait 12", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Equal(2, output.Split('\n').Count(l => l.Trim() == "Sound: msnSelect"));
 		Assert.StartsWith("GameIntro", s[0]);
 		Assert.StartsWith("GamePlay4", s[1]);
@@ -141,7 +133,7 @@ public class MenuTests
 		string data = Saved("rateCounter = 4");
 		Assert.DoesNotContain("RateLabel", Play.RunIn(data, "wait 4", "screen"));
 		string output = Play.RunIn(data, "wait 4", "screen", "click RateScript.Rate", "screen", "click GUIManager.EmailClicked", "click GUIManager.NMA");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("RateLabel: Rate\nLaterLabel: Later\nNeverLabel: Never", s[0]);
 		Assert.DoesNotContain("RateLabel", s[1]);
 		Assert.Contains("OpenURL: https://play.example.com/store/apps/details?id=com.example.game", output);
@@ -166,7 +158,7 @@ public class MenuTests
 	{
 		string output = Play.RunIn(Saved("MissionsCompleted = 2", "soundfx = 2"), "wait 4", "click LevelManager.OpenMissionStatement 3", "wait 1.4", "screen",
 			"click MissionIntroManager.SkipPressed", "screen");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.StartsWith("MissionIntro", s[0]);
 		Assert.DoesNotContain("Exception", s[0]);
 		Assert.StartsWith("GamePlay1", s[1]);

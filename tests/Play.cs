@@ -41,6 +41,21 @@ public static class Play
 		}
 	}
 
+	// A data folder as earlier runs left it: saved PlayerPrefs ("key = 1", "key = \"text\"").
+	public static string Saved(params string[] prefs)
+	{
+		string data = NewDataFolder();
+		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), prefs.Select(p => p.Split(" = "))
+			.Select(p => p[0] + (p[1].StartsWith("\"") ? "\tstring\t" + p[1].Trim('"') : "\tint\t" + p[1])));
+		return data;
+	}
+
+	// What each `screen` showed (with the logs up to the next one), in order.
+	public static string[] Screens(string output)
+	{
+		return output.Split("scene: ").Skip(1).ToArray();
+	}
+
 	public static string Run(params string[] commands)
 	{
 		return RunIn(null, commands);

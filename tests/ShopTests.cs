@@ -14,29 +14,16 @@ public class ShopTests
 		"TutorialComplete = 1", "WeaponPurchasedM1911 = 1", "WeaponLevelM1911 = 1", "WeaponPurchasedShotgun = 1",
 		"WeaponLevelShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4" };
 
-	// A data folder as earlier runs left it: saved PlayerPrefs ("key = int").
-	static string Saved(params string[] prefs)
-	{
-		string data = Play.NewDataFolder();
-		File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), prefs.Select(p => p.Replace(" = ", "\tint\t")));
-		return data;
-	}
-
-	static string[] Screens(string output)
-	{
-		return output.Split("scene: ").Skip(1).ToArray();
-	}
-
 	[Fact]
 	public void WeaponShopListsPreviewsBuysUpgradesAndEquips()
 	{
-		string output = Play.RunIn(Saved(Trained.Append("StatstotalCash = 2000").ToArray()), "wait 4", "click GUIManager.showWeapons", "screen",
+		string output = Play.RunIn(Play.Saved(Trained.Append("StatstotalCash = 2000").ToArray()), "wait 4", "click GUIManager.showWeapons", "screen",
 			"click ShopManagerNew.NextWeapon", "click ShopManagerNew.NextWeapon", "click ShopManagerNew.ConfirmPurchasePopup", "screen",
 			"click ShopManagerNew.Purchase", "click ShopManagerNew.SelectSecondary", "click ShopManagerNew.PreviousWeapon", "screen",
 			"click ItemCard(Clone)[0]", "click ShopManagerNew.ConfirmPurchasePopup", "click ShopManagerNew.Purchase",
 			"click ShopManagerNew.ConfirmGrenadeUpgrade", "click ShopManagerNew.Purchase",
 			"click ItemCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "click ShopManagerNew.Purchase", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		// The cards: each gun's name, its price until it is bought, the equipped ones marked; the preview shows the first.
 		Assert.Contains("gunName: M1911\nselectionText: Primary\ngunName: Shotgun\nselectionText: Secondary\ngunName: MP-5\ngunPrice: 1200\n", s[0]);
 		Assert.Contains("gunName: Grenade\ngunPrice: 100\ngunName: Armor\ngunPrice: 200", s[0]);
@@ -56,7 +43,7 @@ public class ShopTests
 	[Fact]
 	public void OlderShopScreensBuyAndEquipThroughTheirOwnKeys()
 	{
-		string output = Play.RunIn(Saved(Trained.Append("StatstotalMedals = 600").ToArray()), "wait 4", "click GUIManager.showWeapons",
+		string output = Play.RunIn(Play.Saved(Trained.Append("StatstotalMedals = 600").ToArray()), "wait 4", "click GUIManager.showWeapons",
 			// ClickCheck's cards: buy the MP-5 and make it primary, the pistol secondary, then the MP-5 secondary (a swap).
 			"click GunCard(Clone)[1]", "click ClickCheck.ConfirmPurchasePopup true", "screen", "click ClickCheck.Purchase", "click ClickCheck.SelectPrimary",
 			"click GunCard(Clone)[0]", "click ClickCheck.ConfirmPurchasePopup true", "click ClickCheck.Purchase", "click ClickCheck.SelectSecondary",
@@ -64,7 +51,7 @@ public class ShopTests
 			// ShopManager's carousel: scroll on, unlock the AK-47 (it is equipped), the grenade, then a gun too dear.
 			"click ShopManager.GunSetup 1", "click ShopManager.UnlockGun 2", "screen", "click ShopManager.ConfirmPurchase",
 			"click ShopManager.UnlockGun 11", "click ShopManager.ConfirmPurchase", "click ShopManager.UnlockGun 10", "screen", "prefs");
-		string[] s = Screens(output);
+		string[] s = Play.Screens(output);
 		Assert.Contains("previewText: MP-5", s[0]);
 		Assert.Contains("BuyPopupLabel: Buy this item?", s[0]);
 		Assert.Contains("armorUpgradePrice: Upgrade 200", s[1]);
@@ -81,11 +68,11 @@ public class ShopTests
 	[Fact]
 	public void FirstRunLeadsThroughTheShopIntoTrainingAndThenOpensTheMenu()
 	{
-		string data = Saved("firstTimeLanguage = 1");
+		string data = Play.Saved("firstTimeLanguage = 1");
 		string first = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click WeaponCard(Clone)[2]", "click ShopManagerNew.NextWeapon",
 			"click GUIManager.BackFromWeapons", "screen", "click WeaponCard(Clone)[0]", "click ShopManagerNew.ConfirmPurchasePopup",
 			"click WeaponCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "screen", "wait 0.5", "screen", "prefs");
-		string[] s = Screens(first);
+		string[] s = Play.Screens(first);
 		// Only the pistol's card answers first: the other card, the arrows and the back button do nothing.
 		Assert.Contains("PreviewName: M1911\nPreviewPrice: 300\nbuyText: Buy", s[0]);
 		// The pistol and the shotgun bought and equipped, the training mission's intro opens and hands over to it.
@@ -98,7 +85,7 @@ public class ShopTests
 		File.AppendAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "TrainingDone\tint\t1" });
 		Assert.Contains("TutorialComplete = 1\n", Play.RunIn(data, "wait 4", "click GUIManager.ShowMapGui", "wait 1", "prefs"));
 		string again = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click ShopManagerNew.NextWeapon", "screen", "prefs");
-		Assert.StartsWith("Menu 1", Screens(again)[0]);
+		Assert.StartsWith("Menu 1", Play.Screens(again)[0]);
 		Assert.Contains("PreviewName: Shotgun", again);
 		Assert.Contains("WeaponPurchasedM1911 = 1\n", again);
 	}
@@ -240,7 +227,7 @@ public class ShopTests
 	// The start, in this process, run up to the menu.
 	static Game Boot(params string[] prefs)
 	{
-		Game game = new Game(Saved(prefs), Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
+		Game game = new Game(Play.Saved(prefs), Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
 		game.Start();
 		game.Do("wait 4");
 		return game;
