@@ -1,5 +1,5 @@
 // The host's commands: what Unity does for a person's touch or for its own machinery.
-// click <Type or object>.<Method> [arg] | click <object> | key <KeyCode> | wait <seconds>
+// click <Type or object>.<Method> [arg] | click <object> | key <KeyCode> | wait <seconds> | aim <object>
 // send <object> <Message> [arg] | axis <name> <value> | load <scene> | set <Type>.<field> <value> | screen | prefs | quit
 using System;
 using System.Collections.Generic;
@@ -48,6 +48,7 @@ public class Game
 				Frames(Mathf.CeilToInt(float.Parse(rest, CultureInfo.InvariantCulture) / Loop.FrameTime - 0.001f));
 				break;
 			case "click":
+				Loop.StartNew();
 				Click(rest);
 				Frames(1);
 				break;
@@ -56,8 +57,12 @@ public class Game
 				Frames(2);
 				break;
 			case "send":
+				Loop.StartNew();
 				Send(rest);
 				Frames(1);
+				break;
+			case "aim":
+				Aim(rest);
 				break;
 			case "axis":
 				// An input axis (a joystick's or the keyboard's) held at a value until set again.
@@ -101,8 +106,100 @@ public class Game
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (text.enabled && !string.IsNullOrEmpty(text.text))
 				Console.WriteLine(text.name + ": " + text.text);
+		// What a player reads off bars and filled images, as numbers.
+		foreach (Slider slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+			if (slider.enabled)
+				Console.WriteLine(slider.name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+		foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
+			if (image.enabled && image.type == Image.Type.Filled)
+				Console.WriteLine(image.name + ": " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+		Sights();
 		foreach (string label in GUI.Labels)
 			Console.WriteLine("GUI: " + label);
+	}
+
+	// In a mission, what the player's camera sees that he would aim at: each living enemy and each raised training target
+	// in view (within the camera's angle, 16:9 across, and not behind something else), how far, and whether the crosshair
+	// is on it.
+	static void Sights()
+	{
+		FPSPlayer player = UnityEngine.Object.FindObjectOfType<FPSPlayer>();
+		Camera cam = Camera.main;
+		if (player == null || cam == null || !cam.enabled)
+			return;
+		Transform eye = cam.transform;
+		RaycastHit hit;
+		Component aimed = KitDamage.Aim(player, eye.forward, Mathf.Infinity, out hit) ? Mark(hit.collider) : null;
+		float up = MathF.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad), across = up * 16f / 9f;
+		foreach (IGrouping<Component, Collider> seen in UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled).GroupBy(Mark).Where(g => g.Key != null))
+			foreach (Collider c in seen)
+			{
+				Vector3 to = eye.InverseTransformPoint(c.bounds.center);
+				if (to.z <= 0f || Mathf.Abs(to.x) > to.z * across || Mathf.Abs(to.y) > to.z * up
+					|| !KitDamage.Aim(player, c.bounds.center - eye.position, Mathf.Infinity, out hit) || Mark(hit.collider) != seen.Key)
+					continue;
+				Console.WriteLine("sees: " + Label(seen.Key.gameObject) + " at " + hit.distance.ToString("0.#", CultureInfo.InvariantCulture) + " m"
+					+ (seen.Key == aimed ? ", in the crosshair" : ""));
+				break;
+			}
+	}
+
+	// What a player aims at that the collider is part of: a living enemy, or a training target that is up (else null).
+	static Component Mark(Collider c)
+	{
+		TargetAI target = c.GetComponentInParent<TargetAI>();
+		if (target != null)
+			return target.isOn && target.timer <= 0f ? target : null;
+		return KitDamage.IsEnemy(c) ? KitDamage.Receiver(c.gameObject, false) : null;
+	}
+
+	// An object's name as the commands take it: "name[n]" where several objects have that name.
+	static string Label(GameObject go)
+	{
+		GameObject[] same = Loop.Objects.Where(g => g.name == go.name).ToArray();
+		return same.Length > 1 ? go.name + "[" + Array.IndexOf(same, go) + "]" : go.name;
+	}
+
+	// A player's drag that turns his view onto the object (the middle of its colliders): a touch of the mouse axis shows
+	// how far the view turns, then the drag turns it the rest of the way; the turn first, then the tilt.
+	void Aim(string name)
+	{
+		GameObject go = Named(name);
+		if (go == null || Camera.main == null)
+		{
+			Console.WriteLine("host: no object " + name);
+			return;
+		}
+		Collider[] colliders = go.GetComponents<Collider>().Length > 0 ? go.GetComponents<Collider>() : go.GetComponentsInChildren<Collider>();
+		Vector3 point = colliders.Length == 0 ? go.transform.position : colliders.Aggregate(Vector3.zero, (sum, c) => sum + c.bounds.center) / colliders.Length;
+		for (int axis = 0; axis < 2; axis++)
+		{
+			string input = axis == 0 ? "Mouse X" : "Mouse Y";
+			float before = Off(point, axis);
+			Input.SetAxis(input, 1f);
+			Frames(1);
+			float after = Off(point, axis);
+			Input.SetAxis(input, 0f);
+			if (Mathf.Abs(before - after) < 0.001f)
+			{
+				Console.WriteLine("host: the view doesn't turn now");
+				return;
+			}
+			Input.SetAxis(input, after / (before - after));
+			Frames(1);
+			Input.SetAxis(input, 0f);
+		}
+		Frames(1);
+	}
+
+	// How many degrees the view is off the point: across (0) or up (1).
+	static float Off(Vector3 point, int axis)
+	{
+		Vector3 look = Camera.main.transform.forward, to = point - Camera.main.transform.position;
+		if (axis == 1)
+			return Mathf.Atan2(to.y, new Vector3(to.x, 0f, to.z).magnitude) * Mathf.Rad2Deg - Mathf.Atan2(look.y, new Vector3(look.x, 0f, look.z).magnitude) * Mathf.Rad2Deg;
+		float turn = (Mathf.Atan2(to.x, to.z) - Mathf.Atan2(look.x, look.z)) * Mathf.Rad2Deg;
+		return turn > 180f ? turn - 360f : turn < -180f ? turn + 360f : turn;
 	}
 
 	// An object by name (or path), the active ones first; "name[n]" is the n-th object of that name (from 0, in the
@@ -128,9 +225,16 @@ public class Game
 		string[] parts = what.Split(new[] { ' ' }, 2);
 		string arg = parts.Length > 1 ? parts[1] : null;
 		int dot = parts[0].LastIndexOf('.');
+		GameObject pressed = Named(dot < 0 ? parts[0] : parts[0].Substring(0, dot));
+		// As on a device, a hidden object, or a button that is locked, takes no press.
+		if (pressed != null && (!pressed.activeInHierarchy || pressed.GetComponents<Selectable>().Any(s => !s.IsInteractable())))
+		{
+			Console.WriteLine("host: " + parts[0] + " can't be pressed now");
+			return;
+		}
 		if (dot < 0)
 		{
-			GameObject go = Named(parts[0]);
+			GameObject go = pressed;
 			if (go == null)
 			{
 				Console.WriteLine("host: no object " + parts[0]);
@@ -147,7 +251,6 @@ public class Game
 		string method = parts[0].Substring(dot + 1);
 		// A button's call: the pressed object becomes the selected one, and the call goes to its component with that
 		// method, else to the component (of the named type) that has it.
-		GameObject pressed = Named(target);
 		if (pressed != null && EventSystem.current != null)
 			EventSystem.current.SetSelectedGameObject(pressed);
 		Component c = Target(target, method);
@@ -202,7 +305,13 @@ public class Game
 			return;
 		}
 		PropertyInfo single = type.GetProperties(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(p => p.PropertyType == type);
-		object owner = field.IsStatic ? null : single != null ? single.GetValue(null) : type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).First(f => f.FieldType == type).GetValue(null);
+		FieldInfo instance = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).FirstOrDefault(f => f.FieldType == type);
+		object owner = field.IsStatic ? null : single != null ? single.GetValue(null) : instance?.GetValue(null);
+		if (owner == null && !field.IsStatic)
+		{
+			Console.WriteLine("host: no single " + type.Name);
+			return;
+		}
 		field.SetValue(owner, Convert(parts[1], field.FieldType));
 	}
 
@@ -213,6 +322,12 @@ public class Game
 		if (go == null || parts.Length < 2)
 		{
 			Console.WriteLine("host: no object " + parts[0]);
+			return;
+		}
+		// An inactive object gets no message: no touch, no contact, no hit.
+		if (!go.activeInHierarchy)
+		{
+			Console.WriteLine("host: " + parts[0] + " is not active");
 			return;
 		}
 		string message = parts[1];

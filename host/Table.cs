@@ -44,7 +44,7 @@ public class Table
 			else if (words[0] == "prefab" && line == trimmed)
 				prefabSources[trimmed.Substring(7)] = current = new List<string>();
 			else if (words[0] == "field" && line == trimmed)
-				fields.Add(trimmed.Substring(6).Split(new[] { " = " }, StringSplitOptions.None));
+				fields.Add((trimmed + " ").Substring(6).Split(new[] { " = " }, 2, StringSplitOptions.None).Select(x => x.Trim()).ToArray());
 			else if ((words[0] == "anim" || words[0] == "transition" || words[0] == "behaviour") && line == trimmed)
 				events.Add(words);
 			else
@@ -156,8 +156,8 @@ public class Table
 
 	// "field [object/]Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of
 	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names); several values make
-	// an array or a list, a single value (a text) may have spaces. With an object name first, only that object's
-	// component; that line comes first.
+	// an array or a list (none, an empty one), a single value (a text) may have spaces. With an object name first, only
+	// that object's component; that line comes first.
 	object FieldValue(Component holder, FieldInfo field)
 	{
 		string key = holder.GetType().Name + "." + field.Name;
@@ -168,7 +168,7 @@ public class Table
 		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
 		if (!field.FieldType.IsArray && !list)
 			return Value(f[1], type, holder);
-		object[] values = f[1].Split(' ').Select(v => Value(v, type, holder)).ToArray();
+		object[] values = f[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(v, type, holder)).ToArray();
 		if (list)
 		{
 			IList items = (IList)Activator.CreateInstance(field.FieldType);

@@ -106,7 +106,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void CoverSoldierShootsFromItsCoverAndThrowsAGrenadeThatGoesOffAfterItsFuseWithinItsRadius()
+	public void CoverSoldierShootsFromItsCoverAndThrowsAGrenadeThatLandsByThePlayerAndGoesOffAfterItsFuse()
 	{
 		using (Mission m = new Mission("k_SeaPortSecond", "GamePlay7", 26, "M4", "autofire=0", "soundfx=1"))
 		{
@@ -121,35 +121,36 @@ public class CombatTests
 			m.Until(() => player.hitPoints < 100f);
 
 			// The player 15 m away, within its throwing window, it throws a grenade of its config's radius and damage.
-			string thrown = m.Until(() => One<GrenadeScript>() != null);
+			string thrown = m.Until(() => Loop().Any(g => g.name == "Grenade(Clone)"));
 			Assert.Contains("***Throwing Grenade***", thrown);
-			GrenadeScript grenade = One<GrenadeScript>();
+			GrenadeScript grenade = Named("Grenade(Clone)").GetComponent<GrenadeScript>();
 			Assert.Equal(5f, grenade.radius);
 			Assert.Equal(30f, grenade.damageMultiplier);
-			// It lands by the crates and goes off four seconds later: the soldier within its radius dies (freeing his
-			// cover), the player outside it is unhurt.
-			Assert.Contains("Sound: collideThudSound", m.Do("send Grenade(Clone) OnCollisionEnter Crate", "wait 3.5"));
-			float health = player.hitPoints;
-			string blast = m.Do("wait 0.5", "screen");
+			// It flies, lands on the ground two metres short of the player and goes off four seconds later: he loses his
+			// maximum health over the distance.
+			Assert.Contains("Sound: collideThudSound", m.Do("wait 1"));
+			float distance = Vector3.Distance(grenade.transform.position, player.transform.position);
+			Assert.InRange(distance, 1f, 3f);
+			float health = 0f;
+			string blast = "";
+			for (int i = 0; i < 40 && !grenade.broken; i++)
+			{
+				health = player.hitPoints;
+				blast = m.Do("wait 0.1");
+			}
 			Assert.Contains("Sound: explosionSound", blast);
-			Assert.Contains("killCounter: 1 / 2", blast);
-			Assert.Equal(health, player.hitPoints);
-			Assert.False(crates.occupied);
+			Assert.True(health - player.hitPoints >= player.maximumHitPoints / distance - 0.01f);
 		}
 	}
 
 	[Fact]
-	public void BazookaSoldierFiresARocketThatBlowsUpOnContact()
+	public void BazookaSoldierFiresARocketThatFliesAtThePlayerAndBlowsUpOnContact()
 	{
 		using (Mission m = new Mission("k_SeaPortEnemyBazookas", "GamePlay7", 31, "M4", "autofire=0", "soundfx=1"))
 		{
-			m.Until(() => Loop().Any(g => g.name == "Rocket(Clone)"));
 			FPSPlayer player = One<FPSPlayer>();
-			Assert.Equal(100f, player.hitPoints);
-			// The rocket goes off at its contact (where it lies: the stand-in's bodies don't fly) and, the player
-			// within its reach, takes half his health.
-			string blast = m.Do("send Rocket(Clone) OnTriggerEnter Player", "wait 0.1");
-			Assert.Contains("Sound: explosionSound", blast);
+			m.Until(() => player.hitPoints < 100f);
+			// The rocket went off on meeting the player and took half his health.
 			Assert.Equal(50f, player.hitPoints);
 		}
 	}

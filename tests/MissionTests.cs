@@ -361,4 +361,44 @@ public class MissionTests
 			Assert.DoesNotContain("MissionsCompleted", end);
 		}
 	}
+
+	[Fact]
+	public void PlayerSeesTheSoldiersAimsAtOneAndShootsItDead()
+	{
+		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "M4", "autofire=0"))
+		{
+			// Off to the side of the view at first; the drag puts the crosshair on him, and a burst kills him.
+			Assert.Contains("sees: EnemySoldier(Clone) at 15 m\n", m.Do("wait 6", "screen"));
+			Assert.Contains("sees: EnemySoldier(Clone) at 15 m, in the crosshair", m.Do("aim EnemySoldier(Clone)", "screen"));
+			Assert.Contains("killCounter: 1 / 4", m.Do("click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp", "screen"));
+		}
+	}
+
+	[Fact]
+	public void AutofireWaitsForTheHudOfTheBegunMission()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=1"))
+		{
+			// The soldier ahead stands in the sights from the start, but nothing fires until the fire button shows.
+			m.Do("wait 1");
+			Assert.True(One<GameController>().missionBegun);
+			Assert.Equal(0, One<GameStatisticsManager>().shotsFiredCurrentLevel);
+			m.Until(() => GUIManagerInGame.KilledAnimals > 0);
+			Assert.True(Named("gamePlayPanelObj").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void LeavingAMissionEndsItsObjectsTimers()
+	{
+		using (Mission m = new Mission("k_PathwayToTunnel_Part2", "GamePlay6", 9, "M4", "autofire=0"))
+		{
+			// The gunner's rounds go back to their pool after a while; the player leaves before they do.
+			m.Do("wait 3", "axis Vertical 1", "wait 1", "axis Vertical 0");
+			m.Until(() => BulletTrailManager.Instance.bulletTrailsPool.Any(t => t.activeSelf));
+			string left = m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Menu", "wait 3");
+			Assert.Equal("Menu 1", Scene());
+			Assert.DoesNotContain("Exception", left);
+		}
+	}
 }

@@ -523,6 +523,8 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
+		public Vector3 center { get { return m_Center; } }
+
 		public Vector3 size
 		{
 			get { return m_Extents * 2f; }
@@ -541,7 +543,7 @@ namespace UnityEngine
 			set { SetMinMax(min, value); }
 		}
 
-		void SetMinMax(Vector3 mn, Vector3 mx)
+		public void SetMinMax(Vector3 mn, Vector3 mx)
 		{
 			m_Extents = (mx - mn) * 0.5f;
 			m_Center = mn + m_Extents;

@@ -1,5 +1,6 @@
 // Stand-in for the engine's physics: colliders are boxes (their bounds), rays and line casts test the enabled
-// colliders' bounds with layer masks; bodies keep their velocity and forces. Contacts come from the host's `send`.
+// colliders' bounds with layer masks; bodies keep their velocity and forces, and a moving body flies (Step) until it
+// meets a collider.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -152,7 +153,7 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	// A contact the host delivers: the other object.
+	// A contact: the other object and the impulse of the meeting.
 	public partial class Collision
 	{
 		public Collision(GameObject other)
@@ -225,6 +226,69 @@ namespace UnityEngine
 		{
 			RaycastHit hit;
 			return Linecast(start, end, out hit, layerMask);
+		}
+
+		// One physics step: each body that moves and isn't kinematic (nor driven by its wheels) falls under gravity and moves
+		// by its velocity. A collider it comes to overlap gets the contact, and so does the body: OnTriggerEnter where
+		// either is a trigger, else OnCollisionEnter, and the body stops before it. It stops too where it would sink
+		// deeper into a solid collider it overlaps already; a body at rest sleeps until a force or a velocity moves it.
+		internal static void Step(float dt)
+		{
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+			{
+				if (body.destroyed || body.isKinematic || body.velocity == Vector3.zero || body.GetComponentInChildren<WheelCollider>() != null)
+					continue;
+				Collider[] own = body.GetComponentsInChildren<Collider>().Where(c => c.enabled && c.attachedRigidbody == body).ToArray();
+				Collider[] others = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.attachedRigidbody != body).ToArray();
+				Bounds[] before = own.Select(c => c.bounds).ToArray();
+				Vector3 from = body.transform.position;
+				Vector3 impulse = body.velocity * body.mass;
+				if (body.useGravity)
+					body.velocity += gravity * dt;
+				body.transform.position += body.velocity * dt;
+				foreach (Collider other in others)
+					for (int i = 0; i < own.Length && body.velocity != Vector3.zero; i++)
+					{
+						// A body meets what lies anywhere along its way this step (the box that holds where it was and is).
+						Bounds now = own[i].bounds, way = new Bounds(Vector3.zero, Vector3.zero);
+						way.SetMinMax(new Vector3(Mathf.Min(now.min.x, before[i].min.x), Mathf.Min(now.min.y, before[i].min.y), Mathf.Min(now.min.z, before[i].min.z)),
+							new Vector3(Mathf.Max(now.max.x, before[i].max.x), Mathf.Max(now.max.y, before[i].max.y), Mathf.Max(now.max.z, before[i].max.z)));
+						float was = Depth(before[i], other.bounds);
+						bool solid = !own[i].isTrigger && !other.isTrigger;
+						if (own[i].destroyed || other.destroyed || (was <= 0f ? Depth(way, other.bounds) <= 0f : !solid || Depth(now, other.bounds) <= was))
+							continue;
+						if (solid)
+						{
+							body.transform.position = from;
+							body.velocity = Vector3.zero;
+						}
+						if (was <= 0f)
+							Contact(own[i], other, solid, impulse);
+						break;
+					}
+			}
+		}
+
+		// How deep two boxes overlap (along their shallowest axis; 0 or less where they don't).
+		static float Depth(Bounds a, Bounds b)
+		{
+			float x = Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x);
+			float y = Mathf.Min(a.max.y, b.max.y) - Mathf.Max(a.min.y, b.min.y);
+			return Mathf.Min(x, Mathf.Min(y, Mathf.Min(a.max.z, b.max.z) - Mathf.Max(a.min.z, b.min.z)));
+		}
+
+		static void Contact(Collider a, Collider b, bool solid, Vector3 impulse)
+		{
+			if (solid)
+			{
+				a.gameObject.SendMessage("OnCollisionEnter", new Collision(b.gameObject) { impulse = impulse }, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage("OnCollisionEnter", new Collision(a.gameObject) { impulse = impulse }, SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)

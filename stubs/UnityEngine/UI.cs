@@ -230,14 +230,22 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+
 		float fill = 1f;
 
 		public Sprite sprite;
+		// The fill shows only on a filled image, so an image the game fills is one.
+		public Type type;
 
 		public float fillAmount
 		{
 			get { return fill; }
-			set { fill = Mathf.Clamp01(value); }
+			set
+			{
+				fill = Mathf.Clamp01(value);
+				type = Type.Filled;
+			}
 		}
 	}
 

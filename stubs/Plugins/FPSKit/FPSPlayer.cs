@@ -1,7 +1,7 @@
 // Stand-in for the shooter kit's player: hit points (the mission's player health), damage (which armor worn takes
 // first), healing, armor put on from the saved stock, and the mission's failure when the player dies. It keeps the
 // HUD's health (GUIManagerInGame.health), low-health warning and armor buttons current, and with the autofire setting
-// on it locks on while an enemy is in the sights.
+// on it locks on while an enemy is in the sights, once the HUD with the fire button shows (after the mission begins).
 using UnityEngine;
 
 public class FPSPlayer : MonoBehaviour
@@ -33,7 +33,8 @@ public class FPSPlayer : MonoBehaviour
 	{
 		WeaponBehavior weapon = PlayerWeaponsComponent ? PlayerWeaponsComponent.CurrentWeaponBehaviorComponent : null;
 		RaycastHit hit;
-		autofireTargetLocked = PlayerPrefs.GetInt("autofire") == 1 && hitPoints > 0f && weapon && Camera.main
+		GUIManagerInGame gui = GUIManagerInGame.Instance;
+		autofireTargetLocked = PlayerPrefs.GetInt("autofire") == 1 && hitPoints > 0f && weapon && Camera.main && gui && gui.gamePlayPanelObj.activeInHierarchy
 			&& KitDamage.Aim(this, Camera.main.transform.forward, weapon.range, out hit) && KitDamage.IsEnemy(hit.collider);
 	}
 

@@ -25,7 +25,7 @@ public static class KitDamage
 
 	// What takes a hit on this object, the nearest up its parents: a head (a shot's), a gunner, a sniper, a soldier, a
 	// hostage, a car or the player.
-	static Component Receiver(GameObject g, bool head)
+	public static Component Receiver(GameObject g, bool head)
 	{
 		for (Transform t = g.transform; t; t = t.parent)
 			foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())

@@ -97,7 +97,6 @@ public class PlayerWeapons : MonoBehaviour
 		GameObject thrown = Instantiate(grenadeObject, player.transform.position + ahead.normalized * grenadeDistance, Quaternion.identity);
 		GrenadeScript grenade = thrown.GetComponent<GrenadeScript>();
 		grenade.player = cam.gameObject;
-		grenade.grenade = true;
 		grenade.isTrigger = true;
 		grenade.explodeTimer = grenadeFuse;
 		PlayerPrefs.SetInt("Grenades", left - 1);

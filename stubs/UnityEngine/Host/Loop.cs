@@ -538,7 +538,7 @@ namespace UnityEngine.Host
 
 		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
 		{
-			if (owner == null)
+			if ((object)owner == null)
 				return;
 			foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && which(c)).ToArray())
 				Finish(c);
@@ -680,19 +680,26 @@ namespace UnityEngine.Host
 					Call(b, name);
 		}
 
-		// One frame of 1/30 s of game time.
-		public static void Step()
+		// Start for the behaviours that haven't had it: before their first Update, and before a touch reaches them.
+		public static void StartNew()
 		{
-			Time.Advance(FrameTime);
 			foreach (Behaviour b in Running())
 				if (!b.started && !b.destroyed && b.enabledFlag && b.owner.activeInHierarchy)
 				{
 					b.started = true;
 					Call(b, "Start");
 				}
+		}
+
+		// One frame of 1/30 s of game time.
+		public static void Step()
+		{
+			Time.Advance(FrameTime);
+			StartNew();
 			if (Time.timeScale > 0f)
 			{
 				Message("FixedUpdate");
+				Physics.Step(Time.deltaTime);
 				ResumeCoroutines("fixed");
 			}
 			Message("Update");
