@@ -38,7 +38,7 @@ public class ShopManager : MonoBehaviour {
 			PlayerPrefs.SetInt("firstTimeLoaded", 1);
 		}
 
-		shopTutorial =PlayerPrefs.GetInt("ShopTutorial");
+		shopTutorial =PlayerPrefs.GetInt("ShopTut");
 
 		totalGrenades.text = PlayerPrefs.GetInt("Grenades").ToString();
 
@@ -75,7 +75,7 @@ public class ShopManager : MonoBehaviour {
 		GameState.GetInstance.primaryWeapon = (GameState.AllGuns) PlayerPrefs.GetInt("primaryWeaponGun", 4);
 		GameState.GetInstance.secondaryWeapon = (GameState.AllGuns) PlayerPrefs.GetInt("secWeaponGun", 2); 
 
-		if(PlayerPrefs.GetInt("ShopTutorial")==1){
+		if(PlayerPrefs.GetInt("ShopTut")==1){
 			primSecUp();
 		}
 
