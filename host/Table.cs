@@ -184,7 +184,9 @@ public class Table
 	// An object's name is looked for first among the holder's prefab (or root object) and its children.
 	object Value(string v, Type type, Component holder)
 	{
-		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+		if (typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(type))
+			return Calls(v, type);
+		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum || type.IsClass && type.IsSerializable && type != typeof(string))
 			return Compound(new Queue<string>(v.Split(',')), type, holder);
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
@@ -195,7 +197,28 @@ public class Table
 		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
 	}
 
-	// A struct: its public fields' values in order, separated by commas (a struct field's own values in its place).
+	// An event's persistent calls (a Button's onClick): "<object or Type>.<Method> ...", each made, when the event is
+	// raised, on the first component of that object (else of that type) that has the method.
+	object Calls(string v, Type type)
+	{
+		UnityEngine.Events.UnityEvent e = (UnityEngine.Events.UnityEvent)Activator.CreateInstance(type);
+		foreach (string call in v.Split(' '))
+			e.AddListener(() =>
+			{
+				string target = call.Substring(0, call.LastIndexOf('.')), method = call.Substring(call.LastIndexOf('.') + 1);
+				IEnumerable<Component> all = Loop.Objects.SelectMany(g => g.GetComponents<Component>());
+				Component c = all.Where(x => x.gameObject.name == target).Concat(all.Where(x => x.GetType().Name == target))
+					.FirstOrDefault(x => Loop.Has(x, method));
+				if (c == null)
+					Console.WriteLine("host: nothing answers " + call);
+				else
+					Loop.CallMethod(c, method, null);
+			});
+		return e;
+	}
+
+	// A struct (or a serializable class): its public fields' values in order, separated by commas (a struct field's own
+	// values in its place).
 	object Compound(Queue<string> parts, Type type, Component holder)
 	{
 		object value = Activator.CreateInstance(type);
