@@ -20,6 +20,10 @@ public class Game
 	public Game(string dataFolder, params string[] tableFiles)
 	{
 		Application.persistentDataPath = dataFolder;
+		// The game's own folder (the editor's Assets, which holds Resources) lies in the data folder: what the game writes
+		// there stays out of src/ and the build.
+		Application.dataPath = System.IO.Path.Combine(dataFolder, "Assets");
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.dataPath, "Resources"));
 		Application.quitting = () => Quit = true;
 		table = new Table(tableFiles);
 	}

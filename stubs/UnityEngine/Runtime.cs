@@ -163,7 +163,8 @@ namespace UnityEngine
 		// Set by the host: what happens on Quit.
 		public static Action quitting;
 
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		// Set by the host: the game's own folder (the editor's Assets).
+		public static string dataPath = AppContext.BaseDirectory;
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string bundleIdentifier { get { return identifier; } }
 		public static bool isPlaying { get { return true; } }

@@ -15,6 +15,7 @@ namespace I2.Loc
 			var Languages = LocalizationManager.GetAllLanguages();
 			int Index = Languages.IndexOf( LocalizationManager.CurrentLanguage );
 			if (Index<0) Index = 0; else Index = (Index+1)%Languages.Count;
+			LocalizationManager.CurrentLanguage = Languages[Index];
 			Invoke("test", 3);
 		}
 	}

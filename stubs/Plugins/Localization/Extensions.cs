@@ -16,9 +16,19 @@ namespace I2.Loc
 		}
 	}
 
-	// Base of components that give values for parameters in translations.
+	// Base of components that give values for parameters in translations ("{[NAME]}"), while enabled.
 	public class RegisterGlobalParameters : MonoBehaviour
 	{
+		void OnEnable()
+		{
+			LocalizationManager.ParamManagers.Add(this);
+		}
+
+		void OnDisable()
+		{
+			LocalizationManager.ParamManagers.Remove(this);
+		}
+
 		public virtual string GetParameterValue(string ParamName)
 		{
 			return null;

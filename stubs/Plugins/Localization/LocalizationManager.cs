@@ -2,7 +2,9 @@
 // src/Resources/Localization.csv in the column layout LocalizationCSVGenerator writes
 // (English … Turkish, then Term).
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace I2.Loc
@@ -12,6 +14,9 @@ namespace I2.Loc
 		const string SourceFile = "Localization";
 		// The chosen language is kept across runs, as the plug-in does.
 		const string LanguagePref = "CurrentLanguage";
+
+		// The enabled components that give the values of parameters ("{[NAME]}") in translations.
+		public static readonly List<RegisterGlobalParameters> ParamManagers = new List<RegisterGlobalParameters>();
 
 		static List<string> languages;
 		static Dictionary<string, TermData> terms;
@@ -62,14 +67,16 @@ namespace I2.Loc
 			return term != null && terms.TryGetValue(term, out data) ? data : null;
 		}
 
-		// The term's text in the current language, or null when the term or that text is missing.
+		// The term's text in the current language with its parameters' values (a parameter no component gives stays as
+		// written), or null when the term or that text is missing.
 		public static string GetTranslation(string term)
 		{
 			TermData data = GetTermData(term);
 			int index = languages.IndexOf(CurrentLanguage);
 			if (data == null || index < 0 || string.IsNullOrEmpty(data.Languages[index]))
 				return null;
-			return data.Languages[index];
+			return Regex.Replace(data.Languages[index], @"\{\[(.+?)\]\}",
+				p => ParamManagers.Select(m => m.GetParameterValue(p.Groups[1].Value)).FirstOrDefault(v => v != null) ?? p.Value);
 		}
 
 		public static bool IsPlaying()
