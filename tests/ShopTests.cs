@@ -61,7 +61,7 @@ public class ShopTests
 		Assert.Contains("purchaseText: Are you sure you want to purchase this Item?", s[2]);
 		Assert.Contains("toatlMedals: 180\ntotalGrenades: 1", s[3]);
 		Assert.Contains("NotEnoughMedalsLabel: Not enough medals", s[3]);
-		foreach (string pref in new[] { "weapon2 = 1", "primaryWeapon = 2", "primaryWeaponGun = 3", "Grenades = 1", "StatstotalMedals = 180" })
+		foreach (string pref in new[] { "weapon2 = 1", "secWeapon = 2", "secWeaponGun = 3", "Grenades = 1", "StatstotalMedals = 180" })
 			Assert.Contains(pref + "\n", prefs[2]);
 	}
 
