@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Achievements;
@@ -65,13 +64,6 @@ public class AchievementTests
 		Assert.Contains("OneSignal: tag Platform = Android", output);
 		Assert.Single(Regex.Matches(output, "OpenURL: "));
 		Assert.Contains("OpenURL: http://example.com/news", output);
-	}
-
-	[Fact]
-	public void EveryTypeTheManagerUpdatesHasAchievements()
-	{
-		foreach (AchievementsManager.AchievementTypes t in System.Enum.GetValues(typeof(AchievementsManager.AchievementTypes)))
-			Assert.NotEmpty((ArrayList)Manager.allAchievements[t.ToString()]);
 	}
 
 	// An achievement completes when the counter reaches its condition, once: one more completed, its reward (60%

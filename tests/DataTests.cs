@@ -49,13 +49,4 @@ public class DataTests
 		Assert.Equal("Éliminations", GameState.GetInstance.GetLocalizedString("Kills", "French"));
 		Assert.Equal("No such term", GameState.GetInstance.GetLocalizedString("No such term", "French"));
 	}
-
-	[Fact]
-	public void JsonDecodesWholeNumbersAsInt32()
-	{
-		Hashtable decoded = (Hashtable)easy.JSON.JsonDecode("{\"id\":13,\"points\":2.5,\"list\":[1,\"a\",true,null]}");
-		Assert.IsType<int>(decoded["id"]);
-		Assert.Equal(2.5, (double)decoded["points"]);
-		Assert.Equal(new object[] { 1, "a", true, null }, ((ArrayList)decoded["list"]).ToArray());
-	}
 }

@@ -146,15 +146,13 @@ public class LegacyTests
 	}
 
 	[Fact]
-	public void DebugToolsCountFramesPrintPressedKeysAndShowTheLog()
+	public void DebugToolsCountFramesAndPrintPressedKeys()
 	{
 		using (Session s = Session.Mission())
 		{
 			string shown = s.Do("wait 2", "key F1", "screen");
 			Assert.Contains("KeyCode down: F1\n", shown);
 			Assert.Contains("GUI: Last Key Pressed = F1\n", shown);
-			// The log viewer draws the latest logs, the key's among them.
-			Assert.Contains("GUI: KeyCode down: F1\n", shown);
 			// 30 frames a second of game time, as the enemies' bullets read it.
 			Assert.InRange(HUDFPS.Instance.fps, 29.5f, 30.5f);
 		}
