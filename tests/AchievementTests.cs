@@ -17,38 +17,23 @@ public class AchievementTests
 		get { return AchievementsManager.GetInstance; }
 	}
 
-	// Play as the mission code calls the manager (in-process: the mission scenes are not in the host's table yet): a
-	// head-shot kill at 35 m, a minute played, a mission completed. Then the menu counts the medals waiting, the
-	// achievements screen lists them with progress, and a claim adds its medals once.
+	// The first mission played from the menu and won (autofire kills its three soldiers): back in the menu, the medals
+	// waiting are counted, the achievements screen lists them with progress, and a claim adds its medals once.
 	[Fact]
 	public void PlayAdvancesAchievementsThatTheMenuListsAndClaims()
 	{
-		string before = Application.persistentDataPath, data = Play.NewDataFolder();
-		Application.persistentDataPath = data;
-		try
-		{
-			Manager.LoadAll();
-			Manager.UpdateTotalKills();
-			Manager.UpdateWeaponKills();
-			Manager.UpdateHeadKills();
-			Manager.UpdateLongestDistanceShot(35f);
-			Manager.UpdateTime(61f);
-			PlayerPrefs.SetInt("MissionsCompleted", 1);
-			Manager.UpdateMissions(1);
-			Manager.UpdateTimeAchievement();
-			PlayerPrefs.Save();
-		}
-		finally
-		{
-			Application.persistentDataPath = before;
-		}
-		string output = Play.RunIn(data, "wait 12", "screen", "click GUIManager.ShowAchievements", "screen",
-			"click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back", "screen", "prefs", "quit");
-		Assert.Contains("ACHIEVEMENT_DB_totalHeadKills = 1", output);
-		Assert.Contains("questsText: 30", output);
-		Assert.Contains("description: Kill 1 Enemies", output);
-		Assert.Contains("description: Kill 25 Enemies\nprogressText: 4 %", output);
-		Assert.Contains("questsText: 24", output);
+		string output = Play.RunIn(Play.Saved("firstTimeLanguage = 1", "firstTimeLoaded = 1", "ShopTutorial = 1",
+			"TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1"),
+			"wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 18", "click GUIManagerInGame.Menu",
+			"wait 2", "screen", "click GUIManager.ShowAchievements", "screen", "click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back",
+			"screen", "prefs", "quit");
+		string[] s = Play.Screens(output);
+		Assert.Contains("questsText: 00", s[0]);
+		Assert.Contains("questsText: 12", s[1]);
+		Assert.Contains("description: Kill 1 Enemies", s[2]);
+		Assert.Contains("description: Kill 25 Enemies\nprogressText: 12 %", s[2]);
+		Assert.Contains("questsText: 06", s[3]);
+		Assert.Contains("ACHIEVEMENT_DB_totalKills = 3", s[3]);
 		Assert.Single(Regex.Matches(output, @"ACHIEVEMENT_CLAIMED_\S+ = 1"));
 		int[] medals = Regex.Matches(output, @"MainMenuMedals: (\d+)").Select(x => int.Parse(x.Groups[1].Value)).ToArray();
 		Assert.Equal(6, medals.Last() - medals.First());

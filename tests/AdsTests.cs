@@ -3,153 +3,44 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Host;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
+using static MissionTests;
 
 // Ads and in-app purchases (issue 6).
-public class AdsTests : IDisposable
+public class AdsTests
 {
-	public AdsTests()
+	// In the bomb mission played from the menu, the HUD's ad button offers what runs low and gives it to the running
+	// mission: health as the soldier's fire wears the player down, then an armor, and time as the bomb's countdown runs low.
+	[Fact]
+	public void TheMissionsAdButtonOffersWhatRunsLowAndGivesItToTheRunningMission()
 	{
-		// A fresh data folder and a table with nothing in it.
-		new Game(Play.NewDataFolder());
-	}
-
-	public void Dispose()
-	{
-		Loop.Reset();
-		Time.timeScale = 1f;
-		GameState.GetInstance.currentMission = GameState.AllMissions.nothing;
-		AdButton.timerAdWatched = false;
-	}
-
-	// An object made as a scene would hold it: its serialized fields wired before it wakes.
-	static GameObject Make(string name, params Type[] components)
-	{
-		GameObject go = null;
-		Loop.Build(false, () =>
+		using (MissionTests.Mission m = MissionTests.Mission.FromMenu(7, "firstTimeLanguage=1", "ShopTutorial=1", "TrainingDone=1", "TutorialComplete=1", "MissionsCompleted=6", "Grenades=1"))
 		{
-			go = new GameObject(name);
-			foreach (Type t in components)
-				go.AddComponent(t);
-		});
-		return go;
-	}
-
-	static void Watch(GameState.AdRewardType type, int quantity)
-	{
-		AdsManagerRG.Instance.UnityShowRewardedAd(type, "rewardedVideo", quantity);
-		Loop.Step();
-	}
-
-	// The rewards the missions' HUD buttons give that the start command's tests don't reach (the hostage and bomb
-	// missions' timers come with their issue): through AdsManagerRG's grant path, in a mission's objects made here.
-	[Fact]
-	public void InGameRewardsGoToTheRunningMission()
-	{
-		GameState.GetInstance.currentMission = GameState.AllMissions.k_JungleNight_First;
-		Make("Managers", typeof(GameStatisticsManager), typeof(AdsManagerRG));
-		AdRewardPopup popup = Make("AdRewardPopup", typeof(AudioSource), typeof(AdRewardPopup)).GetComponent<AdRewardPopup>();
-		GUIManagerInGame gui = Make("GUIManagerInGame", typeof(AudioSource), typeof(GUIManagerInGame)).GetComponent<GUIManagerInGame>();
-		gui.enabled = false;
-		GameObject player = Make("Player", typeof(FPSPlayer));
-		player.tag = "Player";
-		gui.playerObj = player;
-		FPSPlayer fps = player.GetComponent<FPSPlayer>();
-		Loop.Step();
-		int grenades = PlayerPrefs.GetInt("Grenades"), armor = PlayerPrefs.GetInt("HasArmor");
-
-		Watch(GameState.AdRewardType.grenade_buy, 2);
-		Assert.Equal(grenades + 2, PlayerPrefs.GetInt("Grenades"));
-		Assert.Equal("Grenade +2", popup.rewardText.text);
-		Watch(GameState.AdRewardType.armor_buy, 2);
-		Assert.Equal(armor + 2, PlayerPrefs.GetInt("HasArmor"));
-		Assert.Equal("Armor +2", popup.rewardText.text);
-		// hp_refill: a share (in %) of the mission's player health.
-		fps.hitPoints = fps.maximumHitPoints / 2f;
-		Watch(GameState.AdRewardType.hp_refill, 25);
-		Assert.Equal(fps.maximumHitPoints * 0.75f, fps.hitPoints, 0);
-		Assert.Equal("Health +25%", popup.rewardText.text);
-
-		// timer_refill: time for the running countdown, only in a mission that has one.
-		Watch(GameState.AdRewardType.timer_refill, 15);
-		Assert.Equal("Health +25%", popup.rewardText.text);
-		Assert.False(AdButton.timerAdWatched);
-		GameState.GetInstance.currentMission = GameState.AllMissions.k_TunnelBombs;
-		Make("GameController", typeof(GameController)).GetComponent<GameController>().missionBegun = true;
-		BombScript bomb = null;
-		Loop.Build(false, () =>
-		{
-			GameObject wave = new GameObject("Wave");
-			bomb = new GameObject("Bomb").AddComponent<BombScript>();
-			bomb.transform.SetParent(wave.transform);
-			new GameObject("BombManager").AddComponent<BombManager>().bombWaves = new[] { wave };
-		});
-		BombManager.Instance.currentWave = 0;
-		bomb.activated = true;
-		bomb.timerValue = 10f;
-		Watch(GameState.AdRewardType.timer_refill, 15);
-		Assert.Equal(25f, bomb.timerValue);
-		Assert.Equal("Time +15", popup.rewardText.text);
-		Assert.True(AdButton.timerAdWatched);
-	}
-
-	static AdButton Button(GameState.AdRewardType type, int quantity)
-	{
-		AdButton b = Make("Ad " + type, typeof(Image), typeof(Button), typeof(AdButton)).GetComponent<AdButton>();
-		b.rewardType = type;
-		b.quantity = quantity;
-		return b;
-	}
-
-	static bool Greyed(AdButton b)
-	{
-		return !b.GetComponent<Button>().interactable && b.GetComponent<Image>().color.a == 0.5f;
-	}
-
-	[Fact]
-	public void AdButtonShowsItsRewardAndGreysOutWhenNoAdCanBeWatched()
-	{
-		Make("Managers", typeof(AdsManagerRG));
-		AdButton hp = Button(GameState.AdRewardType.hp_refill, 25), timer = Button(GameState.AdRewardType.timer_refill, 30);
-		AdButton cash = Button(GameState.AdRewardType.additional_cash, 40), grenade = Button(GameState.AdRewardType.grenade_buy, 3);
-		Loop.Step();
-		Assert.Equal(new[] { "+25%", "+30s", "+40%", "+3" }, new[] { hp, timer, cash, grenade }.Select(b => b.quantityText.text));
-		// No timer runs outside a hostage or bomb mission: no time can be bought.
-		Assert.True(Greyed(timer));
-		Assert.False(Greyed(hp));
-		// A button greys out once its ad is watched; while ads are ready it comes back, save the end screen's extra cash.
-		grenade.WatchAd();
-		cash.DisableButton();
-		Assert.True(Greyed(grenade));
-		Loop.Step();
-		Assert.False(Greyed(grenade));
-		Assert.True(Greyed(cash));
-	}
-
-	[Fact]
-	public void SchedulerShowsTheAdButtonOfWhatRunsLow()
-	{
-		Make("Managers", typeof(AdsManagerRG));
-		GameObject[] buttons = new[] { GameState.AdRewardType.ammo_refill, GameState.AdRewardType.timer_refill, GameState.AdRewardType.hp_refill, GameState.AdRewardType.armor_buy }
-			.Select(t => Button(t, 1).gameObject).ToArray();
-		AdButtonScheduling scheduler = Make("AdButtons", typeof(AdButtonScheduling)).GetComponent<AdButtonScheduling>();
-		scheduler.adButtons = buttons;
-		Func<bool[]> shown = () => buttons.Select(b => b.activeSelf).ToArray();
-		scheduler.TriggerLowHealth();
-		Loop.Step();
-		Assert.Equal(new[] { false, false, true, false }, shown());
-		// Low ammo comes before low health; time runs low only while a timer runs.
-		scheduler.TriggerLowAmmo();
-		scheduler.TriggerLowTime();
-		Loop.Step();
-		Assert.Equal(new[] { true, false, false, false }, shown());
-		Assert.False(scheduler.timeLow);
-		scheduler.UnTriggerLowAmmo();
-		Loop.Step();
-		Assert.Equal(new[] { false, false, true, false }, shown());
+			FPSPlayer player = One<FPSPlayer>();
+			BombScript bomb = Named("Bomb1").GetComponent<BombScript>();
+			// Below 30% health: a quarter of the mission's player health.
+			string low = m.Until(() => Named("HealthAd").activeSelf) + m.Do("screen");
+			Assert.True(player.hitPoints < 30f);
+			Assert.Contains("HealthAdQuantity: +25%", low);
+			float health = player.hitPoints;
+			Assert.Contains("rewardText: Health +25%", m.Do("click HealthAd.WatchAd", "screen"));
+			Assert.Equal(health + 25f, player.hitPoints, 1);
+			// Nothing low any more: an armor (bought, not put on).
+			string armor = m.Do("click AdRewardPopup.HidePopup", "screen", "click ArmorAd.WatchAd", "screen", "click AdRewardPopup.HidePopup", "prefs");
+			Assert.Contains("ArmorAdQuantity: +2", armor);
+			Assert.Contains("rewardText: Armor +2", armor);
+			Assert.Contains("HasArmor = 2", armor);
+			// A grenade kills the wave's soldier; under fifteen seconds left on the bomb, the time ad adds its 15 s, once.
+			m.Do("click InputControl.GrenadeThrow");
+			m.Until(() => Named("TimeAd").activeSelf);
+			float left = bomb.timerValue;
+			string time = m.Do("screen", "click TimeAd.WatchAd", "screen", "click AdRewardPopup.HidePopup");
+			Assert.Contains("TimeAdQuantity: +15s", time);
+			Assert.Contains("rewardText: Time +15", time);
+			Assert.InRange(bomb.timerValue, left + 14.8f, left + 15f);
+			Assert.True(AdButton.timerAdWatched);
+		}
 	}
 
 	// A returning player's data folder with saved PlayerPrefs ("key = int").

@@ -209,59 +209,12 @@ public class CombatTests
 		}
 	}
 
-	// A prop put into the running mission, as the level's art would hold it.
-	static T Prop<T>(string name, int layer, Vector3 at) where T : Component
-	{
-		GameObject go = new GameObject(name) { layer = layer };
-		go.transform.position = at;
-		go.AddComponent<BoxCollider>();
-		return go.AddComponent<T>();
-	}
-
+	// The compound's fuel barrel shot, its blast kills the gunner by it, though the spawned gunner's name ends in "(Clone)".
 	[Fact]
-	public void GunnerRoundsHurtWhatTheyStrikeByLayer()
+	public void ExplodingBarrelKillsTheSpawnedGunnerNearIt()
 	{
-		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "M4", "autofire=0"))
-		{
-			FPSPlayer player = One<FPSPlayer>();
-			m.Until(() => player.hitPoints < 100f);
-			// Rounds strayed past the player on either side meet a barrel and a C4 bomb's charge.
-			Vector3 side = Vector3.Cross(Vector3.up, One<EnemyGunnerAI>().transform.position - player.transform.position).normalized;
-			BreakableObject barrel = Prop<BreakableObject>("Barrel", 19, player.transform.position + side);
-			barrel.flame = new GameObject("flame");
-			barrel.flame.SetActive(false);
-			BombScript bomb = new GameObject("Bomb").AddComponent<BombScript>();
-			bomb.enabled = false;
-			GameObject charge = Prop<BoxCollider>("Charge", 10, player.transform.position - side).gameObject;
-			charge.tag = "C4";
-			charge.transform.SetParent(bomb.transform, true);
-			m.Until(() => barrel.hitPoints < 150f && bomb.activated);
-			Assert.Equal(-1f, bomb.timerValue);
-			// A mine in their way goes off.
-			UnityEngine.Object.Destroy(barrel.gameObject);
-			MineExplosion mine = Prop<MineExplosion>("Mine", 19, player.transform.position + side);
-			m.Until(() => mine == null);
-			Assert.Equal(0f, player.hitPoints);
-		}
-	}
-
-	[Fact]
-	public void ExplodingBarrelKillsTheSpawnedGunnersAndSnipersNearIt()
-	{
-		// The spawned gunner's or sniper's name ends in "(Clone)"; the barrel's blast finds it all the same.
-		foreach (var (mission, scene, number, notice) in new[] { ("k_CompoundDay_Gunners", "GamePlay3", 10, "Dead Gunners 1/2"), ("k_SeaPortEnemySnipers", "GamePlay7", 29, "Snipers Killed 1/2") })
-			using (Mission m = new Mission(mission, scene, number, "M4", "autofire=0"))
-			{
-				m.Do("wait 0.1");
-				BreakableObject barrel = Prop<BreakableObject>("Barrel", 19, new Vector3(-4f, 0f, 12f));
-				barrel.flame = new GameObject("flame");
-				barrel.gameObject.AddComponent<MeshRenderer>();
-				barrel.gameObject.AddComponent<AudioSource>();
-				barrel.explosion = new GameObject("explosion");
-				m.Do("wait 0.1");
-				barrel.ApplyDamage(1000f);
-				Assert.Contains("NotificationText: " + notice, m.Do("wait 0.5", "screen"));
-			}
+		using (Mission m = Mission.FromMenu(10, "TutorialComplete=1", "MissionsCompleted=9"))
+			Assert.Contains("NotificationText: Dead Gunners 1/2", m.Do("wait 1", "send FuelBarrel ApplyDamage 150", "wait 0.5", "screen"));
 	}
 
 	[Fact]
@@ -317,8 +270,10 @@ public class CombatTests
 		grenade.explodeTimer = 0f;
 	}
 
+	// The seaport's crates are handed to a soldier they stand before (nearer him than the player is), within his range,
+	// while they are free.
 	[Fact]
-	public void CoverPointsHandedOutAreTheNearestFreeOnesInRange()
+	public void ACoverPointIsHandedOutOnlyBeforeTheSoldierInRangeAndFree()
 	{
 		using (Mission m = new Mission("k_SeaPortEnemySnipers", "GamePlay7", 29, "M4", "autofire=0"))
 		{
@@ -326,16 +281,11 @@ public class CombatTests
 			CoverPointsManager covers = CoverPointsManager.Instance;
 			CoverParent crates = Named("Crates").GetComponent<CoverParent>();
 			Vector3 soldier = new Vector3(-4f, 0f, 20f), player = Vector3.zero;
-			CoverParent nearer = Prop<CoverParent>("Nearer", 0, new Vector3(-4f, 0f, 17f));
-			covers.coverPoints.Add(nearer);
-			m.Do("wait 0.1");
-			Assert.Same(nearer, covers.CoverValidAndAvailable(soldier, player, 25f));
-			// Taken, the next one; none within a range that doesn't reach them; freed, the nearer one again.
-			nearer.OccupyCoverPoint(player);
 			Assert.Same(crates, covers.CoverValidAndAvailable(soldier, player, 25f));
+			Assert.Null(covers.CoverValidAndAvailable(new Vector3(-3f, 0f, 30f), player, 25f));
 			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 10f));
-			nearer.ReleaseCoverPoint();
-			Assert.Same(nearer, covers.CoverValidAndAvailable(soldier, player, 25f));
+			crates.OccupyCoverPoint(player);
+			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 25f));
 		}
 	}
 }

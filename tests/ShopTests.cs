@@ -71,7 +71,10 @@ public class ShopTests
 		string data = Play.Saved("firstTimeLanguage = 1");
 		string first = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click WeaponCard(Clone)[2]", "click ShopManagerNew.NextWeapon",
 			"click GUIManager.BackFromWeapons", "screen", "click WeaponCard(Clone)[0]", "click ShopManagerNew.ConfirmPurchasePopup",
-			"click WeaponCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "screen", "wait 0.5", "screen", "prefs");
+			"click WeaponCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "screen", "wait 0.5", "screen", "prefs",
+			// The training played to its end: its targets shot, its soldiers killed by two grenades; then the menu's missions.
+			"wait 3", "send Target1 ApplyDamage 30", "send Target2 ApplyDamage 30", "send Target3 ApplyDamage 30", "click InputControl.GrenadeThrow",
+			"wait 4", "click InputControl.GrenadeThrow", "wait 8", "screen", "click GUIManagerInGame.Menu", "wait 2", "click GUIManager.ShowMapGui", "wait 1", "prefs");
 		string[] s = Play.Screens(first);
 		// Only the pistol's card answers first: the other card, the arrows and the back button do nothing.
 		Assert.Contains("PreviewName: M1911\nPreviewPrice: 300\nbuyText: Buy", s[0]);
@@ -80,10 +83,11 @@ public class ShopTests
 		Assert.Contains("LOADING MISSION", s[1]);
 		Assert.StartsWith("Tutorial", s[2]);
 		foreach (string pref in new[] { "ShopTutorial = 1", "WeaponPurchasedM1911 = 1", "WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4" })
-			Assert.Contains(pref + "\n", first);
-		// What the training mission's end saves (GUIManagerInGame); then the menu leads to the missions, which opens it all.
-		File.AppendAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "TrainingDone\tint\t1" });
-		Assert.Contains("TutorialComplete = 1\n", Play.RunIn(data, "wait 4", "click GUIManager.ShowMapGui", "wait 1", "prefs"));
+			Assert.Contains(pref + "\n", s[2]);
+		// The training won is saved as done; the menu then leads to the missions, which opens it all.
+		Assert.Contains("hintOnSuccess: ", s[3]);
+		Assert.Contains("TrainingDone = 1\n", s[3]);
+		Assert.Contains("TutorialComplete = 1\n", s[3]);
 		string again = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click ShopManagerNew.NextWeapon", "screen", "prefs");
 		Assert.StartsWith("Menu 1", Play.Screens(again)[0]);
 		Assert.Contains("PreviewName: Shotgun", again);
