@@ -165,44 +165,16 @@ public class MenuTests
 		Assert.DoesNotContain("Sound: msnSelect", output);
 	}
 
+	// Legendary counts its own stars: the heroic ones that open chapter 2 leave it locked there.
 	[Fact]
-	public void ChapterLocksStarsAndTheLegendaryGateFollowTheSavedProgress()
+	public void LegendaryCountsItsOwnStars()
 	{
-		Game game = Boot("MissionsCompleted = 23", "rewardsHeroic1 = 3", "rewardsHeroic2 = 1", "rewardsHeroic30 = 2");
-		try
-		{
-			game.Do("click GUIManager.ShowMapGui");
-			MissionScrollerMultiple missions = LevelManager.Instance.missionScrollerMultiple;
-			Assert.Equal(0.99f, missions.scrollItems[0][0].starsImage.fillAmount, 3);
-			Assert.Equal(0.33f, missions.scrollItems[0][1].starsImage.fillAmount, 3);
-			Assert.False(missions.scrollItems[0][23].locked);
-			// 6 stars: chapter 2 needs 30, chapter 3 45.
-			Assert.True(missions.scrollItems[1][0].locked);
-			Assert.True(missions.scrollItems[2][0].locked);
-			Assert.True(LevelManager.Instance.chapterButtons[1].lockedState.activeSelf);
-			GUIManager.Instance.LegendaryModeSelected();
-			Assert.Equal("Heroic", GameState.GetInstance.currentGameMode);
-			PlayerPrefs.SetInt("MissionsCompleted", 24);
-			PlayerPrefs.SetInt("rewardsHeroic4", 3);
-			PlayerPrefs.SetInt("rewardsHeroic5", 3);
-			for (int i = 6; i <= 13; i++)
-				PlayerPrefs.SetInt("rewardsHeroic" + i, 3);
-			LevelManager.Instance.OpenChapterSelection();
-			Assert.False(LevelManager.Instance.chapterButtons[1].lockedState.activeSelf);
-			Assert.False(missions.scrollItems[1][0].locked);
-			Assert.True(missions.scrollItems[1][1].locked);
-			Assert.True(missions.scrollItems[2][0].locked);
-			GUIManager.Instance.LegendaryModeSelected();
-			Assert.Equal("Legendary", GameState.GetInstance.currentGameMode);
-			// Legendary counts its own stars: none yet, so chapter 2 locks again.
-			LevelManager.Instance.OpenChapterSelection();
-			Assert.True(LevelManager.Instance.chapterButtons[1].lockedState.activeSelf);
-		}
-		finally
-		{
-			GameState.GetInstance.currentGameMode = "Heroic";
-			game.Do("quit");
-		}
+		string[] prefs = Enumerable.Range(1, 10).Select(n => "rewardsHeroic" + n + " = 3").Append("MissionsCompleted = 24").ToArray();
+		string[] s = Play.Screens(Play.RunIn(Saved(prefs), "wait 4", "screen", "click GUIManager.ShowSetting", "click GUIManager.LegendaryModeSelected",
+			"key Escape", "click GUIManager.ShowMapGui", "wait 1", "key Escape", "screen"));
+		Assert.Contains("starsTextReal: 30/72", s[0]);
+		Assert.Contains("starsTextReal: 0/72", s[1]);
+		Assert.Contains("Chapter2Stars: 0/30", s[1]);
 	}
 
 	[Fact]

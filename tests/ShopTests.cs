@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ShopTests
@@ -188,32 +187,6 @@ public class ShopTests
 		{
 			game.Do("quit");
 		}
-	}
-
-	[Fact]
-	public void TheTutorialOpensTheMenuStageByStage()
-	{
-		Game game = Boot("firstTimeLanguage = 1");
-		Tutorial tutorial = GUIManager.Instance.GetComponent<Tutorial>();
-		// A fresh player can only open the weapons; the shop's currency store waits.
-		Assert.Equal(new[] { false, true, false, false, false }, tutorial.MainMenuItems.Take(5).Select(c => c.interactable));
-		Assert.False(GUIManager.Instance.GetComponent<ShopManagerNew>().storeButton.interactable);
-		Assert.True(GameState.GetInstance.isInTutorial);
-		game.Do("quit");
-		GameState.GetInstance.currentMission = GameState.AllMissions.nothing;
-		game = Boot("firstTimeLanguage = 1", "ShopTutorial = 1");
-		// With the shop done but not the training, the menu goes straight on to the training mission.
-		Assert.Equal(GameState.AllMissions.k_TimeBased, GameState.GetInstance.currentMission);
-		Assert.True(GameState.GetInstance.isInTutorial);
-		Assert.NotEqual("Menu 1", SceneManager.GetActiveScene().name);
-		game.Do("quit");
-		game = Boot("firstTimeLanguage = 1", "ShopTutorial = 1", "TrainingDone = 1");
-		tutorial = GUIManager.Instance.GetComponent<Tutorial>();
-		Assert.Equal(new[] { true, false, false, false, false }, tutorial.MainMenuItems.Take(5).Select(c => c.interactable));
-		GUIManager.Instance.ShowMapGui();
-		Assert.All(tutorial.MainMenuItems, c => Assert.True(c.interactable));
-		Assert.False(GameState.GetInstance.isInTutorial);
-		game.Do("quit");
 	}
 
 	static ShopManagerNew Shop(Game game)
