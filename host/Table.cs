@@ -95,7 +95,7 @@ public class Table
 	// inactive; a layer by name or number; (x,y,z) the local position).
 	List<GameObject> Create(List<string> lines)
 	{
-		List<GameObject> roots = new List<GameObject>();
+		List<GameObject> roots = new List<GameObject>(), made = new List<GameObject>();
 		Stack<KeyValuePair<int, GameObject>> parents = new Stack<KeyValuePair<int, GameObject>>();
 		foreach (string line in lines)
 		{
@@ -149,8 +149,9 @@ public class Table
 				}
 			if (inactive)
 				go.SetActive(false);
-			SetValues(go);
+			made.Add(go);
 		}
+		made.ForEach(SetValues);
 		return roots;
 	}
 
@@ -176,6 +177,11 @@ public class Table
 				items.Add(v);
 			return items;
 		}
+		return Items(values, type);
+	}
+
+	static Array Items(object[] values, Type type)
+	{
 		Array array = Array.CreateInstance(type, values.Length);
 		Array.Copy(values, array, values.Length);
 		return array;
@@ -184,7 +190,9 @@ public class Table
 	// An object's name is looked for first among the holder's prefab (or root object) and its children.
 	object Value(string v, Type type, Component holder)
 	{
-		if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+		if (type.IsArray)
+			return Items(v.Split('+').Select(x => Value(x, type.GetElementType(), holder)).ToArray(), type.GetElementType());
+		if ((type.IsValueType || type.IsSerializable) && !type.IsPrimitive && !type.IsEnum && type != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return Compound(new Queue<string>(v.Split(',')), type, holder);
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
@@ -195,7 +203,8 @@ public class Table
 		return go == null || type == typeof(GameObject) ? go : (object)go.GetComponent(type);
 	}
 
-	// A struct: its public fields' values in order, separated by commas (a struct field's own values in its place).
+	// A struct (or a serializable class): its public fields' values in order, separated by commas (a struct field's own
+	// values in its place, an array's joined by "+").
 	object Compound(Queue<string> parts, Type type, Component holder)
 	{
 		object value = Activator.CreateInstance(type);
@@ -204,7 +213,7 @@ public class Table
 		return value;
 	}
 
-	// Plain values are set when the objects are made; objects are wired with the scene (FieldValue).
+	// Plain values are set once the objects are made; objects are wired with the scene (FieldValue).
 	void SetValues(GameObject go)
 	{
 		foreach (Component c in go.GetComponents<Component>())

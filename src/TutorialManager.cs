@@ -18,20 +18,6 @@ public class TutorialManager : MonoBehaviour
 	public int index = 0;
 	public TutorialWave[] tutorialWave = new TutorialWave[0];
 
-	void Awake()
-	{
-		// A scene that lists no waves gives them as child objects, each holding the targets of one wave.
-		if (tutorialWave.Length == 0)
-		{
-			tutorialWave = new TutorialWave[transform.childCount];
-			for (int i = 0; i < tutorialWave.Length; i++)
-			{
-				tutorialWave[i] = new TutorialWave();
-				tutorialWave[i].targets = transform.GetChild(i).GetComponentsInChildren<TargetAI>(true);
-			}
-		}
-	}
-
 	void Start()
 	{
 		if (tutorialWave.Length > 0)

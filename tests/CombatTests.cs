@@ -18,7 +18,7 @@ public class CombatTests
 		Vector3 flat = new Vector3(to.x, 0f, to.z);
 		float pitch = cam.localEulerAngles.x > 180f ? cam.localEulerAngles.x - 360f : cam.localEulerAngles.x;
 		float speed = SensitivityManager.Instance.sensitivity;
-		float x = Vector3.SignedAngle(new Vector3(cam.forward.x, 0f, cam.forward.z), flat, Vector3.up) / speed;
+		float x = (Mathf.Atan2(flat.x, flat.z) - Mathf.Atan2(cam.forward.x, cam.forward.z)) * Mathf.Rad2Deg / speed;
 		float y = (pitch + Mathf.Atan2(to.y, flat.magnitude) * Mathf.Rad2Deg) / speed;
 		m.Do(FormattableString.Invariant($"axis Mouse X {x}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {y}"), "axis Mouse Y 0");
 	}

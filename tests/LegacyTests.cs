@@ -127,7 +127,7 @@ public class LegacyTests
 			Assert.False(Named("rainObj").activeSelf);
 			Assert.Contains("Chatt", underRoof);
 			// The pickup spun 600 degrees in 6 s (its label keeps its rotation); the sign faces the camera.
-			Assert.InRange(Mathf.DeltaAngle(0f, Named("Pickup").transform.eulerAngles.y), -121f, -119f);
+			Assert.InRange(Named("Pickup").transform.eulerAngles.y, 239f, 241f);
 			Assert.Equal(Quaternion.identity, Named("PickupLabel").transform.rotation);
 			Assert.True(Vector3.Angle(Named("Signboard").transform.forward, Camera.main.transform.forward) < 0.1f);
 			// A touch knocks the barrel over.

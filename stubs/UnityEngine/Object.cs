@@ -343,11 +343,6 @@ namespace UnityEngine
 			Loop.Invoke(this, methodName, time, -1f);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Loop.Invoke(this, methodName, time, repeatRate);
-		}
-
 		public void CancelInvoke()
 		{
 			Loop.CancelInvoke(this, null);
