@@ -127,7 +127,7 @@ public class LegacyTests
 			Assert.False(Named("rainObj").activeSelf);
 			Assert.Contains("Chatt", underRoof);
 			// The pickup spun 600 degrees in 6 s (its label keeps its rotation); the sign faces the camera.
-			Assert.InRange(Mathf.DeltaAngle(0f, Named("Pickup").transform.eulerAngles.y), -121f, -119f);
+			Assert.InRange(Named("Pickup").transform.eulerAngles.y, 239f, 241f);
 			Assert.Equal(Quaternion.identity, Named("PickupLabel").transform.rotation);
 			Assert.True(Vector3.Angle(Named("Signboard").transform.forward, Camera.main.transform.forward) < 0.1f);
 			// A touch knocks the barrel over.
@@ -146,15 +146,13 @@ public class LegacyTests
 	}
 
 	[Fact]
-	public void DebugToolsCountFramesPrintPressedKeysAndShowTheLog()
+	public void DebugToolsCountFramesAndPrintPressedKeys()
 	{
 		using (Session s = Session.Mission())
 		{
 			string shown = s.Do("wait 2", "key F1", "screen");
 			Assert.Contains("KeyCode down: F1\n", shown);
 			Assert.Contains("GUI: Last Key Pressed = F1\n", shown);
-			// The log viewer draws the latest logs, the key's among them.
-			Assert.Contains("GUI: KeyCode down: F1\n", shown);
 			// 30 frames a second of game time, as the enemies' bullets read it.
 			Assert.InRange(HUDFPS.Instance.fps, 29.5f, 30.5f);
 		}

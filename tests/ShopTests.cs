@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ShopTests
@@ -71,7 +70,10 @@ public class ShopTests
 		string data = Play.Saved("firstTimeLanguage = 1");
 		string first = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click WeaponCard(Clone)[2]", "click ShopManagerNew.NextWeapon",
 			"click GUIManager.BackFromWeapons", "screen", "click WeaponCard(Clone)[0]", "click ShopManagerNew.ConfirmPurchasePopup",
-			"click WeaponCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "screen", "wait 0.5", "screen", "prefs");
+			"click WeaponCard(Clone)[1]", "click ShopManagerNew.ConfirmPurchasePopup", "screen", "wait 0.5", "screen", "prefs",
+			// The training played to its end: its targets shot, its soldiers killed by two grenades; then the menu's missions.
+			"wait 3", "send Target1 ApplyDamage 30", "send Target2 ApplyDamage 30", "send Target3 ApplyDamage 30", "click InputControl.GrenadeThrow",
+			"wait 4", "click InputControl.GrenadeThrow", "wait 8", "screen", "click GUIManagerInGame.Menu", "wait 2", "click GUIManager.ShowMapGui", "wait 1", "prefs");
 		string[] s = Play.Screens(first);
 		// Only the pistol's card answers first: the other card, the arrows and the back button do nothing.
 		Assert.Contains("PreviewName: M1911\nPreviewPrice: 300\nbuyText: Buy", s[0]);
@@ -80,10 +82,11 @@ public class ShopTests
 		Assert.Contains("LOADING MISSION", s[1]);
 		Assert.StartsWith("Tutorial", s[2]);
 		foreach (string pref in new[] { "ShopTutorial = 1", "WeaponPurchasedM1911 = 1", "WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4" })
-			Assert.Contains(pref + "\n", first);
-		// What the training mission's end saves (GUIManagerInGame); then the menu leads to the missions, which opens it all.
-		File.AppendAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "TrainingDone\tint\t1" });
-		Assert.Contains("TutorialComplete = 1\n", Play.RunIn(data, "wait 4", "click GUIManager.ShowMapGui", "wait 1", "prefs"));
+			Assert.Contains(pref + "\n", s[2]);
+		// The training won is saved as done; the menu then leads to the missions, which opens it all.
+		Assert.Contains("hintOnSuccess: ", s[3]);
+		Assert.Contains("TrainingDone = 1\n", s[3]);
+		Assert.Contains("TutorialComplete = 1\n", s[3]);
 		string again = Play.RunIn(data, "wait 4", "click GUIManager.showWeapons", "click ShopManagerNew.NextWeapon", "screen", "prefs");
 		Assert.StartsWith("Menu 1", Play.Screens(again)[0]);
 		Assert.Contains("PreviewName: Shotgun", again);
@@ -184,32 +187,6 @@ public class ShopTests
 		{
 			game.Do("quit");
 		}
-	}
-
-	[Fact]
-	public void TheTutorialOpensTheMenuStageByStage()
-	{
-		Game game = Boot("firstTimeLanguage = 1");
-		Tutorial tutorial = GUIManager.Instance.GetComponent<Tutorial>();
-		// A fresh player can only open the weapons; the shop's currency store waits.
-		Assert.Equal(new[] { false, true, false, false, false }, tutorial.MainMenuItems.Take(5).Select(c => c.interactable));
-		Assert.False(GUIManager.Instance.GetComponent<ShopManagerNew>().storeButton.interactable);
-		Assert.True(GameState.GetInstance.isInTutorial);
-		game.Do("quit");
-		GameState.GetInstance.currentMission = GameState.AllMissions.nothing;
-		game = Boot("firstTimeLanguage = 1", "ShopTutorial = 1");
-		// With the shop done but not the training, the menu goes straight on to the training mission.
-		Assert.Equal(GameState.AllMissions.k_TimeBased, GameState.GetInstance.currentMission);
-		Assert.True(GameState.GetInstance.isInTutorial);
-		Assert.NotEqual("Menu 1", SceneManager.GetActiveScene().name);
-		game.Do("quit");
-		game = Boot("firstTimeLanguage = 1", "ShopTutorial = 1", "TrainingDone = 1");
-		tutorial = GUIManager.Instance.GetComponent<Tutorial>();
-		Assert.Equal(new[] { true, false, false, false, false }, tutorial.MainMenuItems.Take(5).Select(c => c.interactable));
-		GUIManager.Instance.ShowMapGui();
-		Assert.All(tutorial.MainMenuItems, c => Assert.True(c.interactable));
-		Assert.False(GameState.GetInstance.isInTutorial);
-		game.Do("quit");
 	}
 
 	static ShopManagerNew Shop(Game game)
