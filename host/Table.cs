@@ -149,6 +149,7 @@ public class Table
 				}
 			if (inactive)
 				go.SetActive(false);
+			SetValues(go);
 			made.Add(go);
 		}
 		made.ForEach(SetValues);
@@ -235,7 +236,8 @@ public class Table
 		return value;
 	}
 
-	// Plain values are set once the objects are made; objects are wired with the scene (FieldValue).
+	// Plain values are set as each object is made (what the constructors of the objects made after it see) and again once
+	// all are made (a value may name an object made later); objects are wired with the scene (FieldValue).
 	void SetValues(GameObject go)
 	{
 		foreach (Component c in go.GetComponents<Component>())
