@@ -210,8 +210,8 @@ namespace UnityEngine.Host
 					Call(b, "OnDisable");
 				Call(b, "OnDestroy");
 			}
-			c.destroyed = true;
 			StopCoroutines(c as MonoBehaviour, r => true);
+			c.destroyed = true;
 			invocations.RemoveAll(i => i.target == (object)c);
 		}
 
