@@ -32,12 +32,14 @@ public class Table
 			if (trimmed.Length == 0 || trimmed.StartsWith("#"))
 				continue;
 			string[] words = trimmed.Split(' ');
-			if (words[0] == "scene" && line == trimmed)
+			if ((words[0] == "scene" || words[0] == "block") && line == trimmed)
 			{
-				// "scene <name> = <other>" starts with the lines the other scene has so far.
-				string[] name = trimmed.Substring(6).Split(new[] { " = " }, StringSplitOptions.None);
-				SceneOrder.Add(name[0]);
-				scenes[name[0]] = current = name.Length > 1 ? new List<string>(scenes[name[1]]) : new List<string>();
+				// "scene <name> = <other> + <other>" starts with the lines the others have so far; a block holds lines for
+				// scenes to start with and is no scene itself.
+				string[] name = trimmed.Substring(6).Split(new[] { " = ", " + " }, StringSplitOptions.None);
+				if (words[0] == "scene")
+					SceneOrder.Add(name[0]);
+				scenes[name[0]] = current = name.Skip(1).SelectMany(n => scenes[n]).ToList();
 			}
 			else if (words[0] == "bundle" && line == trimmed)
 				bundleScenes.Add(trimmed.Substring(7));
