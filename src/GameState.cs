@@ -245,9 +245,13 @@ public class GameState
 		return "GamePlay1";
 	}
 
-	// The mission's title in the current language.
+	// The mission's title in the current language; the training, no listed mission, is titled "Training".
 	public string MissionName(AllMissions mission)
 	{
+		if (mission == AllMissions.k_Tutorial || mission == AllMissions.k_TimeBased)
+		{
+			return GetLocalizedString("Training", LocalizationManager.CurrentLanguage);
+		}
 		foreach (MissionDetails.Mission entry in MissionDetails.GetInstance.missionsList)
 		{
 			if (entry.enumValue == mission)
