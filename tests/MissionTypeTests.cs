@@ -20,6 +20,60 @@ public class MissionTypeTests
 		m.Do("wait 0.5");
 	}
 
+	// What each kind of mission asks its scene for: "missions: object Component, ...".
+	static readonly string[] Kinds =
+	{
+		"JungleDay_Hostages TunnelHostages_Legendary CompoundNight_StealthHostage PathwayRescue_Hostage: Hostage1 HostageScript",
+		"TunnelDark TunnelHostages_Legendary TunnelCollection TunnelDestruction PathwayDocuments: Extraction Checkpoint",
+		"TunnelCollection: Package5 Checkpoint, Ambush Checkpoint",
+		"TunnelBombs: Bomb2 BombScript",
+		"TunnelDestruction: Equipment5 DestructableObject",
+		"PathwayDocuments: Package Checkpoint",
+		"JungleNight_First: EnableWithWaveNumber2 TertiaryWeaponPickup",
+		"JungleNight_Sniper: JeepPrefab JeepMove, EnableWithWaveNumber6 Checkpoint",
+		"JungleNight_Getaway: JeepPrefabGetAway JeepMoveGetAway, Mine2 MineScript",
+		"PathwayToTunnel_Part1: Mine2 MineScript",
+		"JungleDaySniper_Legendary: TargetPoint Checkpoint",
+		"CompoundNight_Boss: Boss BossAI",
+		"CompoundNight_Documents: Documents Checkpoint, EnableWithWaveNumber2 Checkpoint",
+		"PathwayBlockage: Log2 Hit, EnableWithWaveNumber0 Checkpoint",
+		"SeaPortFirst: Shipment2 WeaponRepository",
+		"SeaPortCollection: EnableWithWaveNumber1 TertiaryWeaponPickup, EnableWithWaveNumber2 Checkpoint",
+		"SeaPortSniper: VIP TargetScript",
+		"SeaPortNight_CarGunners: CarSpawner CarSpawner",
+		"SeaPortNight_CarProtect SeaPortNight_Escape: Convoy CarAI, VehicleEscape Transform",
+	};
+
+	// Every mission of the chapters and the endless ones, started from the menu one after the other (the seaport's scene
+	// downloaded on its first start), begins without an exception and with the objects its kind needs.
+	[Fact]
+	public void EveryMissionStartsFromTheMenuWithoutAnExceptionAndWithWhatItsKindNeeds()
+	{
+		using (new Server())
+		{
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
+			using (Mission m = Mission.FromMenu(1, "TutorialComplete=1"))
+			{
+				for (int number = 1; number <= MissionDetails.GetInstance.missionsList.Count; number++)
+				{
+					string start = number == 1 ? "" : m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Menu")
+						+ m.Until(() => Scene() == "Menu 1") + m.Do("wait 1", "click LevelManager.PlayLevel " + number) + m.Until(() => Scene().StartsWith("GamePlay"));
+					start += m.Do("wait 2", "screen");
+					string mission = GameState.GetInstance.currentMission.ToString();
+					Assert.Equal(number, (int)GameState.GetInstance.currentMission);
+					Assert.DoesNotContain("Exception", start);
+					foreach (string kind in Kinds.Where(k => k.Split(':')[0].Split(' ').Contains(mission.Substring(2))))
+						foreach (string[] needed in kind.Split(':')[1].Split(',').Select(o => o.Trim().Split(' ')))
+							Assert.True(UnityEngine.Host.Loop.Objects.Any(g => g.name == needed[0] && g.GetComponents<Component>().Any(c => c.GetType().Name == needed[1])), mission + " has no " + needed[0]);
+				}
+				// Back in the menu, which unloads the seaport's bundles.
+				m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Menu");
+				m.Until(() => Scene() == "Menu 1");
+			}
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", null);
+		}
+	}
+
 	[Fact]
 	public void CheckpointsBringTheLastWaveAndFinishTheMissionOnlyOnceAllAreKilled()
 	{
@@ -247,8 +301,9 @@ public class MissionTypeTests
 		using (Mission m = new Mission("nothing", "Menu 1", 0, "Mp5", "firstTimeLanguage=1", "ShopTutorial=1"))
 		{
 			// The shop done, the menu goes on to the training, as the training mission.
-			string training = m.Until(() => Scene() == "Tutorial") + m.Do("wait 3");
+			string training = m.Until(() => Scene() == "Tutorial") + m.Do("wait 3", "screen");
 			Assert.DoesNotContain("Exception", training);
+			Assert.Contains("LevelName: Training", training);
 			Assert.Equal(GameState.AllMissions.k_TimeBased, GameState.GetInstance.currentMission);
 			Assert.True(Named("Target1").GetComponent<Animator>().GetBool("TargetUp"));
 			Assert.False(Named("Target2").activeSelf);
