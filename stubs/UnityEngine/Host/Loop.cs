@@ -210,8 +210,8 @@ namespace UnityEngine.Host
 					Call(b, "OnDisable");
 				Call(b, "OnDestroy");
 			}
-			StopCoroutines(c as MonoBehaviour, r => true);
 			c.destroyed = true;
+			StopCoroutines(c as MonoBehaviour, r => true);
 			invocations.RemoveAll(i => i.target == (object)c);
 		}
 
