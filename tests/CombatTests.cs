@@ -10,19 +10,6 @@ public class CombatTests
 {
 	static System.Collections.Generic.IEnumerable<GameObject> Loop() { return UnityEngine.Host.Loop.Objects; }
 
-	// The player's mouse turns the view onto a point: the turn, then the tilt.
-	static void Aim(Mission m, Vector3 point)
-	{
-		Transform cam = Camera.main.transform;
-		Vector3 to = point - cam.position;
-		Vector3 flat = new Vector3(to.x, 0f, to.z);
-		float pitch = cam.localEulerAngles.x > 180f ? cam.localEulerAngles.x - 360f : cam.localEulerAngles.x;
-		float speed = SensitivityManager.Instance.sensitivity;
-		float x = (Mathf.Atan2(flat.x, flat.z) - Mathf.Atan2(cam.forward.x, cam.forward.z)) * Mathf.Rad2Deg / speed;
-		float y = (pitch + Mathf.Atan2(to.y, flat.magnitude) * Mathf.Rad2Deg) / speed;
-		m.Do(FormattableString.Invariant($"axis Mouse X {x}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {y}"), "axis Mouse Y 0");
-	}
-
 	[Fact]
 	public void GunnerWakesInRangeFiresWithSpreadAlertsSoldiersAndDiesIntoTheCountsAndFadesAway()
 	{
@@ -44,7 +31,7 @@ public class CombatTests
 
 			// Shot down, it counts for the kills and the wave; its body goes to DeadBodies, its gun stays, and after
 			// five seconds the body fades for five more and is gone.
-			Aim(m, gunner.transform.position);
+			m.Do("aim Gunner");
 			string killed = m.Do("click InputControl.FireDown", "wait 1", "click InputControl.FireUp", "screen");
 			Assert.Contains("killCounter: 1 / 3", killed);
 			Assert.Contains("Sound: dieSound", killed);
@@ -71,7 +58,7 @@ public class CombatTests
 
 			// Turned to it and aimed at its head, one round (doubled) kills it: the mission's count, a head kill, the
 			// distance of the shot and the head shot's points.
-			Aim(m, Named("SniperHead").transform.position);
+			m.Do("aim SniperHead");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.3", "screen");
 			GameStatisticsManager stats = One<GameStatisticsManager>();
 			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
