@@ -1,6 +1,5 @@
 // Enemies and combat in a running mission: gunners and snipers, head shots and the knife, enemy grenades, bazookas,
 // suicide bombers, cover, bodies and effects; then the damage rules they rest on.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
