@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Host;
 
@@ -160,8 +161,8 @@ public class Table
 
 	// "field [object/]Type.field = value ...": what a serialized field holds: prefabs (or their components), objects of
 	// the scene by name, assets (blank, as missing art) or plain values (numbers, words, enum names); several values make
-	// an array or a list (none, an empty one), a single value (a text) may have spaces. With an object name first, only
-	// that object's component; that line comes first.
+	// an array or a list (none, an empty one), a single value (a text) may have spaces, a text among several has them
+	// within quotes. With an object name first, only that object's component; that line comes first.
 	object FieldValue(Component holder, FieldInfo field)
 	{
 		string key = holder.GetType().Name + "." + field.Name;
@@ -172,7 +173,7 @@ public class Table
 		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
 		if (!field.FieldType.IsArray && !list)
 			return Value(f[1], type, holder);
-		object[] values = f[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(v, type, holder)).ToArray();
+		object[] values = Regex.Matches(f[1], "(\"[^\"]*\"|[^ \"])+").Select(m => Value(m.Value, type, holder)).ToArray();
 		if (list)
 		{
 			IList items = (IList)Activator.CreateInstance(field.FieldType);
@@ -200,7 +201,7 @@ public class Table
 		if ((type.IsValueType || type.IsSerializable) && !type.IsPrimitive && !type.IsEnum && type != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return Compound(new Queue<string>(v.Split(',')), type, holder);
 		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
-			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+			return type.IsEnum ? Enum.Parse(type, v) : Convert.ChangeType(v.Trim('"'), type, CultureInfo.InvariantCulture);
 		if (type != typeof(GameObject) && type != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(type))
 			return Resources.Load(v, type);
 		GameObject go = holder.transform.root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == v)

@@ -17,25 +17,27 @@ public class AchievementTests
 		get { return AchievementsManager.GetInstance; }
 	}
 
-	// The first mission played from the menu with the pistol the shop tutorial bought, and won (a step closer, autofire
-	// kills its three soldiers): back in the menu, the medals waiting are counted, the achievements screen lists them
-	// with progress, and a claim adds its medals once.
+	// The first mission played from the menu with the pistol the shop tutorial bought, and won (autofire kills the
+	// soldier ahead, then each of the other two once the player turns to him and steps closer): back in the menu, the
+	// medals waiting are counted, the achievements screen lists them (the kill and the win done, others with progress),
+	// and a claim adds its medals once.
 	[Fact]
 	public void PlayAdvancesAchievementsThatTheMenuListsAndClaims()
 	{
 		string output = Play.RunIn(Play.Saved("firstTimeLanguage = 1", "firstTimeLoaded = 1", "ShopTutorial = 1",
 			"TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1", "WeaponPurchasedM1911 = 1",
 			"WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4"),
-			"wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 18",
-			"axis Vertical 1", "wait 1", "axis Vertical 0", "wait 4", "click GUIManagerInGame.Menu",
+			"wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 16",
+			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 1.5",
+			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 5.5", "click GUIManagerInGame.Menu",
 			"wait 2", "screen", "click GUIManager.ShowAchievements", "screen", "click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back",
 			"screen", "prefs", "quit");
 		string[] s = Play.Screens(output);
 		Assert.Contains("questsText: 00", s[0]);
-		Assert.Contains("questsText: 06", s[1]);
-		Assert.Contains("description: Kill 1 Enemies", s[2]);
+		Assert.Contains("questsText: 12", s[1]);
+		Assert.Contains("description: Kill 1 Enemies\nrewardValue: + 06\ndescription: Clear Mission 1\nrewardValue", s[2]);
 		Assert.Contains("description: Kill 25 Enemies\nprogressText: 12 %", s[2]);
-		Assert.Contains("questsText: 00", s[3]);
+		Assert.Contains("questsText: 06", s[3]);
 		Assert.Contains("ACHIEVEMENT_DB_totalKills = 3", s[3]);
 		Assert.Single(Regex.Matches(output, @"ACHIEVEMENT_CLAIMED_\S+ = 1"));
 		int[] medals = Regex.Matches(output, @"MainMenuMedals: (\d+)").Select(x => int.Parse(x.Groups[1].Value)).ToArray();

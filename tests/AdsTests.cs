@@ -100,7 +100,7 @@ public class AdsTests
 	[Fact]
 	public void AWinShowsAnInterstitialUnlessAdsAreRemovedAndOffersExtraCash()
 	{
-		string output = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1"), Mission("wait 12", "click ExtraCashAd.WatchAd", "screen", "wait 3.1", "screen", "prefs"));
+		string output = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1"), Mission("wait 4", "aim EnemySoldier(Clone)", "wait 1", "aim EnemySoldier(Clone)", "wait 7", "click ExtraCashAd.WatchAd", "screen", "wait 3.1", "screen", "prefs"));
 		string[] s = Play.Screens(output);
 		Assert.Contains("Ad played: video", output);
 		// Half the mission's 65 cash again.
@@ -109,7 +109,7 @@ public class AdsTests
 		Assert.Contains("totalCahsOnSuccessText: 97", s[0]);
 		Assert.DoesNotContain("rewardText", s[1]);
 		Assert.Contains("StatstotalCash = 197", s[1]);
-		string noAds = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1", "NoAds = 1"), Mission("wait 12", "prefs"));
+		string noAds = Play.RunIn(Saved("currentLevel = 1", "MissionsCompleted = 3", "autofire = 1", "NoAds = 1"), Mission("wait 4", "aim EnemySoldier(Clone)", "wait 1", "aim EnemySoldier(Clone)", "wait 7", "prefs"));
 		Assert.Contains("missionsSucceeded = 1", noAds);
 		Assert.DoesNotContain("Ad played", noAds);
 	}

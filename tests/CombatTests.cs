@@ -135,9 +135,30 @@ public class CombatTests
 		using (Mission m = new Mission("k_SeaPortEnemyBazookas", "GamePlay7", 31, "M4", "autofire=0", "soundfx=1"))
 		{
 			FPSPlayer player = One<FPSPlayer>();
+			// They stand out of range of the player's start: the HUD shows with his health whole; he walks up to them.
+			m.Do("wait 6");
+			Assert.True(Named("gamePlayPanelObj").activeSelf);
+			Assert.Equal(100f, player.hitPoints);
+			m.Do("axis Vertical 1");
 			m.Until(() => player.hitPoints < 100f);
-			// The rocket went off on meeting the player and took half his health.
+			// The rocket went off on meeting the player and took half his health; its blast reached no soldier.
 			Assert.Equal(50f, player.hitPoints);
+			Assert.Equal(0, GUIManagerInGame.KilledAnimals);
+		}
+	}
+
+	// Last Stand's second wave is a cover soldier; the pathway's crates are his cover.
+	[Fact]
+	public void ChapterOneCoverSoldierTakesCoverBehindThePathwaysCrates()
+	{
+		using (Mission m = new Mission("k_PathwayBackwards_Part2", "GamePlay6", 14, "M4", "autofire=0"))
+		{
+			m.Until(() => One<EnemyAI>() != null);
+			One<EnemyAI>().GetComponent<CharacterDamage>().Die();
+			m.Until(() => Object.FindObjectsOfType<EnemyAINew>().Any(e => !(e is EnemyAI)));
+			EnemyAINew soldier = Object.FindObjectsOfType<EnemyAINew>().First(e => !(e is EnemyAI));
+			m.Until(() => soldier.enemyState == EnemyAINew.EnemyState.CoverShoot);
+			Assert.Same(Named("Crates").GetComponent<CoverParent>(), soldier.coverPoint);
 		}
 	}
 

@@ -43,7 +43,8 @@ public class LeaderboardTests
 				"click GetLeaderboardWebService.SwitchList 3", "wait 1", "screen", "click GetLeaderboardWebService.SwitchList 4", "wait 1", "screen",
 				"click GetLeaderboardWebService.SwitchList 5", "wait 1", "screen", "click GetLeaderboardWebService.LegendaryClicked", "wait 1", "screen",
 				// The first mission, won; back in the menu, the board again.
-				"click GUIManager.LeaderBoardBack", "click GUIManager.ShowMapGui", "click MissionCard(Clone).PlayMission", "wait 20",
+				"click GUIManager.LeaderBoardBack", "click GUIManager.ShowMapGui", "click MissionCard(Clone).PlayMission", "wait 18",
+				"aim EnemySoldier(Clone)", "wait 1", "aim EnemySoldier(Clone)", "wait 6",
 				"click GUIManagerInGame.Menu", "wait 2", "click GUIManager.LeaderBoardButton", "wait 1", "click GetLeaderboardWebService.SwitchList 5", "wait 1", "screen"));
 			Assert.Contains("LeaderboardLoginLabel: Enter your name", s[0]);
 			Assert.Contains("boardTitle: High Score", s[1]);

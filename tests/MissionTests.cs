@@ -113,6 +113,17 @@ public class MissionTests
 		}
 	}
 
+	// A mission whose objectives its scene holds shows them, and its start notice, in the language chosen in the menu.
+	[Fact]
+	public void EscortShowsItsScenesObjectivesAndStartNoticeInTheChosenLanguage()
+	{
+		string[] s = Play.Screens(Play.RunIn(Play.Saved("firstTimeLoaded = 1", "TutorialComplete = 1"), "wait 5", "click MenuSettings",
+			"click SettingsManager.selectLanguage FrenchName", "wait 1", "click LevelManager.PlayLevel 22", "wait 3.5", "screen", "quit"));
+		Assert.Contains("LevelName: Escorte\nObjective1: Sauvez l'otage.\nObjective2: Protégez l'otage contre les assaillants.\n"
+			+ "Objective3: Éliminez toutes les menaces hostiles.", s[0]);
+		Assert.Contains("NotificationText: Sauvez l'otage.", s[0]);
+	}
+
 	[Fact]
 	public void PlayerFiresReloadsSwitchesZoomsAndThrowsAGrenade()
 	{
@@ -235,10 +246,13 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=1", "missionsSucceeded=2", "StatstotalCash=500"))
 		{
-			// Autofire kills each soldier in the sights; three seconds after the last, the mission is won.
-			string won = m.Do("wait 12", "screen", "prefs");
+			// Autofire kills the soldier ahead, and each of the others once the view is on him; three seconds after the
+			// last, the mission is won, with its bonus points.
+			string won = m.Do("wait 4", "aim EnemySoldier(Clone)", "wait 1", "aim EnemySoldier(Clone)", "wait 7", "screen", "prefs");
 			Assert.Contains("Sound: missionPass", won);
 			Assert.Contains("accuracyGameOverText: ", won);
+			Assert.Matches(@"BonusPointsGameOverText: \+[1-9]", won);
+			Assert.DoesNotContain("NaN", won);
 			Assert.Contains("totalCahsOnSuccessText: 65", won);
 			Assert.Contains("StatstotalCash = 565", won);
 			Assert.Contains("StatstotalKills = 3", won);
@@ -302,14 +316,38 @@ public class MissionTests
 			string first = m.Do("wait 2", "screen");
 			Assert.Contains("killCounter: 0 / ∞", first);
 			Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<EnemyAINew>().Length);
-			// Each pack killed, another comes from the sector's packs, bigger from the fourth on.
-			string packs = m.Do("click InputControl.FireDown", "wait 2", "click InputControl.FireUp");
+			// Each pack killed (a burst at each soldier), another comes from the sector's packs, bigger from the fourth on.
+			string packs = "";
+			for (int i = 0; i < 10; i++)
+				packs += m.Do("aim EnemySoldierCover(Clone)", "click InputControl.FireDown", "wait 0.3", "click InputControl.FireUp", "wait 0.2");
 			int kills = GUIManagerInGame.KilledAnimals;
 			Assert.InRange(kills, 9, 12);
 			Assert.Contains("COUNT =3", packs);
 			string over = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 4", "screen");
 			Assert.True(Named("endlessPanelObj").activeSelf);
 			Assert.Contains("totalKillsEndlessText: " + kills, over);
+		}
+	}
+
+	// Jungle Survival's packs stand apart, each soldier in the open to the player: played with a burst at one soldier at a
+	// time for 40 s (the player's health topped up), no burst fells more than one soldier, and none falls to his own
+	// side's blasts (a suicide bomber's vest is his own end).
+	[Fact]
+	public void EndlessSoldiersFallOnlyToThePlayersBursts()
+	{
+		using (Mission m = new Mission("k_JungleDay_Endless", "GamePlay4", 37, "M4", "autofire=0"))
+		{
+			FPSPlayer player = One<FPSPlayer>();
+			m.Do("wait 2");
+			for (int second = 2; second < 40; second++)
+			{
+				player.hitPoints = player.maximumHitPoints;
+				CharacterDamage[] alive = UnityEngine.Object.FindObjectsOfType<CharacterDamage>().Where(c => !c.dead).ToArray();
+				CharacterDamage[] soldiers = alive.Where(c => c.GetComponent<GrenadeScript>() == null).ToArray();
+				m.Do("aim " + alive[0].name, "click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.9");
+				Assert.InRange(soldiers.Count(c => c == null || c.dead), 0, 1);
+			}
+			Assert.InRange(GUIManagerInGame.KilledAnimals, 20, 40);
 		}
 	}
 
@@ -353,6 +391,7 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=1"))
 		{
+			m.Do("wait 4", "aim EnemySoldier(Clone)", "wait 1", "aim EnemySoldier(Clone)");
 			m.Until(() => GUIManagerInGame.KilledAnimals == 3);
 			One<FPSPlayer>().ApplyDamage(1000f);
 			string end = m.Do("wait 5", "prefs");

@@ -45,7 +45,7 @@ public class MissionTypeTests
 	};
 
 	// Every mission of the chapters and the endless ones, started from the menu one after the other (the seaport's scene
-	// downloaded on its first start), begins without an exception and with the objects its kind needs.
+	// downloaded on its first start), begins without an exception, with its objectives and the objects its kind needs.
 	[Fact]
 	public void EveryMissionStartsFromTheMenuWithoutAnExceptionAndWithWhatItsKindNeeds()
 	{
@@ -62,6 +62,7 @@ public class MissionTypeTests
 					string mission = GameState.GetInstance.currentMission.ToString();
 					Assert.Equal(number, (int)GameState.GetInstance.currentMission);
 					Assert.DoesNotContain("Exception", start);
+					Assert.Contains("Objective1: ", start);
 					foreach (string kind in Kinds.Where(k => k.Split(':')[0].Split(' ').Contains(mission.Substring(2))))
 						foreach (string[] needed in kind.Split(':')[1].Split(',').Select(o => o.Trim().Split(' ')))
 							Assert.True(UnityEngine.Host.Loop.Objects.Any(g => g.name == needed[0] && g.GetComponents<Component>().Any(c => c.GetType().Name == needed[1])), mission + " has no " + needed[0]);
