@@ -124,6 +124,19 @@ public class MissionTests
 		Assert.Contains("NotificationText: Sauvez l'otage.", s[0]);
 	}
 
+	// A mission whose objective the code sets shows it, and the notice of its second wave (one of two drawn at random), in
+	// the language chosen in the menu.
+	[Fact]
+	public void FirstContactShowsItsObjectiveAndWaveNoticeInTheChosenLanguage()
+	{
+		string[] s = Play.Screens(Play.RunIn(Play.Saved("firstTimeLoaded = 1", "TutorialComplete = 1"), "wait 5", "click MenuSettings",
+			"click SettingsManager.selectLanguage FrenchName", "wait 1", "click LevelManager.PlayLevel 1", "wait 15",
+			"send EnemySoldier(Clone) Die", "wait 3", "screen", "quit"));
+		Assert.Contains("LevelName: Premier contact\nObjective1: Éliminez toutes les menaces et sécurisez la zone.\n", s[0]);
+		Assert.Matches("NotificationText: (D'autres menaces hostiles dans la zone. Éliminez-les toutes !"
+			+ "|Un autre groupe de terroristes repéré. Nettoyez la zone !)\n", s[0]);
+	}
+
 	[Fact]
 	public void PlayerFiresReloadsSwitchesZoomsAndThrowsAGrenade()
 	{
