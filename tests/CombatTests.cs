@@ -186,6 +186,20 @@ public class CombatTests
 		}
 	}
 
+	// A bomber shot down, as a soldier, leaves nothing where he fell that stops the player's shots.
+	[Fact]
+	public void ShotSuicideBomberLeavesNoColliderBehind()
+	{
+		using (Mission m = new Mission("k_CompoundDay_Bombers", "GamePlay3", 11, "M4", "autofire=0"))
+		{
+			m.Until(() => One<EnemyAI>() != null);
+			EnemyAI bomber = One<EnemyAI>();
+			m.Do("wait 1", "aim EnemyBomber(Clone)", "click InputControl.FireDown", "wait 0.3", "click InputControl.FireUp", "wait 0.5");
+			Assert.True(bomber.GetComponent<CharacterDamage>().dead);
+			Assert.DoesNotContain(bomber.GetComponentsInChildren<Collider>(), c => c.enabled);
+		}
+	}
+
 	[Fact]
 	public void BodiesFadeAwayAndTrailsAndAmmoPickupsGoBackToTheirPools()
 	{

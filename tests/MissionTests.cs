@@ -124,6 +124,16 @@ public class MissionTests
 		Assert.Contains("NotificationText: Sauvez l'otage.", s[0]);
 	}
 
+	// The mines' missions, whose start notice the mines' manager gives, open with their own first objective.
+	[Fact]
+	public void MinefieldAndGetawayOpenWithTheirOwnFirstObjective()
+	{
+		using (Mission m = Mission.FromMenu(8, "TutorialComplete=1"))
+			Assert.Contains("NotificationText: Destroy Landmines and eliminate all hostile threats.", m.Do("wait 2.5", "screen"));
+		using (Mission m = Mission.FromMenu(5, "TutorialComplete=1"))
+			Assert.Contains("NotificationText: Eliminate all attackers to secure vehicle path", m.Do("wait 2.5", "screen"));
+	}
+
 	[Fact]
 	public void PlayerFiresReloadsSwitchesZoomsAndThrowsAGrenade()
 	{

@@ -187,6 +187,23 @@ public class MissionTypeTests
 			Assert.Contains("NotificationText: Area locked. Clear the other location first.", m.Do("wait 4", "send Closed OnCollisionEnter Player", "wait 0.5", "screen"));
 			Assert.Contains("NotificationText: Blockage Destroyed: 2/2", m.Do("wait 3", "send FuelBarrel ApplyDamage 200", "wait 0.5", "screen"));
 			Assert.True(One<ObjectivesManager>().missionObjectives[0].isComplete);
+			// Its waves down, the extraction point ends it won.
+			for (int wave = 0; wave < 4; wave++)
+				KillAll(m);
+			Assert.Contains("hintOnSuccess: ", m.Do("send EnableWithWaveNumber0 OnTriggerEnter Player", "wait 4", "screen"));
+		}
+	}
+
+	// The blockage and its barrel are Roadblock's alone: in Tunnel Approach a burst fired ahead at the start meets neither.
+	[Fact]
+	public void TheBlockageIsNotInTheOtherPathwayMissions()
+	{
+		using (Mission m = new Mission("k_PathwayToTunnel_Part2", "GamePlay6", 9, "M4", "autofire=0"))
+		{
+			string burst = m.Do("wait 3", "click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp", "wait 1", "screen");
+			Assert.DoesNotContain("Blockage Destroyed", burst);
+			Assert.Contains("killCounter: 0 / 3", burst);
+			Assert.False(One<ObjectivesManager>().missionObjectives[0].isComplete);
 		}
 	}
 
@@ -251,6 +268,56 @@ public class MissionTypeTests
 			m.Do("wait 2");
 			Assert.Equal(GUIManagerInGame.GamePlayState.FAILED, GUIManagerInGame.Instance.stateGame);
 		}
+	}
+
+	// Armored from the map, with no ad: each car comes in from beyond its gunner's reach; the gunner, on top of the car, is
+	// shot before the car, and the soldiers in the head; all ten cars and both soldiers down, the mission is won.
+	[Fact]
+	public void ArmoredIsWonFromTheMapShootingEachGunnerThenHisCar()
+	{
+		using (new Server())
+		{
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
+			using (Mission m = Mission.FromMenu(32, "TutorialComplete=1", "autofire=0", "WeaponPurchasedM4=1", "WeaponLevelM4=1", "primaryWeaponGun=5"))
+			{
+				m.Do("wait 4");
+				for (int i = 0; i < 600 && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME; i++)
+				{
+					CarDamage car = Object.FindObjectsOfType<CarDamage>().FirstOrDefault(c => !c.Flame.activeSelf);
+					string target = Object.FindObjectsOfType<EnemyGunnerAI>().Any(g => g.hitPoints > 0f) ? "Gunner"
+						: Object.FindObjectOfType<EnemyAINew>() ? "EnemySoldierCover(Clone)/CoverModel/CoverHead" : car ? "EnemyCar(Clone)" : null;
+					m.Do(target == null ? new[] { "wait 0.3" } : new[] { "aim " + target, "click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.1" });
+				}
+				Assert.Contains("hintOnSuccess: ", m.Do("wait 4", "screen"));
+				Assert.Equal(10, CarSpawnerManager.Instance.destroyedCars);
+				// Every gunner fell to the player's rounds, none with his car.
+				Assert.Equal(12, One<GameStatisticsManager>().killsCurrentLevel);
+			}
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", null);
+		}
+	}
+
+	// The port's VIP is Warehouse's alone, and its soldiers make for him; the night's enemy cars are Armored's alone: a
+	// burst fired ahead at the start of Shipments fails nothing, and the other night missions count only their soldiers.
+	[Fact]
+	public void PortMissionsHoldOnlyTheirOwnTargetsAndCars()
+	{
+		using (Mission m = new Mission("k_SeaPortFirst", "GamePlay7", 25, "M4", "autofire=0"))
+		{
+			m.Do("wait 6", "click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp", "wait 3");
+			Assert.Equal(GUIManagerInGame.GamePlayState.GAME, GUIManagerInGame.Instance.stateGame);
+		}
+		using (Mission m = new Mission("k_SeaPortSniper", "GamePlay7", 28, "M4"))
+		{
+			m.Do("wait 8");
+			Assert.Equal(Named("VIP").transform, One<EnemyAINew>().target);
+		}
+		foreach (string night in new[] { "k_SeaPortNight_CarProtect", "k_SeaPortNight_Flares", "k_SeaPortNight_Thunder", "k_SeaPortNight_Escape" })
+			using (Mission m = new Mission(night, "GamePlay7", (int)System.Enum.Parse<GameState.AllMissions>(night), "M4"))
+			{
+				Assert.Contains("killCounter: 0 / 2", m.Do("wait 6", "screen"));
+				Assert.DoesNotContain(UnityEngine.Host.Loop.Objects, g => g.name == "EnemyCar(Clone)");
+			}
 	}
 
 	[Fact]
