@@ -137,6 +137,27 @@ public class MissionTests
 			+ "|Un autre groupe de terroristes repéré. Nettoyez la zone !)\n", s[0]);
 	}
 
+	// A mission that starts turned shows a soldier ahead in the turned view, and the joystick walks the player where he
+	// looks: Docks (turned 180 degrees) and Night Survival (270).
+	[Fact]
+	public void WalkingGoesWhereTheTurnedViewFaces()
+	{
+		using (new Server())
+		{
+			Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
+			foreach (int number in new[] { 26, 38 })
+				using (Mission m = Mission.FromMenu(number, "TutorialComplete=1"))
+				{
+					Assert.Contains("sees: EnemySoldierCover(Clone)", m.Do("wait 8", "screen"));
+					Vector3 look = Camera.main.transform.forward, from = Named("Player").transform.position;
+					m.Do("axis Vertical 1", "wait 0.5", "axis Vertical 0");
+					Vector3 step = Named("Player").transform.position - from;
+					Assert.True(step.magnitude > 2f && Vector3.Angle(look, step) < 5f);
+				}
+			Environment.SetEnvironmentVariable("SERVER_MAP", null);
+		}
+	}
+
 	// The mines' missions, whose start notice the mines' manager gives, open with their own first objective.
 	[Fact]
 	public void MinefieldAndGetawayOpenWithTheirOwnFirstObjective()

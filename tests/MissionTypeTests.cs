@@ -58,7 +58,12 @@ public class MissionTypeTests
 				{
 					string start = number == 1 ? "" : m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Menu")
 						+ m.Until(() => Scene() == "Menu 1") + m.Do("wait 1", "click LevelManager.PlayLevel " + number) + m.Until(() => Scene().StartsWith("GamePlay"));
-					start += m.Do("wait 2", "screen");
+					// The HUD's first frame shows the player unhurt: no soldier reaches him before he can move and fire.
+					string hud = "";
+					for (int i = 0; i < 60 && !hud.Contains("killCounter"); i++)
+						hud = m.Do("wait 0.25", "screen");
+					Assert.Contains("healthCounter: 1\n", hud);
+					start += hud + m.Do("wait 2", "screen");
 					string mission = GameState.GetInstance.currentMission.ToString();
 					Assert.Equal(number, (int)GameState.GetInstance.currentMission);
 					Assert.DoesNotContain("Exception", start);
@@ -293,6 +298,31 @@ public class MissionTypeTests
 				// Every gunner fell to the player's rounds, none with his car.
 				Assert.Equal(12, One<GameStatisticsManager>().killsCurrentLevel);
 			}
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", null);
+		}
+	}
+
+	// Riding, the player turns his view onto what he shoots: Getaway's soldiers and mines from the jeep, Breakout's
+	// soldiers from the escape car's seat, each won from the map.
+	[Fact]
+	public void GetawayAndBreakoutAreWonFromTheirVehiclesTurningTheView()
+	{
+		using (new Server())
+		{
+			System.Environment.SetEnvironmentVariable("SERVER_MAP", Server.Map);
+			foreach (int number in new[] { 5, 36 })
+				using (Mission m = Mission.FromMenu(number, "TutorialComplete=1", "autofire=0", "WeaponPurchasedM4=1", "primaryWeaponGun=5"))
+				{
+					m.Do("wait 5");
+					Assert.NotNull(Named("Player").transform.parent);
+					for (int i = 0; i < 120 && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME; i++)
+					{
+						string target = Object.FindObjectsOfType<EnemyAINew>().Any(e => !e.GetComponent<CharacterDamage>().dead) ? Object.FindObjectOfType<EnemyAINew>().name
+							: Object.FindObjectsOfType<MineScript>().Select(mine => mine.name).FirstOrDefault();
+						m.Do(target == null ? new[] { "wait 0.3" } : new[] { "aim " + target, "click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp" });
+					}
+					Assert.Contains("hintOnSuccess: ", m.Do("wait 4", "screen"));
+				}
 			System.Environment.SetEnvironmentVariable("SERVER_MAP", null);
 		}
 	}
