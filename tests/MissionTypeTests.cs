@@ -62,7 +62,7 @@ public class MissionTypeTests
 					string hud = "";
 					for (int i = 0; i < 60 && !hud.Contains("killCounter"); i++)
 						hud = m.Do("wait 0.25", "screen");
-					Assert.Contains("healthCounter: 1\n", hud);
+					Assert.True(hud.Contains("healthCounter: 1\n"), number + hud);
 					start += hud + m.Do("wait 2", "screen");
 					string mission = GameState.GetInstance.currentMission.ToString();
 					Assert.Equal(number, (int)GameState.GetInstance.currentMission);
