@@ -158,8 +158,8 @@ public class MissionTests
 			m.Do("click InputControl.ZoomUp");
 			Assert.Equal(60f, Camera.main.fieldOfView, 3);
 
-			// A grenade lands ahead and, after its fuse, kills the second wave within its radius.
-			string thrown = m.Do("click InputControl.GrenadeThrow", "wait 4", "screen", "prefs");
+			// Walked up to the second wave, a grenade lands ahead and, after its fuse, kills it within its radius.
+			string thrown = m.Do("axis Vertical 1", "wait 2.5", "axis Vertical 0", "click InputControl.GrenadeThrow", "wait 4", "screen", "prefs");
 			Assert.Contains("Sound: grenadeThrowSound", thrown);
 			Assert.Contains("Sound: explosionSound", thrown);
 			Assert.Contains("GrenText: 2", thrown);
