@@ -173,9 +173,11 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "HasArmor=1", "soundfx=1"))
 		{
-			m.Do("wait 1");
+			// He walks up to the gunner until its rounds reach him.
 			FPSPlayer player = One<FPSPlayer>();
+			m.Do("wait 1", "axis Vertical 1");
 			m.Until(() => player.hitPoints < 90f);
+			m.Do("axis Vertical 0");
 
 			// The armor saved (one) goes on and takes the shots first.
 			Assert.Contains("HasArmor = 0", m.Do("click FPSPlayer.EquipArmor", "prefs"));
@@ -291,7 +293,9 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "music=1", "soundfx=1"))
 		{
-			string lost = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 1", "screen");
+			// The player walks up into the gunner's fire and is shot down.
+			m.Do("wait 1", "axis Vertical 1");
+			string lost = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("axis Vertical 0", "wait 1", "screen");
 			Assert.Contains("hintOnFailed: ", lost);
 			Assert.True(Named("failedPanelObj").activeSelf);
 			Assert.False(Named("succesPanelObj").activeSelf);
