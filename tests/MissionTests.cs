@@ -239,9 +239,11 @@ public class MissionTests
 			Assert.Contains("ammoCounter: 30 / 120", hud);
 			Assert.Contains("levelTimeText: 00:05", hud);
 			Assert.Contains("NotificationText: Kill the guard with knife and collect Ammo.", hud);
-			// Shot at, the health bar drops and the side the shots come from lights up.
+			// Walked up and shot at, the health bar drops and the side the shots come from lights up.
 			CanvasBloodEffects blood = One<CanvasBloodEffects>();
+			m.Do("axis Vertical 1");
 			m.Until(() => blood.fireIndicators.Any(i => i.activeSelf));
+			m.Do("axis Vertical 0");
 			Assert.InRange(One<GUIManagerInGame>().healthCounter.value, 0.01f, 0.99f);
 
 			// Two grenades clear the first waves: the last wave comes with its objective done and the GPS arrow on.
