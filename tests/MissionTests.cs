@@ -212,7 +212,7 @@ public class MissionTests
 			// It notices the player, runs to the crates and takes cover; from there it shoots and hurts the player.
 			m.Until(() => soldier.enemyState == EnemyAINew.EnemyState.Cover);
 			Assert.True(Named("Crates").GetComponent<CoverParent>().occupied);
-			Assert.InRange(Vector3.Distance(soldier.transform.position, new Vector3(-3, 0, 14)), 0f, 0.5f);
+			Assert.InRange(Vector3.Distance(soldier.transform.position, new Vector3(3, 0, -14)), 0f, 0.5f);
 			m.Until(() => player.hitPoints < 100f);
 
 			// A grenade kills it: its body goes to DeadBodies, the kill counts and wave 2 comes, whose soldier takes the
@@ -221,7 +221,7 @@ public class MissionTests
 			Assert.True(Named("DeadBodies").GetComponentInChildren<RagdollManager>().isDead);
 			Assert.Contains("killCounter: 1 / 2", killed);
 			EnemyAI second = One<EnemyAI>();
-			m.Until(() => second.coverPoint == Named("Crates").GetComponent<CoverParent>() && second.transform.position.z < 15f);
+			m.Until(() => second.coverPoint == Named("Crates").GetComponent<CoverParent>() && second.transform.position.z > -15f);
 
 			// The last wave cleared, the mission is won.
 			Assert.Contains("killCounter: 2 / 2", m.Do("click InputControl.GrenadeThrow", "wait 3.5", "screen"));
