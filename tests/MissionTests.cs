@@ -339,12 +339,13 @@ public class MissionTests
 			string packs = "";
 			for (int i = 0; i < 10; i++)
 				packs += m.Do("aim EnemySoldierCover(Clone)", "click InputControl.FireDown", "wait 0.3", "click InputControl.FireUp", "wait 0.2");
-			int kills = GUIManagerInGame.KilledAnimals;
-			Assert.InRange(kills, 9, 12);
+			Assert.InRange(GUIManagerInGame.KilledAnimals, 9, 12);
 			Assert.Contains("COUNT =3", packs);
+			// The packs' fire hardly reaches the player: he lives on until a suicide bomber blows up by him (whose end counts
+			// as a kill too); the panel shows the kills up to his death.
 			string over = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 4", "screen");
 			Assert.True(Named("endlessPanelObj").activeSelf);
-			Assert.Contains("totalKillsEndlessText: " + kills, over);
+			Assert.Contains("totalKillsEndlessText: " + GUIManagerInGame.KilledAnimals, over);
 		}
 	}
 
