@@ -288,9 +288,9 @@ public class CombatTests
 			m.Do("wait 0.1");
 			CoverPointsManager covers = CoverPointsManager.Instance;
 			CoverParent crates = Named("Crates").GetComponent<CoverParent>();
-			Vector3 soldier = new Vector3(-4f, 0f, 20f), player = Vector3.zero;
+			Vector3 soldier = new Vector3(4f, 0f, -20f), player = Vector3.zero;
 			Assert.Same(crates, covers.CoverValidAndAvailable(soldier, player, 25f));
-			Assert.Null(covers.CoverValidAndAvailable(new Vector3(-3f, 0f, 30f), player, 25f));
+			Assert.Null(covers.CoverValidAndAvailable(new Vector3(3f, 0f, -30f), player, 25f));
 			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 10f));
 			crates.OccupyCoverPoint(player);
 			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 25f));
