@@ -79,7 +79,7 @@ public class CombatTests
 			m.Do("set GameState.secondaryWeapon Knife", "key Q", "wait 3");
 			Animator knifeKill = One<CanvasBloodEffects>().knifeKillAnimator;
 			// Two metres from the guard, the knife up at his head.
-			m.Do("axis Vertical 1", "wait 2.13", "axis Vertical 0", "axis Mouse Y 14", "axis Mouse Y 0");
+			m.Do("axis Vertical 1", "wait 4.8", "axis Vertical 0", "axis Mouse Y 14", "axis Mouse Y 0");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "screen");
 			Assert.Equal(1, knifeKill.GetInteger("animState"));
 			Assert.Contains("killCounter: 1 / 3", killed);
