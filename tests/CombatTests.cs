@@ -195,8 +195,10 @@ public class CombatTests
 			// The pools are made at the start.
 			GameObject[] trails = BulletTrailManager.Instance.bulletTrailsPool;
 			GameObject[] pickups = AmmoPickupManager.Instance.ammoPickupPool;
-			// The soldier's rounds take trails from the pool.
+			// The player walks up to the soldier; its rounds take trails from the pool.
+			m.Do("axis Vertical 1");
 			m.Until(() => trails.Any(t => t.activeSelf));
+			m.Do("axis Vertical 0");
 			EnemyAI soldier = One<EnemyAI>();
 			Vector3 fell = soldier.transform.position;
 			m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp");
