@@ -51,20 +51,22 @@ public class CombatTests
 	{
 		using (Mission m = new Mission("k_SeaPortEnemySnipers", "GamePlay7", 29, "M4", "autofire=0", "soundfx=1"))
 		{
+			// The player walks up to the sniper until its rounds reach him.
+			m.Do("axis Vertical 1");
 			string fired = m.Until(() => One<FPSPlayer>().hitPoints < 100f);
 			EnemySniperAI sniper = One<EnemySniperAI>();
 			Assert.Equal(EnemySniperAI.EnemyState.Attack, sniper.enemyState);
 			Assert.Contains("Sound: firesnd", fired);
 
-			// Turned to it and aimed at its head, one round (doubled) kills it: the mission's count, a head kill, the
-			// distance of the shot and the head shot's points.
-			m.Do("aim SniperHead");
+			// Walked on into his rifle's range, turned to it and aimed at its head, one round (doubled) kills it: the
+			// mission's count, a head kill, the distance of the shot and the head shot's points.
+			m.Do("wait 5", "axis Vertical 0", "aim SniperHead");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.3", "screen");
 			GameStatisticsManager stats = One<GameStatisticsManager>();
 			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
 			Assert.Contains("Sound: headShotAudio", killed);
 			Assert.Equal(1, stats.headKillsCurrentLevel);
-			Assert.Equal(15.5f, stats.longestShotDistanceCurrentLevel, 0);
+			Assert.Equal(33.9f, stats.longestShotDistanceCurrentLevel, 0);
 			Assert.Contains("killpointsHeadText: +", killed);
 			Assert.Equal(50, stats.killPointsCurrentLevel);
 			m.Do("wait 1");
