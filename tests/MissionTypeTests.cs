@@ -196,24 +196,25 @@ public class MissionTypeTests
 		using (Mission m = new Mission("k_PathwayToTunnel_Part1", "GamePlay6", 8, "M4"))
 		{
 			m.Do("wait 2");
-			Named("Player").transform.position = new Vector3(1, 0, 17);
+			Named("Player").transform.position = new Vector3(-6.9f, 0, -16.1f);
 			Assert.Contains("Sound: explosionSound", m.Do("send Mine1 OnTriggerEnter Player", "wait 0.5"));
 			Assert.True(One<FPSPlayer>().hitPoints <= 0f);
 		}
 		using (Mission m = new Mission("k_JungleNight_Getaway", "GamePlay1", 5, "M4"))
 		{
-			// The jeep stops short of the mines.
+			// The jeep stops short of the mines (its route runs straight from the start, along the view's yaw of 200°, to
+			// its end 20 m out, which it stops 2 m short of, by the mines).
 			Assert.Contains("NotificationText: Shoot and destroy all visible landmines", m.Do("wait 6", "screen"));
 			Transform jeep = Named("JeepPrefabGetAway").transform;
-			float stop = jeep.position.z;
-			Assert.InRange(stop, 8f, 10f);
+			float stop = jeep.position.magnitude;
+			Assert.InRange(stop, 7.5f, 10f);
 			Assert.Equal(jeep, Named("Player").transform.parent);
 			m.Do("send Mine1 ApplyDamage 50", "wait 1");
-			Assert.Equal(stop, jeep.position.z);
+			Assert.Equal(stop, jeep.position.magnitude);
 			m.Do("send Mine2 ApplyDamage 50", "wait 3");
 			Assert.True(One<ObjectivesManager>().missionObjectives[1].isComplete);
 			Assert.True(One<ObjectivesManager>().missionObjectives[2].isComplete);
-			Assert.True(jeep.position.z > 18f);
+			Assert.True(jeep.position.magnitude > 17.9f);
 		}
 	}
 
