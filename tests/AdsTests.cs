@@ -19,8 +19,11 @@ public class AdsTests
 		{
 			FPSPlayer player = One<FPSPlayer>();
 			BombScript bomb = Named("Bomb1").GetComponent<BombScript>();
-			// Below 30% health: a quarter of the mission's player health.
-			string low = m.Until(() => Named("HealthAd").activeSelf) + m.Do("screen");
+			// The player walks up until the soldier's fire reaches him; below 30% health: a quarter of the mission's player
+			// health.
+			m.Do("axis Vertical 1");
+			m.Until(() => player.hitPoints < 100f);
+			string low = m.Do("axis Vertical 0") + m.Until(() => Named("HealthAd").activeSelf) + m.Do("screen");
 			Assert.True(player.hitPoints < 30f);
 			Assert.Contains("HealthAdQuantity: +25%", low);
 			float health = player.hitPoints;
