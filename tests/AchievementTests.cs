@@ -18,9 +18,9 @@ public class AchievementTests
 	}
 
 	// The first mission played from the menu with the pistol the shop tutorial bought, and won (autofire kills the
-	// soldier ahead, then each of the other two once the player turns to him and steps closer): back in the menu, the
-	// medals waiting are counted, the achievements screen lists them (the kill and the win done, others with progress),
-	// and a claim adds its medals once.
+	// soldier ahead once the player has walked up into the pistol's range, then each of the other two once the player
+	// turns to him and steps closer): back in the menu, the medals waiting are counted, the achievements screen lists
+	// them (the kill and the win done, others with progress), and a claim adds its medals once.
 	[Fact]
 	public void PlayAdvancesAchievementsThatTheMenuListsAndClaims()
 	{
@@ -28,6 +28,7 @@ public class AchievementTests
 			"TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1", "WeaponPurchasedM1911 = 1",
 			"WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4"),
 			"wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 16",
+			"axis Vertical 1", "wait 3", "axis Vertical 0", "wait 1.5",
 			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 1.5",
 			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 5.5", "click GUIManagerInGame.Menu",
 			"wait 2", "screen", "click GUIManager.ShowAchievements", "screen", "click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back",
