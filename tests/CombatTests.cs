@@ -18,10 +18,11 @@ public class CombatTests
 			EnemyGunnerAI gunner = One<EnemyGunnerAI>();
 			EnemyAI soldier = One<EnemyAI>();
 			FPSPlayer player = One<FPSPlayer>();
-			// 44 m away, beyond its range, the gunner idles; a few steps closer it turns its fire on the player, its
-			// rounds strayed by its accuracy, and sends the stealthy soldier beside it (looking away) on him.
+			// 44 m away, beyond its range, the gunner idles; a few steps closer (turned to it, the blockage's fuel barrel
+			// off the line of fire) it turns its fire on the player, its rounds strayed by its accuracy, and sends the
+			// stealthy soldier beside it (looking away) on him.
 			Assert.Equal(EnemyGunnerAI.EnemyState.Idle, gunner.enemyState);
-			m.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
+			m.Do("aim Gunner", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
 			Assert.Equal(EnemyGunnerAI.EnemyState.Attack, gunner.enemyState);
 			Assert.True(gunner.muzzle.activeSelf);
 			Assert.InRange(player.hitPoints, 1f, 99f);
@@ -50,20 +51,22 @@ public class CombatTests
 	{
 		using (Mission m = new Mission("k_SeaPortEnemySnipers", "GamePlay7", 29, "M4", "autofire=0", "soundfx=1"))
 		{
+			// The player walks up to the sniper until its rounds reach him.
+			m.Do("axis Vertical 1");
 			string fired = m.Until(() => One<FPSPlayer>().hitPoints < 100f);
 			EnemySniperAI sniper = One<EnemySniperAI>();
 			Assert.Equal(EnemySniperAI.EnemyState.Attack, sniper.enemyState);
 			Assert.Contains("Sound: firesnd", fired);
 
-			// Turned to it and aimed at its head, one round (doubled) kills it: the mission's count, a head kill, the
-			// distance of the shot and the head shot's points.
-			m.Do("aim SniperHead");
+			// Walked on into his rifle's range, turned to it and aimed at its head, one round (doubled) kills it: the
+			// mission's count, a head kill, the distance of the shot and the head shot's points.
+			m.Do("wait 5", "axis Vertical 0", "aim SniperHead");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.3", "screen");
 			GameStatisticsManager stats = One<GameStatisticsManager>();
 			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
 			Assert.Contains("Sound: headShotAudio", killed);
 			Assert.Equal(1, stats.headKillsCurrentLevel);
-			Assert.Equal(15.5f, stats.longestShotDistanceCurrentLevel, 0);
+			Assert.Equal(33.9f, stats.longestShotDistanceCurrentLevel, 0);
 			Assert.Contains("killpointsHeadText: +", killed);
 			Assert.Equal(50, stats.killPointsCurrentLevel);
 			m.Do("wait 1");
@@ -79,7 +82,7 @@ public class CombatTests
 			m.Do("set GameState.secondaryWeapon Knife", "key Q", "wait 3");
 			Animator knifeKill = One<CanvasBloodEffects>().knifeKillAnimator;
 			// Two metres from the guard, the knife up at his head.
-			m.Do("axis Vertical 1", "wait 2.13", "axis Vertical 0", "axis Mouse Y 14", "axis Mouse Y 0");
+			m.Do("axis Vertical 1", "wait 4.8", "axis Vertical 0", "axis Mouse Y 14", "axis Mouse Y 0");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "screen");
 			Assert.Equal(1, knifeKill.GetInteger("animState"));
 			Assert.Contains("killCounter: 1 / 3", killed);
@@ -209,8 +212,10 @@ public class CombatTests
 			// The pools are made at the start.
 			GameObject[] trails = BulletTrailManager.Instance.bulletTrailsPool;
 			GameObject[] pickups = AmmoPickupManager.Instance.ammoPickupPool;
-			// The soldier's rounds take trails from the pool.
+			// The player walks up to the soldier; its rounds take trails from the pool.
+			m.Do("axis Vertical 1");
 			m.Until(() => trails.Any(t => t.activeSelf));
+			m.Do("axis Vertical 0");
 			EnemyAI soldier = One<EnemyAI>();
 			Vector3 fell = soldier.transform.position;
 			m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp");
@@ -302,9 +307,9 @@ public class CombatTests
 			m.Do("wait 0.1");
 			CoverPointsManager covers = CoverPointsManager.Instance;
 			CoverParent crates = Named("Crates").GetComponent<CoverParent>();
-			Vector3 soldier = new Vector3(-4f, 0f, 20f), player = Vector3.zero;
+			Vector3 soldier = new Vector3(4f, 0f, -20f), player = Vector3.zero;
 			Assert.Same(crates, covers.CoverValidAndAvailable(soldier, player, 25f));
-			Assert.Null(covers.CoverValidAndAvailable(new Vector3(-3f, 0f, 30f), player, 25f));
+			Assert.Null(covers.CoverValidAndAvailable(new Vector3(3f, 0f, -30f), player, 25f));
 			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 10f));
 			crates.OccupyCoverPoint(player);
 			Assert.Null(covers.CoverValidAndAvailable(soldier, player, 25f));

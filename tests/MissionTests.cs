@@ -100,7 +100,7 @@ public class MissionTests
 			Assert.Equal(Vector3.zero, One<FPSPlayer>().transform.position);
 			Assert.DoesNotContain("killCounter", start);
 			// Wave 1 of the mission's level data: one soldier.
-			Assert.Equal(new Vector3(-4, 0, 15), One<EnemyAI>().transform.position);
+			Assert.Equal(new Vector3(17.6f, 0, -28.2f), One<EnemyAI>().transform.position);
 
 			// The start camera's clip ends: BeginMission, the fade, the player's camera, the player moves.
 			string begun = m.Do("wait 3.5", "screen") + m.Do("wait 1.5", "screen");
@@ -189,8 +189,8 @@ public class MissionTests
 			m.Do("click InputControl.ZoomUp");
 			Assert.Equal(60f, Camera.main.fieldOfView, 3);
 
-			// A grenade lands ahead and, after its fuse, kills the second wave within its radius.
-			string thrown = m.Do("click InputControl.GrenadeThrow", "wait 4", "screen", "prefs");
+			// Walked up to the second wave, a grenade lands ahead and, after its fuse, kills it within its radius.
+			string thrown = m.Do("axis Vertical 1", "wait 2.5", "axis Vertical 0", "click InputControl.GrenadeThrow", "wait 4", "screen", "prefs");
 			Assert.Contains("Sound: grenadeThrowSound", thrown);
 			Assert.Contains("Sound: explosionSound", thrown);
 			Assert.Contains("GrenText: 2", thrown);
@@ -204,9 +204,11 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "HasArmor=1", "soundfx=1"))
 		{
-			m.Do("wait 1");
+			// He walks up to the gunner until its rounds reach him.
 			FPSPlayer player = One<FPSPlayer>();
+			m.Do("wait 1", "axis Vertical 1");
 			m.Until(() => player.hitPoints < 90f);
+			m.Do("axis Vertical 0");
 
 			// The armor saved (one) goes on and takes the shots first.
 			Assert.Contains("HasArmor = 0", m.Do("click FPSPlayer.EquipArmor", "prefs"));
@@ -241,7 +243,7 @@ public class MissionTests
 			// It notices the player, runs to the crates and takes cover; from there it shoots and hurts the player.
 			m.Until(() => soldier.enemyState == EnemyAINew.EnemyState.Cover);
 			Assert.True(Named("Crates").GetComponent<CoverParent>().occupied);
-			Assert.InRange(Vector3.Distance(soldier.transform.position, new Vector3(-3, 0, 14)), 0f, 0.5f);
+			Assert.InRange(Vector3.Distance(soldier.transform.position, new Vector3(3, 0, -14)), 0f, 0.5f);
 			m.Until(() => player.hitPoints < 100f);
 
 			// A grenade kills it: its body goes to DeadBodies, the kill counts and wave 2 comes, whose soldier takes the
@@ -250,7 +252,7 @@ public class MissionTests
 			Assert.True(Named("DeadBodies").GetComponentInChildren<RagdollManager>().isDead);
 			Assert.Contains("killCounter: 1 / 2", killed);
 			EnemyAI second = One<EnemyAI>();
-			m.Until(() => second.coverPoint == Named("Crates").GetComponent<CoverParent>() && second.transform.position.z < 15f);
+			m.Until(() => second.coverPoint == Named("Crates").GetComponent<CoverParent>() && second.transform.position.z > -15f);
 
 			// The last wave cleared, the mission is won.
 			Assert.Contains("killCounter: 2 / 2", m.Do("click InputControl.GrenadeThrow", "wait 3.5", "screen"));
@@ -268,9 +270,11 @@ public class MissionTests
 			Assert.Contains("ammoCounter: 30 / 120", hud);
 			Assert.Contains("levelTimeText: 00:05", hud);
 			Assert.Contains("NotificationText: Kill the guard with knife and collect Ammo.", hud);
-			// Shot at, the health bar drops and the side the shots come from lights up.
+			// Walked up and shot at, the health bar drops and the side the shots come from lights up.
 			CanvasBloodEffects blood = One<CanvasBloodEffects>();
+			m.Do("axis Vertical 1");
 			m.Until(() => blood.fireIndicators.Any(i => i.activeSelf));
+			m.Do("axis Vertical 0");
 			Assert.InRange(One<GUIManagerInGame>().healthCounter.value, 0.01f, 0.99f);
 
 			// Two grenades clear the first waves: the last wave comes with its objective done and the GPS arrow on.
@@ -322,7 +326,9 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_CompoundDay_Gunners", "GamePlay3", 10, "Knife", "autofire=0", "music=1", "soundfx=1"))
 		{
-			string lost = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 1", "screen");
+			// The player walks up into the gunner's fire and is shot down.
+			m.Do("wait 1", "axis Vertical 1");
+			string lost = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("axis Vertical 0", "wait 1", "screen");
 			Assert.Contains("hintOnFailed: ", lost);
 			Assert.True(Named("failedPanelObj").activeSelf);
 			Assert.False(Named("succesPanelObj").activeSelf);
@@ -364,12 +370,13 @@ public class MissionTests
 			string packs = "";
 			for (int i = 0; i < 10; i++)
 				packs += m.Do("aim EnemySoldierCover(Clone)", "click InputControl.FireDown", "wait 0.3", "click InputControl.FireUp", "wait 0.2");
-			int kills = GUIManagerInGame.KilledAnimals;
-			Assert.InRange(kills, 9, 12);
+			Assert.InRange(GUIManagerInGame.KilledAnimals, 9, 12);
 			Assert.Contains("COUNT =3", packs);
+			// The packs' fire hardly reaches the player: he lives on until a suicide bomber blows up by him (whose end counts
+			// as a kill too); the panel shows the kills up to his death.
 			string over = m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED) + m.Do("wait 4", "screen");
 			Assert.True(Named("endlessPanelObj").activeSelf);
-			Assert.Contains("totalKillsEndlessText: " + kills, over);
+			Assert.Contains("totalKillsEndlessText: " + GUIManagerInGame.KilledAnimals, over);
 		}
 	}
 
@@ -450,10 +457,11 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "M4", "autofire=0"))
 		{
-			// Off to the side of the view at first; the drag puts the crosshair on him, and a burst kills him.
-			Assert.Contains("sees: EnemySoldier(Clone) at 15 m\n", m.Do("wait 6", "screen"));
-			Assert.Contains("sees: EnemySoldier(Clone) at 15 m, in the crosshair", m.Do("aim EnemySoldier(Clone)", "screen"));
-			Assert.Contains("killCounter: 1 / 4", m.Do("click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp", "screen"));
+			// Off to the side of the view at first; the drag puts the crosshair on him, and a short burst kills him (the next
+			// wave comes behind him, in the line of fire).
+			Assert.Contains("sees: EnemySoldier(Clone) at 32.7 m\n", m.Do("wait 6", "screen"));
+			Assert.Contains("sees: EnemySoldier(Clone) at 32.7 m, in the crosshair", m.Do("aim EnemySoldier(Clone)", "screen"));
+			Assert.Contains("killCounter: 1 / 4", m.Do("click InputControl.FireDown", "wait 0.2", "click InputControl.FireUp", "screen"));
 		}
 	}
 
