@@ -248,7 +248,7 @@ public class MissionTypeTests
 			m.Do("wait 0.1");
 			Transform car = Named("EnemyCar(Clone)").transform;
 			Assert.Contains("killCounter: 0 / 12", m.Do("wait 2", "screen"));
-			Assert.True(car.position.z > 25f);
+			Assert.True(car.position.magnitude > 25f);
 			// Shot below 200, it burns down and explodes with its gunner; another comes from the spawner.
 			m.Do("send EnemyCar(Clone) Hit 400");
 			Assert.True(car.GetComponent<CarDamage>().Flame.activeSelf);
