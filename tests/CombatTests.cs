@@ -39,10 +39,11 @@ public class CombatTests
 			Assert.Equal("DeadBodies", gunner.gunnerBody.parent.name);
 			Assert.Null(gunner.gunBody.parent);
 			FadeOut body = One<FadeOut>();
+			GameObject corpse = gunner.gunnerBody.gameObject;
 			m.Do("wait 7");
 			Assert.InRange(body.smRenderer.material.color.a, 0.1f, 0.9f);
 			m.Do("wait 3");
-			Assert.DoesNotContain(Loop(), g => g.name == "gunnerBody");
+			Assert.DoesNotContain(Loop(), g => g == corpse);
 		}
 	}
 
