@@ -18,21 +18,21 @@ public class AchievementTests
 	}
 
 	// The first mission played from the menu with the pistol the shop tutorial bought, and won (autofire kills the
-	// soldier ahead once the player has walked up into the pistol's range, then each of the other two once the player
-	// turns to him and steps closer): back in the menu, the medals waiting are counted, the achievements screen lists
-	// them (the kill and the win done, others with progress), and a claim adds its medals once.
+	// soldier ahead once the player has walked up into the pistol's range, then each of the other two while the player
+	// keeps turning to him, stepping closer now and then): back in the menu, the medals waiting are counted, the
+	// achievements screen lists them (the kill and the win done, others with progress), and a claim adds its medals once.
 	[Fact]
 	public void PlayAdvancesAchievementsThatTheMenuListsAndClaims()
 	{
+		string[] fight = Enumerable.Repeat(new[] { "aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1", "axis Vertical 0" }
+			.Concat(Enumerable.Repeat(new[] { "aim EnemySoldier(Clone)", "wait 0.5" }, 4).SelectMany(c => c)), 3).SelectMany(c => c).ToArray();
 		string output = Play.RunIn(Play.Saved("firstTimeLanguage = 1", "firstTimeLoaded = 1", "ShopTutorial = 1",
 			"TrainingDone = 1", "TutorialComplete = 1", "IntroWatched = 1", "autofire = 1", "WeaponPurchasedM1911 = 1",
 			"WeaponPurchasedShotgun = 1", "primaryWeaponGun = 1", "secWeaponGun = 4"),
-			"wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 16",
-			"axis Vertical 1", "wait 3", "axis Vertical 0", "wait 1.5",
-			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 1.5",
-			"aim EnemySoldier(Clone)", "axis Vertical 1", "wait 1.5", "axis Vertical 0", "wait 5.5", "click GUIManagerInGame.Menu",
+			new[] { "wait 4", "screen", "click GUIManager.ShowMapGui", "wait 1", "click MissionCard(Clone).PlayMission", "wait 16",
+			"axis Vertical 1", "wait 3", "axis Vertical 0", "wait 1.5" }.Concat(fight).Concat(new[] { "wait 5.5", "click GUIManagerInGame.Menu",
 			"wait 2", "screen", "click GUIManager.ShowAchievements", "screen", "click IndividualAchievement.ClaimReward", "wait 1.5", "click AchievementsUI.Back",
-			"screen", "prefs", "quit");
+			"screen", "prefs", "quit" }).ToArray());
 		string[] s = Play.Screens(output);
 		Assert.Contains("questsText: 00", s[0]);
 		Assert.Contains("questsText: 12", s[1]);

@@ -19,9 +19,9 @@ public class AdsTests
 		{
 			FPSPlayer player = One<FPSPlayer>();
 			BombScript bomb = Named("Bomb1").GetComponent<BombScript>();
-			// The player walks up until the soldier's fire reaches him; below 30% health: a quarter of the mission's player
-			// health.
-			m.Do("axis Vertical 1");
+			// The player turns to the soldier and walks up until its fire reaches him; below 30% health: a quarter of the
+			// mission's player health.
+			m.Do("aim EnemySoldier(Clone)", "axis Vertical 1");
 			m.Until(() => player.hitPoints < 100f);
 			string low = m.Do("axis Vertical 0") + m.Until(() => Named("HealthAd").activeSelf) + m.Do("screen");
 			Assert.True(player.hitPoints < 30f);

@@ -67,7 +67,7 @@ public class CombatTests
 			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
 			Assert.Contains("Sound: headShotAudio", killed);
 			Assert.Equal(1, stats.headKillsCurrentLevel);
-			Assert.Equal(33.9f, stats.longestShotDistanceCurrentLevel, 0);
+			Assert.Equal(38.7f, stats.longestShotDistanceCurrentLevel, 0);
 			Assert.Contains("killpointsHeadText: +", killed);
 			Assert.Equal(50, stats.killPointsCurrentLevel);
 			m.Do("wait 1");

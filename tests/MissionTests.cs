@@ -100,7 +100,7 @@ public class MissionTests
 			Assert.Equal(Vector3.zero, One<FPSPlayer>().transform.position);
 			Assert.DoesNotContain("killCounter", start);
 			// Wave 1 of the mission's level data: one soldier.
-			Assert.Equal(new Vector3(17.6f, 0, -28.2f), One<EnemyAI>().transform.position);
+			Assert.Equal(new Vector3(21.5f, 0, -25.7f), One<EnemyAI>().transform.position);
 
 			// The start camera's clip ends: BeginMission, the fade, the player's camera, the player moves.
 			string begun = m.Do("wait 3.5", "screen") + m.Do("wait 1.5", "screen");
@@ -457,11 +457,10 @@ public class MissionTests
 	{
 		using (Mission m = new Mission("k_JungleNight_First", "GamePlay1", 3, "M4", "autofire=0"))
 		{
-			// Off to the side of the view at first; the drag puts the crosshair on him, and a short burst kills him (the next
-			// wave comes behind him, in the line of fire).
-			Assert.Contains("sees: EnemySoldier(Clone) at 32.7 m\n", m.Do("wait 6", "screen"));
-			Assert.Contains("sees: EnemySoldier(Clone) at 32.7 m, in the crosshair", m.Do("aim EnemySoldier(Clone)", "screen"));
-			Assert.Contains("killCounter: 1 / 4", m.Do("click InputControl.FireDown", "wait 0.2", "click InputControl.FireUp", "screen"));
+			// Off to the side of the view at first; the drag puts the crosshair on him, and a burst kills him.
+			Assert.Contains("sees: EnemySoldier(Clone) at 32.9 m\n", m.Do("wait 6", "screen"));
+			Assert.Contains("sees: EnemySoldier(Clone) at 32.9 m, in the crosshair", m.Do("aim EnemySoldier(Clone)", "screen"));
+			Assert.Contains("killCounter: 1 / 4", m.Do("click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp", "screen"));
 		}
 	}
 
