@@ -21,6 +21,8 @@ public class MissionTests
 			File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), new[] { "firstTimeLoaded=1" }.Concat(prefs).Select(p => p.Split('=')[0] + "\tint\t" + p.Split('=')[1]));
 			Console.SetOut(output);
 			UnityEngine.Random.InitState(0);
+			// A new start runs at normal speed (a mission an earlier test ended froze the game's time).
+			Time.timeScale = 1f;
 			game = new Game(data, Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Table"), "*.txt").OrderBy(f => f, StringComparer.Ordinal).ToArray());
 			Do("set GameState.currentGameMode Heroic", "set GameState.isInTutorial False");
 		}
