@@ -218,7 +218,7 @@ public class MissionTypeTests
 		using (Mission m = new Mission("k_PathwayToTunnel_Part1", "GamePlay6", 8, "M4"))
 		{
 			m.Do("wait 2");
-			Named("Player").transform.position = new Vector3(-6.9f, 0, -16.1f);
+			Named("Player").transform.position = new Vector3(15f, 0, 9.1f);
 			Assert.Contains("Sound: explosionSound", m.Do("send Mine1 OnTriggerEnter Player", "wait 0.5"));
 			Assert.True(One<FPSPlayer>().hitPoints <= 0f);
 		}
