@@ -30,11 +30,13 @@ public class AdsTests
 			Assert.Contains("rewardText: Health +25%", m.Do("click HealthAd.WatchAd", "screen"));
 			// (the soldier's rounds may land meanwhile: one burst at most)
 			Assert.InRange(player.hitPoints, health + 13f, health + 25f);
-			// Nothing low any more: an armor (bought, not put on).
-			string armor = m.Do("click AdRewardPopup.HidePopup", "screen", "click ArmorAd.WatchAd", "screen", "click AdRewardPopup.HidePopup", "prefs");
-			Assert.Contains("ArmorAdQuantity: +2", armor);
-			Assert.Contains("rewardText: Armor +2", armor);
-			Assert.Contains("HasArmor = 2", armor);
+			// Nothing low any more: an armor (bought, not put on) or two grenades, drawn at random.
+			string offer = m.Do("click AdRewardPopup.HidePopup", "wait 0.1", "screen");
+			string kind = offer.Contains("ArmorAdQuantity: +2") ? "Armor" : "Grenade";
+			Assert.Contains(kind + "AdQuantity: +2", offer);
+			string bought = m.Do("click " + kind + "Ad.WatchAd", "screen", "click AdRewardPopup.HidePopup", "prefs");
+			Assert.Contains("rewardText: " + kind + " +2", bought);
+			Assert.Contains(kind == "Armor" ? "HasArmor = 2" : "Grenades = 3", bought);
 			// A grenade kills the wave's soldier; under fifteen seconds left on the bomb, the time ad adds its 15 s, once.
 			m.Do("click InputControl.GrenadeThrow");
 			m.Until(() => Named("TimeAd").activeSelf);
