@@ -18,9 +18,8 @@ public class CombatTests
 			EnemyGunnerAI gunner = One<EnemyGunnerAI>();
 			EnemyAI soldier = One<EnemyAI>();
 			FPSPlayer player = One<FPSPlayer>();
-			// 44 m away, beyond its range, the gunner idles; a few steps closer (turned to it, the blockage's fuel barrel
-			// off the line of fire) it turns its fire on the player, its rounds strayed by its accuracy, and sends the
-			// stealthy soldier beside it (looking away) on him.
+			// 44 m away, beyond its range, the gunner idles; a few steps closer (turned to it) it turns its fire on the
+			// player, its rounds strayed by its accuracy, and sends the stealthy soldier beside it (looking away) on him.
 			Assert.Equal(EnemyGunnerAI.EnemyState.Idle, gunner.enemyState);
 			m.Do("aim Gunner", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
 			Assert.Equal(EnemyGunnerAI.EnemyState.Attack, gunner.enemyState);

@@ -318,8 +318,8 @@ public class MissionTypeTests
 					Assert.NotNull(Named("Player").transform.parent);
 					for (int i = 0; i < 120 && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME; i++)
 					{
-						string target = Object.FindObjectsOfType<EnemyAINew>().Any(e => !e.GetComponent<CharacterDamage>().dead) ? Object.FindObjectOfType<EnemyAINew>().name
-							: Object.FindObjectsOfType<MineScript>().Select(mine => mine.name).FirstOrDefault();
+						string target = Object.FindObjectsOfType<EnemyAINew>().Where(e => !e.GetComponent<CharacterDamage>().dead).Select(e => e.name)
+							.Concat(Object.FindObjectsOfType<MineScript>().Select(mine => mine.name)).FirstOrDefault();
 						m.Do(target == null ? new[] { "wait 0.3" } : new[] { "aim " + target, "click InputControl.FireDown", "wait 0.5", "click InputControl.FireUp" });
 					}
 					Assert.Contains("hintOnSuccess: ", m.Do("wait 4", "screen"));
