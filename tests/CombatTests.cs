@@ -59,14 +59,15 @@ public class CombatTests
 			Assert.Contains("Sound: firesnd", fired);
 
 			// Walked on into his rifle's range, turned to it and aimed at its head, one round (doubled) kills it: the
-			// mission's count, a head kill, the distance of the shot and the head shot's points.
+			// mission's count, a head kill, the distance of the shot (where the walk stopped varies with the sniper's first
+			// hit) and the head shot's points.
 			m.Do("wait 5", "axis Vertical 0", "aim SniperHead");
 			string killed = m.Do("click InputControl.FireDown", "wait 0.1", "click InputControl.FireUp", "wait 0.3", "screen");
 			GameStatisticsManager stats = One<GameStatisticsManager>();
 			Assert.Contains("NotificationText: Snipers Killed 1/2", killed);
 			Assert.Contains("Sound: headShotAudio", killed);
 			Assert.Equal(1, stats.headKillsCurrentLevel);
-			Assert.Equal(38.7f, stats.longestShotDistanceCurrentLevel, 0);
+			Assert.InRange(stats.longestShotDistanceCurrentLevel, 37.5f, 40f);
 			Assert.Contains("killpointsHeadText: +", killed);
 			Assert.Equal(50, stats.killPointsCurrentLevel);
 			m.Do("wait 1");
