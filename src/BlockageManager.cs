@@ -1,7 +1,6 @@
 /*
  * Counts the breakable parts (Hit) of a blockage, the objects under this one. Each part destroyed
- * shows the progress; when the last one goes, the blockage objective (0) is complete. In every
- * mission but the blockage's own, it hides itself and the objects under it.
+ * shows the progress; when the last one goes, the blockage objective (0) is complete.
  */
 using UnityEngine;
 
@@ -9,14 +8,6 @@ public class BlockageManager : MonoBehaviour
 {
 	int totalObjects;
 	int destroyedObjects = 0;
-
-	void Awake()
-	{
-		if (GameState.GetInstance.currentMission != GameState.AllMissions.k_PathwayBlockage)
-		{
-			gameObject.SetActive(false);
-		}
-	}
 
 	void Start()
 	{
