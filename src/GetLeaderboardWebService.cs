@@ -89,12 +89,14 @@ public class GetLeaderboardWebService : MonoBehaviour {
 		yield return www;
 		if (www.error != null && !string.IsNullOrEmpty(www.error)) {
 			Debug.Log ("Error" + www.error);
+			loadingScreen.SetActive(false);
 		} else {
 			Hashtable json = easy.JSON.JsonDecode (www.text) as Hashtable;
 			Debug.Log ("Success Get Scores = " + www.text);
 
 			Hashtable returnD = json["returnData"] as Hashtable;
 			if(returnD.Keys.Count == 0){
+				loadingScreen.SetActive(false);
 				yield break;
 			}
 

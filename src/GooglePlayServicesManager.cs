@@ -98,6 +98,9 @@ public class GooglePlayServicesManager : MonoBehaviour {
 					if(PlayerPrefs.GetString("userEmail_tournament",string.Empty).Length < 2){
 						PlayerPrefs.SetString("userEmail_tournament", userEmail);
 					}
+					if(openTournament){
+						TournamentManager.Instance.Participate();
+					}
 				}
 
 			}
@@ -109,6 +112,7 @@ public class GooglePlayServicesManager : MonoBehaviour {
 			Debug.Log("Failed to authenticate");
 		}
 		openLeaderBoard = false;
+		openTournament = false;
 	}
 
 }

@@ -90,9 +90,9 @@ public class TournamentServices : MonoBehaviour {
 		string url = URL_UPDATE_USER +
 					 UNIQUE_UUID + 		SystemInfo.deviceUniqueIdentifier +
 					 TOURNAMENT_ID + 	_tournamentID +		
-					 MOBILE_NUMBER + 	_mobileNo +	
-					 MAIL_ADDRESS + 	_userEmail +
-					 USER_ID + 			_userID;
+					 MOBILE_NUMBER + 	System.Uri.EscapeDataString (_mobileNo) +	
+					 MAIL_ADDRESS + 	System.Uri.EscapeDataString (_userEmail) +
+					 USER_ID + 			System.Uri.EscapeDataString (_userID);
 		Debug.Log ("UpdateUserForTournament URL" + url);
 		UnityWebRequest www = MakeRequest (url, false);
 		yield return www.Send ();
@@ -108,6 +108,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("UpdateUserForTournament RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 
@@ -130,7 +131,7 @@ public class TournamentServices : MonoBehaviour {
 			url = URL_LEADERBOARD 	+
 				 UNIQUE_UUID 		+ GetUniqueDeviceID ()	+
 				 TOURNAMENT_ID 		+ _tournamentID			+		
-				 USER_ID 			+ _userID	 			+	
+				 USER_ID 			+ System.Uri.EscapeDataString (_userID)	+	
 				 FETCH_SIZE 		+ _fetchSize			+
 				 SORT_BY 			+ _sortBy;
 
@@ -153,6 +154,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("GetScoresForTournament RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 
@@ -174,7 +176,7 @@ public class TournamentServices : MonoBehaviour {
 			url = URL_LEADERBOARD 	+
 				UNIQUE_UUID 		+ GetUniqueDeviceID ()	+
 				TOURNAMENT_ID 		+ _tournamentID			+		
-				USER_ID 			+ _userID	 			+	
+				USER_ID 			+ System.Uri.EscapeDataString (_userID)	+	
 				FETCH_SIZE 			+ _fetchSize			+
 				SORT_BY 			+ _sortBy;
 
@@ -197,6 +199,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("GetScoresDummyForTournament RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 
@@ -211,7 +214,7 @@ public class TournamentServices : MonoBehaviour {
 	{
 		string url =	URL_PUSH_SCORES 							+
 						UNIQUE_UUID 		+ GetUniqueDeviceID() 	+
-						EMAIL_ADDRESS 		+ _email				+
+						EMAIL_ADDRESS 		+ System.Uri.EscapeDataString (_email)	+
 						TOURNAMENT_ID 		+ _tournamentID			+	
 						TOTAL_KILLS 		+ _tKills				+
 						TOTAL_HEAD_SHOTS 	+ _tHeadShots			+
@@ -220,8 +223,8 @@ public class TournamentServices : MonoBehaviour {
 						LONG_SHOT 			+ _longestShot			+
 						TOTAL_TIME_PLAYED 	+ _timePlayed			+
 						LEVEL_NO 			+ _levelNO				+
-						USER_ID 			+ _userID				+
-						USER_NAME 			+ _userName ;
+						USER_ID 			+ System.Uri.EscapeDataString (_userID)	+
+						USER_NAME 			+ System.Uri.EscapeDataString (_userName) ;
 		Debug.Log ("PUSH URL: " + url);
 		UnityWebRequest www = MakeRequest (url, false);
 		yield return www.Send ();
@@ -237,6 +240,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("PushScoresForTournament RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 
@@ -250,10 +254,10 @@ public class TournamentServices : MonoBehaviour {
 	{
 		string url =	URL_REGISTER_USER 	+
 						UNIQUE_UUID 		+ GetUniqueDeviceID() +
-						EMAIL_ADDRESS 		+ _email+		
+						EMAIL_ADDRESS 		+ System.Uri.EscapeDataString (_email)+		
 						TOURNAMENT_ID 		+ _tournamentID+	
-						USER_ID 			+ _userID+
-						USER_NAME			+ _userName;
+						USER_ID 			+ System.Uri.EscapeDataString (_userID)+
+						USER_NAME			+ System.Uri.EscapeDataString (_userName);
 		UnityWebRequest www = MakeRequest (url, false);
 		yield return www.Send ();
 
@@ -268,6 +272,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("ResgisterUserForTournament RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 
@@ -293,6 +298,7 @@ public class TournamentServices : MonoBehaviour {
 			}
 			Debug.Log ("GetAllTournaments RESPONCE = " + www.downloadHandler.text);
 		}
+		www.Dispose ();
 		yield return null;
 	}
 

@@ -37,9 +37,10 @@ public class WSSE
 		byte[] passWord = Encoding.UTF8.GetBytes(_password);
 		SHA1CryptoServiceProvider sha = new SHA1CryptoServiceProvider();
 		sha.TransformBlock(nonceForPasswordDigest, 0, nonceForPasswordDigest.Length, nonceForPasswordDigest, 0);
-		sha.TransformFinalBlock(created, 0, created.Length);
-		byte[] buildPassDigest = sha.ComputeHash(passWord);
-		return Convert.ToBase64String(buildPassDigest).Replace("-", string.Empty).ToLower();
+		sha.TransformBlock(created, 0, created.Length, created, 0);
+		sha.TransformFinalBlock(passWord, 0, passWord.Length);
+		byte[] buildPassDigest = sha.Hash;
+		return Convert.ToBase64String(buildPassDigest).Replace("-", string.Empty);
 	}
 
 }

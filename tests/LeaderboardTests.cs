@@ -116,7 +116,37 @@ public class LeaderboardTests
 		}
 	}
 
+	[Fact]
+	public void ATournamentLoginAfterTheBoardsLoginRegistersAndANameKeepsItsSigns()
+	{
+		using (new Server())
+		{
+			// The tournament asks for a name; meanwhile the board's login stores one; then the tournament's login.
+			string output = Play.RunIn(Saved(), "wait 4", "click TournamentManager.OpenTournamentPopup", "wait 1", "click TournamentManager.Participate",
+				"click GUIManager.LeaderBoardButton", "click leaderboardNameField.set_text Rock & Roll+1", "click GooglePlayServicesManager.LoginLeaderboardPressedFromMenu", "wait 1",
+				"click GUIManager.LeaderBoardBack", "click tournamentNameField.set_text Rock & Roll+1", "click GooglePlayServicesManager.LoginTournamentPressedFromMenu", "wait 2", "screen");
+			Assert.Contains("ResgisterUserForTournament RESPONCE = {\"status\":\"registered\"}", output);
+			Assert.Contains("myName: Rock & Roll+1\n", Play.Screens(output)[0]);
+		}
+	}
+
+	[Fact]
+	public void WithTheServerDownTheBoardStillSwitchesLists()
+	{
+		string[] s = Play.Screens(Play.RunIn(Saved(), "wait 4", "click GUIManager.LeaderBoardButton", "click leaderboardNameField.set_text Ace",
+			"click GooglePlayServicesManager.LoginLeaderboardPressedFromMenu", "wait 1", "click GetLeaderboardWebService.SwitchList 1", "wait 1", "screen"));
+		Assert.Contains("boardTitle: Time Played", s[0]);
+	}
+
 	// Rules the jobs rest on.
+
+	[Fact]
+	public void ThePasswordDigestIsTheBase64OfTheSha1OfNonceCreatedAndPassword()
+	{
+		string nonce = Convert.ToBase64String(new byte[] { 1, 2, 3, 4 });
+		byte[] joined = new byte[] { 1, 2, 3, 4 }.Concat(System.Text.Encoding.UTF8.GetBytes("2026-01-02T03:04:05Zsecret")).ToArray();
+		Assert.Equal(Convert.ToBase64String(System.Security.Cryptography.SHA1.HashData(joined)), WSSE.BuildPassDigest(nonce, "2026-01-02T03:04:05Z", "secret"));
+	}
 
 	[Fact]
 	public void ClaimIsOfferedToTheTopNOfEachListUntilClaimedAndAReloadedMenuAnswersOnce()
