@@ -71,6 +71,7 @@ public class TournamentManager : MonoBehaviour {
 	public bool eligibleForReward;
 	public GameObject nextTornamentPanel;
 	bool firstTime;
+	Vector2 initialAnchorMax;
 
 	public static TournamentManager Instance
 	{
@@ -83,6 +84,7 @@ public class TournamentManager : MonoBehaviour {
 	void Awake()
 	{
 		TournamentManager.instance = this;
+		initialAnchorMax = contentRect.anchorMax;
         TournamentServices.getTournamentsComplete += OnGetTournamentsComplete;
         TournamentServices.getTournamentsFailed += OnGetTournamentsFailed;
         TournamentServices.registerUserComplete += OnRegisterUserComplete;
@@ -366,6 +368,7 @@ public class TournamentManager : MonoBehaviour {
 	}
 
 	public void PopulateScrollView(){
+		contentRect.anchorMax = initialAnchorMax;
 		scrollview.gameObject.SetActive (true);
 		userEntry.gameObject.SetActive (true);
 		loadingScreen.SetActive (false);
@@ -465,10 +468,7 @@ public class TournamentManager : MonoBehaviour {
 
 	void Update () {
 		if (tActive) {
-            if (tournamentPopup.activeSelf || tournamentLeaderBoard.activeSelf)
-            {
-				timeToAdd+=Time.deltaTime;
-			}
+			timeToAdd+=Time.deltaTime;
 		}
 		if (nActive) {
 			timeToAdd2 += Time.deltaTime;
@@ -985,7 +985,7 @@ public class TournamentManager : MonoBehaviour {
             {
                 CloseInfoPopup();
             }
-            if (rewardPopup.activeSelf)
+            else if (rewardPopup.activeSelf)
             {
                 CloseRewardPopup();
             }
