@@ -26,7 +26,9 @@ public class BookingInterface : MonoBehaviour
 		get {
 
 			if (instance == null) {
-				instance = new BookingInterface ();
+				GameObject go = new GameObject ();
+				DontDestroyOnLoad (go);
+				instance = go.AddComponent<BookingInterface> ();
 			}
 			return instance;
 		}

@@ -270,7 +270,7 @@ public class TicketsManager : MonoBehaviour
 
 	void DecodeShowTimesData ()
 	{
-		int cinemaIndex = cinemaDropDown.value - 1;
+		int cinemaIndex = showNoneValue ? cinemaDropDown.value - 1 : cinemaDropDown.value;
 		int dateIndex = dateDropDown.value - 1;
 		int timeIndex = timeDropDown.value - 1;
 
@@ -319,7 +319,7 @@ public class TicketsManager : MonoBehaviour
 			}
 		}
 
-		PopulateDatesData ();
+		PopulateDatesData (index);
 		dateDropDown.interactable = true;
 		dateDropDown.value = 0;
 		timeDropDown.value = 0;
@@ -505,6 +505,7 @@ public class TicketsManager : MonoBehaviour
 	{
 		errorPanel2.GetComponentInChildren<Text> (true).text = "Connection Error!";
 		errorPanel2.SetActive (true);
+		loadingPanel2.SetActive (false);
 	}
 
 
@@ -533,6 +534,7 @@ public class TicketsManager : MonoBehaviour
 			errorPanel3.GetComponentInChildren<Text> (true).text = "Connection Error";
 			errorPanel3.SetActive (true);
 			dataPanel3.SetActive (false);
+			loadingPanel3.SetActive (false);
 		}
 
 	}
@@ -773,7 +775,7 @@ public class TicketsManager : MonoBehaviour
 	}
 
 
-	void PopulateDatesData ()
+	void PopulateDatesData (int cinemaIndex)
 	{
 		dateDropDown.options.Clear ();
 
@@ -782,7 +784,7 @@ public class TicketsManager : MonoBehaviour
 		Dropdown.OptionData noneOption = new Dropdown.OptionData ("None");
 		dateDropDown.options.Add (noneOption);
 
-		foreach (var screen in cinemaList[cinemaDropDown.value - 1].screensList) {
+		foreach (var screen in cinemaList[cinemaIndex].screensList) {
 			foreach (var showTime in screen.showsList) {
 				if (!datesList.Contains (showTime.dateStart)) {
 					datesList.Add (showTime.dateStart);
@@ -805,7 +807,7 @@ public class TicketsManager : MonoBehaviour
 		}
 
 		int cinemaIDNow = 0;
-		foreach (var screen in cinemaList[cinemaDropDown.value - 1].screensList) {
+		foreach (var screen in cinemaList[cinemaIndex].screensList) {
 			foreach (var showTime in screen.showsList) {
 				int index = datesList.IndexOf (showTime.dateStart);
 				string timeVal = showTime.showTime + "*" + cinemaIDNow;
