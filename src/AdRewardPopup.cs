@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 public class AdRewardPopup : MonoBehaviour {
 
@@ -59,8 +60,15 @@ public class AdRewardPopup : MonoBehaviour {
 
         if (disable)
         {
-            Invoke("HidePopup", 3);
+            // Counted in real time, as the pause above stops scaled time (and with it Invoke).
+            StartCoroutine(HidePopupAfter(3));
         }
+    }
+
+    IEnumerator HidePopupAfter(float seconds)
+    {
+        yield return new WaitForSecondsRealtime(seconds);
+        HidePopup();
     }
 
     public void HidePopup()
