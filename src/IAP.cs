@@ -4,9 +4,9 @@
  * controller and extension provider in static fields. UI buttons go through PurchaseItemButton,
  * which skips mission and ad-free products the player already owns, and BuyProductID then starts a
  * store purchase whose outcome arrives in ProcessPurchase or OnPurchaseFailed. ProcessPurchase
- * validates the receipt, adds medals, cash or the starter pack contents to GameStatisticsManager
- * and PlayerPrefs, and shows the success or failure panel, while Update copies the totals onto the
- * labels every frame.
+ * validates the receipt, adds medals, cash, the starter pack contents or ad removal to
+ * GameStatisticsManager and PlayerPrefs, and shows the success or failure panel, while Update
+ * copies the totals onto the labels every frame.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -258,6 +258,10 @@ public class IAP : MonoBehaviour, IStoreListener
     // Unity IAP Process purchases
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
+        // The store keeps the IAP that initialized it; after a scene reload that one is destroyed,
+        // so the purchase goes to the current one.
+        if (instance && instance != this)
+            return instance.ProcessPurchase(args);
         // Stays true unless Validate throws IAPSecurityException; no other exception type is
         // caught here.
         bool validPurchase = true; // Presume valid for platforms with no R.V.
@@ -413,6 +417,13 @@ public class IAP : MonoBehaviour, IStoreListener
                 PlayerPrefs.Save();
 
             }
+            else if(String.Equals(args.purchasedProduct.definition.id, "com.dorradexgames.battlefield.noads", StringComparison.Ordinal))
+            {
+                purchaseSuccessfulObj.SetActive(true);
+                // NoAds is the flag ShowIAPMenu, PurchaseItemButton and the interstitials read.
+                PlayerPrefs.SetInt("NoAds", 1);
+                PlayerPrefs.Save();
+            }
 
             else
             {
@@ -442,6 +453,11 @@ public class IAP : MonoBehaviour, IStoreListener
     // Unity IAP Process failed purchases
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
+        if (instance && instance != this)
+        {
+            instance.OnPurchaseFailed(product, failureReason);
+            return;
+        }
         // A product purchase attempt did not succeed. Check failureReason for more detail. Consider sharing 
         // this reason with the user to guide their troubleshooting actions.
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
