@@ -39,11 +39,15 @@ public class AssetBundleLoader : MonoBehaviour
         using (WWW www = WWW.LoadFromCacheOrDownload(filePath, hash))
         {
             yield return www;
-            // A read error throws out of the coroutine, which ends it without raising
-            // loadFromStorageFailed, so listeners hear nothing in that case.
+            // A read error raises loadFromStorageFailed, then throws out of the coroutine, which
+            // ends it.
             if (!string.IsNullOrEmpty(www.error))
             {
                 //No need to process the error as we are already failing,let the GUI element handle it.
+                if (loadFromStorageFailed != null)
+                {
+                    loadFromStorageFailed(this);
+                }
                 throw new Exception("WWW load has an error : " + www.error);
             }
             assetBundle = www.assetBundle;

@@ -102,8 +102,12 @@ public class PELDADOR_LoadingScreen:MonoBehaviour
 		{
 			WWW www = new WWW(filePath);
 			yield return www;  
-			SaveBytesAsFile(Application.persistentDataPath+"/"+fileName,www.bytes); 
-			Debug.Log("Copied = " + fileName);    
+			// A failed read saves nothing, so the next start copies the bundle again.
+			if(string.IsNullOrEmpty(www.error))
+			{
+				SaveBytesAsFile(Application.persistentDataPath+"/"+fileName,www.bytes); 
+				Debug.Log("Copied = " + fileName);    
+			}
 		}  
 		else
 		{  
