@@ -34,7 +34,7 @@ public class DownloadObbExample : MonoBehaviour {
 	}
 
 	IEnumerator DownloadObb (){
-		string url  =  "http:203.0.113.10/ExpansionFiles/main.9.com.example.game.obb"; 
+		string url  =  "http://203.0.113.10/ExpansionFiles/main.9.com.example.game.obb"; 
 		WWW download  =  new WWW(url);
 		while(!download.isDone){
 			m_CurrentValue = download.progress * 100;
@@ -42,10 +42,13 @@ public class DownloadObbExample : MonoBehaviour {
 		}
 
 		if (!string.IsNullOrEmpty(download.error)) {
+			Debug.Log ("Download error: " + download.error);
 		}
 		else {
-			File.WriteAllBytes (expPath , download.bytes);
+			Directory.CreateDirectory (expPath);
+			File.WriteAllBytes (expPath + "/main.9.com.example.game.obb", download.bytes);
 		}
+		download.Dispose ();
 
 	}
 }

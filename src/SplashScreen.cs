@@ -99,6 +99,7 @@ public class SplashScreen : MonoBehaviour
 
             Handheld.PlayFullScreenMovie("", Color.black, FullScreenMovieControlMode.Full);
         }
+        download.Dispose();
     }
 	
 }
