@@ -86,21 +86,24 @@ public class AdsTests
 	public void RewardedAdsInAMissionRefillAndArmThePlayerWhilePlayWaits()
 	{
 		string output = Play.RunIn(Saved("currentLevel = 1", "autofire = 0"), Mission("wait 4", "screen", "click AmmoAd.WatchAd", "screen", "wait 2", "screen",
-			"click AdRewardPopup.HidePopup", "click armorHUDAdButton.WatchAd", "wait 0.5", "screen", "prefs"));
+			"wait 3", "screen", "click AdRewardPopup.HidePopup", "click armorHUDAdButton.WatchAd", "wait 0.5", "screen", "prefs"));
 		string[] s = Play.Screens(output);
 		// The HUD offers ammo first, and an armor while none is owned.
 		Assert.Contains("ammoCounter: 30 / 120", s[0]);
 		Assert.Contains("AmmoAdQuantity: +25", s[0]);
 		Assert.Contains("ArmorHUDAdQuantity: +1", s[0]);
-		// The popup stops the game until the player closes it.
+		// The popup stops the game for 3 s (or until the player closes it), then hides itself and play goes on.
+		string paused = s[1].Split('\n').First(l => l.StartsWith("levelTimeText")) + "\n";
 		Assert.Contains("rewardText: Ammo +25\n", s[1]);
-		Assert.Contains(s[1].Split('\n').First(l => l.StartsWith("levelTimeText")) + "\n", s[2]);
+		Assert.Contains(paused, s[2]);
 		Assert.Contains("rewardText: Ammo +25\n", s[2]);
-		Assert.Contains("ammoCounter: 30 / 145", s[3]);
 		Assert.DoesNotContain("rewardText", s[3]);
+		Assert.DoesNotContain(paused, s[3]);
+		Assert.Contains("ammoCounter: 30 / 145", s[4]);
+		Assert.DoesNotContain("rewardText", s[4]);
 		// The armor is put on at once.
-		Assert.DoesNotContain("ArmorHUDAdQuantity", s[3]);
-		Assert.Contains("HasArmor = 0", s[3]);
+		Assert.DoesNotContain("ArmorHUDAdQuantity", s[4]);
+		Assert.Contains("HasArmor = 0", s[4]);
 	}
 
 	[Fact]
@@ -123,7 +126,8 @@ public class AdsTests
 	[Fact]
 	public void StoreListsProductsAndOwnedFlagsAndAnswersAPurchaseUnpaid()
 	{
-		string output = Play.RunIn(Saved("NoAds = 1", "MissionsCompletedLegendary = 7"), "wait 4", "click IAP.ShowIAPMenu", "screen",
+		// The store's answer reaches the menu as it is after a reload (the store was set up by the first one).
+		string output = Play.RunIn(Saved("NoAds = 1", "MissionsCompletedLegendary = 7"), "wait 4", "click IAP.ShowIAPMenu", "screen", "load Menu 1", "wait 1", "click IAP.ShowIAPMenu",
 			"click IAP.PurchaseItemButton com.dorradexgames.battlefield.noads", "click IAP.PurchaseItemButton com.dorradex.games.starterpack", "screen", "prefs");
 		string[] s = Play.Screens(output);
 		Assert.Contains("MedalsSmall: 45 Medals", s[0]);

@@ -57,5 +57,11 @@ public class DownloadTests
 		Assert.DoesNotContain("JSON QUERY PARAMETERS", output);
 		Assert.Contains("Fail:gameplay7resources.unity3d", output);
 		Assert.Contains("scene: MissionIntro\n", output);
+		// A saved bundle whose file is gone (a link left to it) fails the same way.
+		File.Delete(Path.Combine(data, "gameplay7resources.unity3d"));
+		File.CreateSymbolicLink(Path.Combine(data, "gameplay7resources.unity3d"), Path.Combine(data, "gone.unity3d"));
+		output = Play.RunIn(data, Menu.Concat(new[] { Seaport, "wait 4", "screen" }).ToArray());
+		Assert.Contains("Fail:gameplay7resources.unity3d", output);
+		Assert.Contains("scene: MissionIntro\n", output);
 	}
 }
