@@ -345,7 +345,7 @@ public class GUIManagerInGame : MonoBehaviour
         }
         sniperZoomSlider.minValue = minZoom;
         sniperZoomSlider.maxValue = maxZoom;
-        sniperZoomSlider.value = (maxZoom - minZoom) / 2;
+        sniperZoomSlider.value = (maxZoom + minZoom) / 2;
         sniperZoomSlider.gameObject.SetActive(false);
         if (GameState.GetInstance.currentMission != GameState.AllMissions.k_TimeBased)
         {
@@ -1059,7 +1059,10 @@ public class GUIManagerInGame : MonoBehaviour
             successAdPanelObj.SetActive(true);
 
             successFailedPanelObj.SetActive(true);
-            failedPanelObj.SetActive(false);
+            if (onceStatsUpdate)
+            {
+                failedPanelObj.SetActive(false);
+            }
             failedAdPanelObj.SetActive(false);
             endlessPanelObj.SetActive(false);
             joystick.SetActive(false);
@@ -1460,8 +1463,7 @@ public class GUIManagerInGame : MonoBehaviour
                     PlayerPrefs.SetInt("EndlessAdsCount", PlayerPrefs.GetInt("EndlessAdsCount", 0) + 1);
                 }
             }
-
-            if (stateGame == GamePlayState.FAILED)
+            else if (stateGame == GamePlayState.FAILED)
             {
                 if (Application.platform != RuntimePlatform.Android && currentLevel > 24)
                 {
@@ -1639,6 +1641,7 @@ public class GUIManagerInGame : MonoBehaviour
 
         settingsButton.SetActive(true);
         gameover = false;
+        CancelInvoke("FreezeTime");
         Time.timeScale = 1;
         resume = true;
         pause = false;
@@ -1656,6 +1659,7 @@ public class GUIManagerInGame : MonoBehaviour
         settingsButton.SetActive(true);
         pauseBtnObj.SetActive(true);
         gameover = false;
+        CancelInvoke("FreezeTime");
         Time.timeScale = 1;
         resume = true;
         pause = false;
