@@ -120,7 +120,7 @@ public class GameController : MonoBehaviour {
 	{
 		Handheld.PlayFullScreenMovie("file://" + Application.persistentDataPath + "/" + videoName + ".mp4", Color.black, FullScreenMovieControlMode.Hidden);
 
-		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForSecondsRealtime(1.0f);
 		Time.timeScale = 1.0f;
 	}
 	
@@ -328,7 +328,7 @@ public class GameController : MonoBehaviour {
 
 		if (levelData == null)
 		{
-			if (endlessData.Count > 1)
+			if (endlessData.Count > 0)
 			{
 				GameState.SectorData sectorData = null;
 				int ad = 0;
@@ -1847,6 +1847,7 @@ public class GameController : MonoBehaviour {
 			enemyAI.grenadeConfig.SetGrenadeConfig(false, -1, -1, -1, -1, -1);
         }
 
+        enemyAI.attackRange = activateRange;
         if (enemyAI.isSuicideBomber)
         {
             enemyAI.shootRange = dcRange;
@@ -1870,7 +1871,6 @@ public class GameController : MonoBehaviour {
             enemyAI.dontComeCloserRange = dcRange;
         }
         
-        enemyAI.attackRange = activateRange;
         enemyAI.listenRange = listenRange;
         enemyAI.deathRange = deathRange;
         enemyAI.runSpeed = spd;
@@ -2324,20 +2324,20 @@ public class GameController : MonoBehaviour {
 						}
 						
 					}
+				}
 
-					if (closestTerror != null)
+				if (closestTerror != null)
+				{
+					EnemyAI enemyAI = closestTerror.transform.GetComponentInParent<EnemyAI>();
+					
+					if (enemyAI != null && !enemyAI.isStaticEnemy && enemyAI.targetTag != hostObj.tag)
 					{
-						EnemyAI enemyAI = closestTerror.transform.GetComponentInParent<EnemyAI>();
+						enemyAI.target = hostObj.transform;
+						enemyAI.targetTag = hostObj.tag;
+						enemyAI.targetPlayer = false;
 						
-						if (enemyAI != null && !enemyAI.isStaticEnemy && enemyAI.targetTag != hostObj.tag)
-						{
-							enemyAI.target = hostObj.transform;
-							enemyAI.targetTag = hostObj.tag;
-							enemyAI.targetPlayer = false;
-							
-							enemyAI.attackRange = 999;
-							enemyAI.GoToAttack();
-						}
+						enemyAI.attackRange = 999;
+						enemyAI.GoToAttack();
 					}
 				}
 			}
