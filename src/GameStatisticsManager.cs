@@ -106,8 +106,11 @@ public class GameStatisticsManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("Grenades", 3);
             PlayerPrefs.SetInt("HasArmor", 1);
-            Instance.totalMedals = 99999789;
-            Instance.totalCash = 99999789;
+            if (Debug.isDebugBuild)
+            {
+                Instance.totalMedals = 99999789;
+                Instance.totalCash = 99999789;
+            }
             PlayerPrefs.SetInt("StatstotalMedals", Instance.totalMedals);
             PlayerPrefs.SetInt("StatstotalCash", Instance.totalCash);
             PlayerPrefs.SetInt("firstTimeLoaded", 1);
@@ -283,8 +286,8 @@ public class GameStatisticsManager : MonoBehaviour
         float shotDist;
         float time;
 
-        headKill = ((float)headKillsCurrentLevel / (float)killsCurrentLevel);
-        shot = ((float)shotsHitEnemyCurrentLevel / (float)shotsFiredCurrentLevel);
+        headKill = killsCurrentLevel == 0 ? 0 : ((float)headKillsCurrentLevel / (float)killsCurrentLevel);
+        shot = shotsFiredCurrentLevel == 0 ? 0 : ((float)shotsHitEnemyCurrentLevel / (float)shotsFiredCurrentLevel);
         shotDist = 0.5f * longestShotDistanceCurrentLevel / 100;
         time = 0.5f * IdealMissionTime() / totalTimePlayedCurrentLevel;
 

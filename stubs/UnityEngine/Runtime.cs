@@ -144,6 +144,12 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true)
 		{
 		}
+
+		// The host plays a release build.
+		public static bool isDebugBuild
+		{
+			get { return false; }
+		}
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
