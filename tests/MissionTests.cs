@@ -348,6 +348,9 @@ public class MissionTests
 			m.Do("click GUIManagerInGame.Resume");
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(GUIManagerInGame.GamePlayState.GAME, GUIManagerInGame.Instance.stateGame);
+			// A pause or the settings left before the game stops: it doesn't stop afterwards.
+			m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Resume", "click GUIManagerInGame.SettingsButton", "click GUIManagerInGame.SettingDone", "wait 1.5");
+			Assert.Equal(1f, Time.timeScale);
 			// The settings: music off, then back to play.
 			Assert.Contains("music = 2", m.Do("click GUIManagerInGame.SettingsButton", "wait 1", "click SettingsManager.MusicOnOff", "click GUIManagerInGame.SettingDone", "prefs"));
 			Assert.True(Named("backGroundSource").GetComponent<AudioSource>().mute);
@@ -491,6 +494,74 @@ public class MissionTests
 			string left = m.Do("click GUIManagerInGame.PauseBtn", "click GUIManagerInGame.Menu", "wait 3");
 			Assert.Equal("Menu 1", Scene());
 			Assert.DoesNotContain("Exception", left);
+		}
+	}
+
+	[Fact]
+	public void ANewPlayerStartsWithTheFirstRunCashAndMedals()
+	{
+		string prefs = Play.Run("wait 4", "prefs", "quit");
+		Assert.Contains("StatstotalCash = 1000\n", prefs);
+		Assert.Contains("StatstotalMedals = 0\n", prefs);
+	}
+
+	// A win without a shot fired earns its stars; when the next mission isn't downloaded, the failed panel says so.
+	[Fact]
+	public void AWinWithoutAShotEarnsStarsAndShowsThatTheNextMissionIsNotDownloaded()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 24, "M4", "autofire=0", "MissionsCompleted=23"))
+		{
+			m.Do("wait 4");
+			for (int i = 0; i < 3; i++)
+				m.Do("send EnemySoldier(Clone) Die", "wait 1");
+			Assert.Contains("rewardsHeroic24 = 1", m.Do("wait 5", "prefs"));
+			Assert.True(Named("failedPanelObj").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void AnEndlessRunEndsWithOneAd()
+	{
+		using (Mission m = new Mission("k_JungleDay_Endless", "GamePlay4", 37, "M4", "autofire=0", "MissionsCompleted=3"))
+		{
+			m.Do("wait 2");
+			One<FPSPlayer>().ApplyDamage(1000f);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(m.Do("wait 5"), "SHOWING"));
+		}
+	}
+
+	[Fact]
+	public void AnEndlessMissionOfOneSectorSpawnsItsPack()
+	{
+		System.Collections.ArrayList sectors = (System.Collections.ArrayList)GameState.GetInstance.GetLevelData("k_JungleDay_Endless")["Sectors"];
+		object second = sectors[1];
+		sectors.RemoveAt(1);
+		try
+		{
+			using (Mission m = new Mission("k_JungleDay_Endless", "GamePlay4", 37, "M4", "autofire=0"))
+			{
+				m.Do("wait 2");
+				Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<EnemyAINew>().Length);
+			}
+		}
+		finally
+		{
+			sectors.Add(second);
+		}
+	}
+
+	// The alarm for the hostages sends only the soldier nearest to each at him.
+	[Fact]
+	public void AlarmForAllHostagesSendsTheNearestSoldier()
+	{
+		using (Mission m = new Mission("k_JungleDay_Hostages", "GamePlay4", 2, "M4", "autofire=0"))
+		{
+			m.Do("wait 4");
+			EnemyAI far = One<EnemyAI>();
+			EnemyAI near = UnityEngine.Object.Instantiate(far.gameObject, new Vector3(2, 0, 12), Quaternion.identity).GetComponent<EnemyAI>();
+			One<GameController>().RaiseAlarmAllHostages();
+			Assert.Equal("Player", far.targetTag);
+			Assert.Equal("Hostage", near.targetTag);
 		}
 	}
 }
