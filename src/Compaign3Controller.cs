@@ -1,8 +1,8 @@
 /*
  * Campaign 3 button, unlocked by progress saved from campaign 2. Each frame it shows the normal
  * texture once campaign2Completed exceeds 20, otherwise the locked texture; it has no hover look.
- * A click plays a sound, moves the level-list animation from the selected campaign to campaign 3,
- * and sets the shared selection to 3.
+ * A click, once unlocked, plays a sound, moves the level-list animation from the selected campaign
+ * to campaign 3, and sets the shared selection to 3.
  */
 using UnityEngine;
 
@@ -39,6 +39,8 @@ public class Compaign3Controller : MonoBehaviour {
 	
 	void OnMouseDown(){
 
+		if(campaign3Locked)
+			return;
 		if(PlayerPrefs.GetInt("soundfx") == 1) 
 		{
 
