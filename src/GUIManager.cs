@@ -438,6 +438,7 @@ public class GUIManager : MonoBehaviour
             HeroicSettings.SetActive(true);
             LegendarySelectedSettings.SetActive(true);
             LegendarySettings.SetActive(false);
+            PlayerPrefs.SetString("BattleField_GameMode", GameState.GameMode.Legendary.ToString());
             GameState.GetInstance.currentGameMode = GameState.GameMode.Legendary.ToString();
             gameModeImage.sprite = legendarySprite;
             gameModeText.text = GameState.GetInstance.currentGameMode;
@@ -617,21 +618,21 @@ public class GUIManager : MonoBehaviour
             watchVideoMission.SetActive(false);
         }
 
-        if (Input.GetKey(KeyCode.RightControl) && Input.GetKeyUp(KeyCode.N))
+        if (debugMode && Input.GetKey(KeyCode.RightControl) && Input.GetKeyUp(KeyCode.N))
         {
             ForceLockAllMission();
         }
-        else if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.N))
+        else if (debugMode && Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.N))
         {
             ForceUnlockNextMission();
         }
 
-        if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.G))
+        if (debugMode && Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.G))
         {
             clickCheck.ForceBuySelectedWeapon();
         }
 
-        if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.R))
+        if (debugMode && Input.GetKey(KeyCode.LeftShift) && Input.GetKeyUp(KeyCode.R))
         {
                 PlayerPrefs.DeleteAll();
                 PlayerPrefs.Save();
