@@ -1,6 +1,6 @@
 /*
  * Exports every scene Localize component's term as one CSV row into the project's Resources
- * folder, with one column per language and the term key last. The constructor does all the work:
+ * folder, with one column per language and the term key last. Start does all the work:
  * it gathers rows into a list, joins each row with commas, and writes the file in one pass,
  * overwriting any earlier copy.
  */
@@ -15,7 +15,7 @@ public class LocalizationCSVGenerator : MonoBehaviour {
 
 	public int NoOfLanguages = 11;
 
-	public LocalizationCSVGenerator()
+	void Start()
 	{
 		Localize[] localizeComponents = GameObject.FindObjectsOfType<Localize>();
 		List<string[]> myList = new List<string[]>();

@@ -4,10 +4,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.Host;
 
 namespace UnityEngine
 {
+	public class UnityException : Exception
+	{
+		public UnityException(string message) : base(message) { }
+	}
+
 	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -101,6 +108,8 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
+			if (GameObject.constructing)
+				throw new UnityException("FindObjectsOfType is not allowed to be called from a MonoBehaviour constructor, call it in Awake or Start instead.");
 			return Loop.FindObjects(typeof(T)).Cast<T>().ToArray();
 		}
 	}
@@ -111,6 +120,7 @@ namespace UnityEngine
 		internal bool activeSelfFlag = true;
 		internal bool keepOnLoad;
 		internal bool live;
+		internal static bool constructing;
 
 		public string tag = "Untagged";
 		public int layer;
@@ -151,7 +161,13 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform) || (type == typeof(RectTransform) && transform is RectTransform))
 				return transform;
-			Component c = (Component)Activator.CreateInstance(type, true);
+			// As the engine: a constructor that throws is logged, and the component is still made.
+			Component c = (Component)RuntimeHelpers.GetUninitializedObject(type);
+			bool outer = constructing;
+			constructing = true;
+			try { type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			finally { constructing = outer; }
 			c.owner = this;
 			if (c is RectTransform)
 			{
