@@ -16,7 +16,7 @@ public class bgmusic : MonoBehaviour {
 
 			if (!GetComponent<AudioSource>().isPlaying) {
 				
-				GetComponent<AudioSource> ().PlayOneShot (bgmusicaud);
+				GetComponent<AudioSource> ().clip = bgmusicaud;
 				GetComponent<AudioSource>().Play();
 			}
 			
