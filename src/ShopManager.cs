@@ -160,9 +160,10 @@ public class ShopManager : MonoBehaviour {
 	IEnumerator ScrollToNext(int num, float secs){
 		yield return new WaitForFixedUpdate();
 		if(secs< tmpSec){
-			secs+= Time.fixedDeltaTime;
-			contentWeapons.GetComponent<RectTransform>().offsetMin+= new Vector2(num*dist/(tmpSec/Time.fixedDeltaTime),0);
-			contentWeapons.GetComponent<RectTransform>().offsetMax+= new Vector2(num*dist/(tmpSec/Time.fixedDeltaTime), 0);
+			float step = Mathf.Min(Time.fixedDeltaTime, tmpSec - secs);
+			secs+= step;
+			contentWeapons.GetComponent<RectTransform>().offsetMin+= new Vector2(num*dist/(tmpSec/step),0);
+			contentWeapons.GetComponent<RectTransform>().offsetMax+= new Vector2(num*dist/(tmpSec/step), 0);
 			StartCoroutine(ScrollToNext(num , secs));
 		}
 	}
