@@ -40,6 +40,10 @@ public class Draggable : MonoBehaviour {
                 startPos = touch.position;
 
                 break;
+            case TouchPhase.Ended:
+                startScroll = false;
+
+                break;
 		}
 
 		float swipeTime = Time.time - swipeStartTime;

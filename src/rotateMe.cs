@@ -16,7 +16,7 @@ public class rotateMe : MonoBehaviour
 		// Saved before the 20 degree offset so OnDisable restores the placed rotation, not the
 		// offset one.
 		orignalRot = transform.rotation;
-		transform.eulerAngles = new Vector3 (transform.localEulerAngles.x, transform.localEulerAngles.y - 20,
+		transform.localEulerAngles = new Vector3 (transform.localEulerAngles.x, transform.localEulerAngles.y - 20,
 		                                    transform.localEulerAngles.z);
 	}
 
@@ -33,7 +33,7 @@ public class rotateMe : MonoBehaviour
 		// 40/60 ≈ 0.67 degrees.
 		speed = Time.deltaTime * 40;
 
-		transform.eulerAngles = new Vector3 (transform.localEulerAngles.x, transform.localEulerAngles.y + speed,
+		transform.localEulerAngles = new Vector3 (transform.localEulerAngles.x, transform.localEulerAngles.y + speed,
                                             transform.localEulerAngles.z);
 
 	
