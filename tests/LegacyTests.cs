@@ -87,6 +87,9 @@ public class LegacyTests
 			Assert.Equal("hoverTex", Texture("Compaign2"));
 			Assert.Equal("normalTex", Texture("Compaign1"));
 			Assert.Equal("Compaign2incoming", State("compaign2Levels"));
+			// Campaign 3 is still locked (campaign 2 at 3): its tab does nothing.
+			s.Do("send Compaign3 OnMouseDown");
+			Assert.Equal("Compaign2incoming", State("compaign2Levels"));
 			s.Do("send Settings OnMouseDown");
 			Assert.Equal("Compaign2outgoing", State("compaign2Levels"));
 			Assert.Equal("SettingIncomeAnimation", State("OldSettings"));
@@ -108,6 +111,21 @@ public class LegacyTests
 			Assert.Equal("activetexture", Texture("PlayBtn"));
 			Assert.Equal("hoverTex", Texture("Compaign1"));
 			Assert.Contains("OpenURL: ", s.Do("send MoreGames OnMouseDown"));
+		}
+	}
+
+	[Fact]
+	public void TheMenuMusicStartsItsClipOnce()
+	{
+		using (Session s = new Session("music=1"))
+		{
+			s.Game.Start();
+			s.Do("wait 4");
+			// The source holds the music as the scene gives it; stopped, it starts again once.
+			AudioSource source = Named("bgmusic").GetComponent<AudioSource>();
+			source.clip = Named("bgmusic").GetComponent<bgmusic>().bgmusicaud;
+			source.Stop();
+			Assert.Single(s.Do("wait 0.1").Split('\n'), l => l == "Sound: bgmusicaud");
 		}
 	}
 

@@ -81,7 +81,7 @@ public class MenuTests
 	[Fact]
 	public void LegendaryIsRefusedUntilTheHeroicMissionsAreDone()
 	{
-		string[] commands = { "wait 4", "click GUIManager.ShowSetting", "click GUIManager.LegendaryModeSelected", "key Escape", "click GUIManager.ShowStatsGui", "screen" };
+		string[] commands = { "wait 4", "click GUIManager.ShowSetting", "click GUIManager.LegendaryModeSelected", "key Escape", "click GUIManager.ShowStatsGui", "screen", "prefs" };
 		string refused = Play.Screens(Play.RunIn(Saved("MissionsCompleted = 23", "StatstotalKills = 10", "StatstotalKillsLegendary = 3"), commands))[0];
 		Assert.Contains("ModeErrorLabel", refused);
 		Assert.Contains("gameModeText: Heroic", refused);
@@ -90,6 +90,7 @@ public class MenuTests
 		Assert.DoesNotContain("ModeErrorLabel", done);
 		Assert.Contains("gameModeText: Legendary", done);
 		Assert.Contains("totalKillStats: 3", done);
+		Assert.Contains("BattleField_GameMode = Legendary\n", done);
 	}
 
 	[Fact]
@@ -175,6 +176,25 @@ public class MenuTests
 		Assert.Contains("starsTextReal: 30/72", s[0]);
 		Assert.Contains("starsTextReal: 0/72", s[1]);
 		Assert.Contains("Chapter2Stars: 0/30", s[1]);
+	}
+
+	// The debug keys answer only in debug mode: Shift+R keeps the saved progress.
+	[Fact]
+	public void ShiftRWipesNothingOutsideDebugMode()
+	{
+		Game game = Boot("MissionsCompleted = 5");
+		try
+		{
+			Input.Press(KeyCode.R);
+			game.Do("wait 0.03");
+			Input.Press(KeyCode.LeftShift);
+			game.Do("wait 0.1");
+			Assert.Equal(5, PlayerPrefs.GetInt("MissionsCompleted"));
+		}
+		finally
+		{
+			game.Do("quit");
+		}
 	}
 
 	[Fact]

@@ -64,6 +64,25 @@ public class ShopTests
 			Assert.Contains(pref + "\n", prefs[2]);
 	}
 
+	// The older carousel moves one gun's distance a press.
+	[Fact]
+	public void TheCarouselScrollsOneGunAPress()
+	{
+		Game game = Boot(Trained);
+		try
+		{
+			ShopManager shop = UnityEngine.Object.FindObjectOfType<ShopManager>();
+			shop.dist = 100f;
+			game.Do("click ShopManager.GunSetup 1");
+			game.Do("wait 1");
+			Assert.Equal(100f, shop.contentWeapons.offsetMin.x, 1);
+		}
+		finally
+		{
+			game.Do("quit");
+		}
+	}
+
 	[Fact]
 	public void FirstRunLeadsThroughTheShopIntoTrainingAndThenOpensTheMenu()
 	{
