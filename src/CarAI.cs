@@ -210,8 +210,7 @@ public class CarAI : MonoBehaviour
 				Debug.DrawLine (frontSensors [2].position, hit3.point, Color.red);
 				_applyBrake = true;
 
-			} else {
-				_applyBrake = false;
+			} else if (!_applyBrake) {
 				foreach (WheelCollider WheelCollider in WheelColliders) {
 					WheelCollider.brakeTorque = 0.0f;
 				}
@@ -228,8 +227,8 @@ public class CarAI : MonoBehaviour
 						stop = true;
 					}
 				}
-				// Advances to the next waypoint. At the last waypoint, Loop wraps to index 0 and
-				// OneWay stops the car.
+				// Advances to the next waypoint. At the last waypoint, Loop wraps to index 0,
+				// PingPong reverses the route and heads back, and OneWay stops the car.
 				if (wayPointIndex < waypoints.Length - 1) {
 					wayPointIndex++;
 					target = waypoints [wayPointIndex];
@@ -237,13 +236,21 @@ public class CarAI : MonoBehaviour
 					if (_carBehaviour == CarBehaviour.Loop) {
 						wayPointIndex = 0;
 						target = waypoints [wayPointIndex];
+					} else if (_carBehaviour == CarBehaviour.PingPong) {
+						System.Array.Reverse (waypoints);
+						wayPointIndex = Mathf.Min (1, waypoints.Length - 1);
+						target = waypoints [wayPointIndex];
 					} else if (_carBehaviour == CarBehaviour.OneWay) {
 						stop = true;
 					}
 				}
 
 			}
-			MoveCar ();
+			// While a brake request is pending the car only brakes; it drives on once ApplyBrake
+			// clears it.
+			if (!_applyBrake) {
+				MoveCar ();
+			}
 		} else if (!goForward) {
 			GetSteer (false);
 			// While reversing, the front rays reach 5 m, so the car keeps backing away until it

@@ -239,6 +239,11 @@ public class GrenadeScript : MonoBehaviour {
                                             }
                                             else if (rb.transform.root.name.Contains("EnemySniper")) {
                                                 EnemySniperAI cd1 = rb.transform.root.GetComponentInChildren<EnemySniperAI>();
+
+                                                distance = Vector3.Distance(myTransform.position, col.transform.position);
+
+                                                if (distance < 1)
+                                                    distance = 1;
                                                 float finite = 0;
                                                 if (isSuicideBomber || isEnemyGrenade) {
                                                     finite = cd1.hitPoints / distance * damageMultiplier;
@@ -254,8 +259,6 @@ public class GrenadeScript : MonoBehaviour {
                                                 }
                                                 cd1.ApplyDamage(finite,
                                                                myTransform.position, myTransform.position, false);
-
-                                                rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
                                             }
                                             else if (rb.transform.root.GetComponentInChildren<BossAI>()) {
                                                 CharacterDamage cd1 = rb.transform.root.GetComponentInChildren<BossAI>().gameObject.GetComponent<CharacterDamage>();
@@ -302,13 +305,15 @@ public class GrenadeScript : MonoBehaviour {
                                                     if (hostG.gameObject.activeSelf) {
 
                                                         hostG.Die();
-                                                        rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
 
                                                     }
                                                 }
+                                                rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
                                             }
                                             else if (rb.transform.root.name.Contains("EnemyGunner")) {
                                                 EnemyGunnerAI cd1 = rb.transform.root.GetComponentInChildren<EnemyGunnerAI>();
+
+                                                distance = Vector3.Distance(myTransform.position, col.transform.position);
 
                                                 if (distance < 1)
                                                     distance = 1;
@@ -428,9 +433,9 @@ public class GrenadeScript : MonoBehaviour {
 
     void OnCollisionEnter(Collision col) {
 
-        // Any first contact arms every type except bombers and C4, which arm only through their
-        // Explode methods; the fuse counts from that contact.
-        if (!isSuicideBomber && !isC4) {
+        // Any contact before the explosion arms every type except bombers and C4, which arm only
+        // through their Explode methods; the fuse counts from the first contact.
+        if (!isSuicideBomber && !isC4 && !broken) {
             isTrigger = true;
 
         }

@@ -273,7 +273,7 @@ public class HostageScript : MonoBehaviour {
 
 
 		}
-		else{
+		if(hitPoints <= 0){
 			if(shotByPlayer)
 			{
 				friendlyFire = true;

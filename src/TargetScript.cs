@@ -44,7 +44,7 @@ public class TargetScript : MonoBehaviour {
 		if(health < 0.0f && health > -10.0f)
 		{
 			healthSlider.gameObject.SetActive(false);
-			if(GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_Sniper && health == maxHealth)
+			if(GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_Sniper)
 			{
 				transform.parent.gameObject.GetComponent<GrenadeScript>().ExplodeCar();
 			}

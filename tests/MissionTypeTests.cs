@@ -276,6 +276,22 @@ public class MissionTypeTests
 		}
 	}
 
+	// Set to go back and forth, the convoy turns back at the harbour for its halt.
+	[Fact]
+	public void APingPongCarHeadsBackFromItsLastWaypoint()
+	{
+		using (Mission m = new Mission("k_SeaPortNight_CarProtect", "GamePlay7", 33, "M4"))
+		{
+			CarAI convoy = Named("Convoy").GetComponent<CarAI>();
+			convoy._carBehaviour = CarAI.CarBehaviour.PingPong;
+			m.Do("wait 3");
+			KillAll(m);
+			m.Do("wait 4");
+			Assert.Equal("Halt", convoy.target.name);
+			Assert.False(convoy.stop);
+		}
+	}
+
 	// Armored from the map, with no ad: each car comes in from beyond its gunner's reach; the gunner, on top of the car, is
 	// shot before the car, and the soldiers in the head; all ten cars and both soldiers down, the mission is won.
 	[Fact]
@@ -454,6 +470,20 @@ public class MissionTypeTests
 			m.Do("wait 1");
 			Assert.Equal(hostage.transform, One<EnemyAI>().target);
 			m.Until(() => GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.FAILED);
+			Assert.True(hostage.dead);
+		}
+	}
+
+	// The hit that takes a hostage's last hit points kills him.
+	[Fact]
+	public void AHostageDiesOfTheHitThatTakesHisLastHitPoints()
+	{
+		using (Mission m = new Mission("k_JungleDay_Hostages", "GamePlay4", 2, "M4"))
+		{
+			m.Do("wait 3");
+			HostageScript hostage = Named("Hostage1").GetComponent<HostageScript>();
+			hostage.ApplyDamage(hostage.hitPoints, Vector3.forward, Vector3.zero, false, true);
+			m.Do("wait 0.5");
 			Assert.True(hostage.dead);
 		}
 	}
