@@ -210,7 +210,8 @@ public class CarAI : MonoBehaviour
 				Debug.DrawLine (frontSensors [2].position, hit3.point, Color.red);
 				_applyBrake = true;
 
-			} else if (!_applyBrake) {
+			} else {
+				_applyBrake = false;
 				foreach (WheelCollider WheelCollider in WheelColliders) {
 					WheelCollider.brakeTorque = 0.0f;
 				}
@@ -246,11 +247,7 @@ public class CarAI : MonoBehaviour
 				}
 
 			}
-			// While a brake request is pending the car only brakes; it drives on once ApplyBrake
-			// clears it.
-			if (!_applyBrake) {
-				MoveCar ();
-			}
+			MoveCar ();
 		} else if (!goForward) {
 			GetSteer (false);
 			// While reversing, the front rays reach 5 m, so the car keeps backing away until it

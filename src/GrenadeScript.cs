@@ -259,6 +259,8 @@ public class GrenadeScript : MonoBehaviour {
                                                 }
                                                 cd1.ApplyDamage(finite,
                                                                myTransform.position, myTransform.position, false);
+
+                                                rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
                                             }
                                             else if (rb.transform.root.GetComponentInChildren<BossAI>()) {
                                                 CharacterDamage cd1 = rb.transform.root.GetComponentInChildren<BossAI>().gameObject.GetComponent<CharacterDamage>();
