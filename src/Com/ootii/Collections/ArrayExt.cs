@@ -56,8 +56,8 @@ namespace com.ootii.Collections
         /// <returns></returns>
         public static bool Contains<T>(this T[] rArray, T rValue)
         {
-            // Array.Exists stops at the first element whose Equals accepts rValue.
-            return Array.Exists<T>(rArray, delegate (T item){ return item.Equals(rValue); });
+            // Array.Exists stops at the first element whose Equals accepts rValue (a null slot matches only a null value).
+            return Array.Exists<T>(rArray, delegate (T item){ return Equals(item, rValue); });
         }
     }
 }
