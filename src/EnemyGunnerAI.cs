@@ -78,7 +78,7 @@ public class EnemyGunnerAI : MonoBehaviour
 		{
 		case EnemyState.Idle:
 			GetComponent<AudioSource>().Stop();
-			if (Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1f)
+			if (target != null && Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1f)
 			{
 				animator.SetInteger("state", 10);
 				enemyState = EnemyState.Attack;
@@ -120,7 +120,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			if (!isShooting)
 			{
 				StartCoroutine(StartShooting());
-				if ((!alertOthers && GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1) || GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2)
+				if (!alertOthers && (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1 || GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2))
 				{
 					alertOthers = true;
 					EnemyAI[] array = FindObjectsOfType<EnemyAI>();

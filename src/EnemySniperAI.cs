@@ -72,7 +72,7 @@ public class EnemySniperAI : MonoBehaviour {
         switch (enemyState)
         {
             case EnemyState.Idle:
-                if (Vector3.Distance(transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1)
+                if (target != null && Vector3.Distance(transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1)
                 {
                     animator.SetInteger("state", 10);
                     enemyState = EnemyState.Attack;
