@@ -172,7 +172,7 @@ public class Table
 		bool list = field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
 		Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
 		if (!field.FieldType.IsArray && !list)
-			return Value(f[1], type, holder);
+			return f[1] == "" && typeof(UnityEngine.Object).IsAssignableFrom(type) ? Loop.None : Value(f[1], type, holder);
 		object[] values = Regex.Matches(f[1], "(\"[^\"]*\"|[^ \"])+").Select(m => Value(m.Value, type, holder)).ToArray();
 		if (list)
 		{

@@ -99,6 +99,7 @@ public class EnemyAINew : MonoBehaviour
 	public float delay;
 	public bool inShoot;
 	public float wait;
+	float shootDuration;
 	public float coverCount;
 
 	void OnDisable()
@@ -132,7 +133,7 @@ public class EnemyAINew : MonoBehaviour
 			} else {
 				target = GameObject.FindWithTag (targetTag).transform;
 			}
-		} else {
+		} else if (target == null) {
 			target = GameObject.FindWithTag (targetTag).transform;
 		}
 		if (targetTag != "Player") {
@@ -205,7 +206,7 @@ public class EnemyAINew : MonoBehaviour
 	//Functions
 	void Update()
 	{
-		if (dead) {
+		if (dead || target == null) {
 			return;
 		}
 		if (agent != null && agent.isActiveAndEnabled && agent.CalculatePath (target.position, updatePath) && updatePath.status == NavMeshPathStatus.PathComplete) {
@@ -337,6 +338,9 @@ public class EnemyAINew : MonoBehaviour
 
 			if (coverPointComponent != null && agent.CalculatePath (coverPointComponent.GetValidChild (target.position), updatePath) && updatePath.status == NavMeshPathStatus.PathComplete)
 			{
+				if (coverPoint != null) {
+					coverPoint.ReleaseCoverPoint ();
+				}
 				coverPoint = coverPointComponent;
 				coverPosition = coverPointComponent.OccupyCoverPoint (target.position);
 				GoToCoverMove ();
@@ -345,7 +349,7 @@ public class EnemyAINew : MonoBehaviour
 		}
 
 		if (agent != null && agent.CalculatePath (target.position, path)) {
-			if (agent.pathStatus == NavMeshPathStatus.PathComplete) {
+			if (path.status == NavMeshPathStatus.PathComplete) {
 				lastVisiblePlayerPosition = target.position;
 			} else if (agent.CalculatePath (lastVisiblePlayerPosition, path)) {
 				lastVisiblePlayerPosition = lastValidPostion;
@@ -418,6 +422,8 @@ public class EnemyAINew : MonoBehaviour
 				}
 				RotateTowards(target.position);
 				this.GoToShoot();
+				coverPoint.ReleaseCoverPoint ();
+				coverPoint = null;
 
 			} else {
 				if (agent != null) {
@@ -502,14 +508,16 @@ public class EnemyAINew : MonoBehaviour
 				agent.acceleration = 60f;//Ignore acceleration
 			}
 
-			float shootDuration = Random.Range (shootDurationMin, shootDurationMax);
+			if (wait == 0) {
+				shootDuration = Random.Range (shootDurationMin, shootDurationMax);
+			}
 
 			if (wait == 0) {
 				inShoot = true;
 				if (!bazookaEnemy) {
 					this.BroadcastMessage ("Fire");
 
-					if (Input.GetKey (KeyCode.LeftControl) && Input.GetKey (KeyCode.LeftShift)) {
+					if (Application.platform == RuntimePlatform.OSXEditor && Input.GetKey (KeyCode.LeftControl) && Input.GetKey (KeyCode.LeftShift)) {
 						grenadeConfig.SetGrenadeConfig (true, 5f, 99f, 0f, 5f, 1f);
 					}
 
@@ -593,7 +601,7 @@ public class EnemyAINew : MonoBehaviour
 
 	void CoverShootLogic()
 	{
-		if (bazookaEnemy && targetTag == "Player" && target.GetComponent<FPSPlayer>().hitPoints < 1) {
+		if (targetTag == "Player" && target.GetComponent<FPSPlayer>().hitPoints < 1) {
 			if (agent != null) {
 				agent.acceleration = 60f;
 				agent.speed = 0f;
@@ -628,8 +636,10 @@ public class EnemyAINew : MonoBehaviour
 				agent.acceleration = 60f;//Ignore acceleration
 			}
 
-			float shootDuration = Random.Range(shootDurationMin, shootDurationMax);
-			shootDuration *= Random.Range(minBurstsInCover, maxBurstsInCover);
+			if (wait == 0) {
+				shootDuration = Random.Range(shootDurationMin, shootDurationMax);
+				shootDuration *= Random.Range(minBurstsInCover, maxBurstsInCover + 1);
+			}
 
 			if (wait == 0) {
 				if (!bazookaEnemy) {
@@ -637,7 +647,7 @@ public class EnemyAINew : MonoBehaviour
 					this.BroadcastMessage ("Fire");
 
 
-					if (Input.GetKey (KeyCode.LeftControl) && Input.GetKey (KeyCode.LeftShift)) {
+					if (Application.platform == RuntimePlatform.OSXEditor && Input.GetKey (KeyCode.LeftControl) && Input.GetKey (KeyCode.LeftShift)) {
 						grenadeConfig.SetGrenadeConfig (true, 5f, 99f, 0f, 5f, 1f);
 					}
 

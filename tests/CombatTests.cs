@@ -46,6 +46,33 @@ public class CombatTests
 		}
 	}
 
+	// Its target gone (the player's object destroyed), the gunner idles: no error from it, frame after frame.
+	[Fact]
+	public void GunnerIdlesWithoutErrorsOnceItsTargetIsGone()
+	{
+		using (Mission m = new Mission("k_PathwayToTunnel_Part2", "GamePlay6", 9, "M4", "autofire=0"))
+		{
+			m.Do("wait 3");
+			One<EnemyGunnerAI>().target = null;
+			Assert.DoesNotContain("Exception", m.Do("wait 1"));
+			Assert.Equal(EnemyGunnerAI.EnemyState.Idle, One<EnemyGunnerAI>().enemyState);
+		}
+	}
+
+	// A soldier whose target its scene set before its start keeps it.
+	[Fact]
+	public void SoldierKeepsTheTargetSetBeforeItsStart()
+	{
+		using (Mission m = new Mission("k_JungleDay_Easy", "GamePlay4", 1, "M4", "autofire=0"))
+		{
+			m.Do("wait 0.1");
+			EnemyAINew soldier = Object.Instantiate(GameController.Instance.terrorists[8], new Vector3(0f, 0f, 60f), Quaternion.identity).GetComponent<EnemyAINew>();
+			soldier.target = Named("Crates").transform;
+			m.Do("wait 0.1");
+			Assert.Same(Named("Crates").transform, soldier.target);
+		}
+	}
+
 	[Fact]
 	public void SniperShotInTheHeadCountsForItsObjectiveTheHeadKillsTheLongestShotAndThePopup()
 	{

@@ -32,6 +32,8 @@ namespace UnityEngine.Host
 		public static string[] BundleScenes = new string[0];
 		// The host's table: which object a serialized field holds, when a job needs more than a blank object.
 		public static Func<Component, FieldInfo, object> FieldSource;
+		// What FieldSource gives for an object field the scene leaves empty (None): it stays null.
+		public static readonly object None = new object();
 
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
 
@@ -356,7 +358,7 @@ namespace UnityEngine.Host
 			Type type = f.FieldType;
 			object given = FieldSource == null ? null : FieldSource(holder, f);
 			if (given != null)
-				f.SetValue(holder, given);
+				f.SetValue(holder, given == None ? null : given);
 			else if (typeof(Object).IsAssignableFrom(type))
 				f.SetValue(holder, Make(type, f.Name, holder, built, true));
 			else if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
