@@ -167,7 +167,7 @@ public class TicketsManager : MonoBehaviour
 		} else
 			errorText.gameObject.SetActive (false);
 
-		string url = "http://www.tickets.example/payment.html?amount=" + ReturnSeatPrices () + "&orderId=" + System.Uri.EscapeDataString (internalOrderID + "_" + selectedCinema) +
+		string url = "https://www.tickets.example/payment.html?amount=" + ReturnSeatPrices () + "&orderId=" + System.Uri.EscapeDataString (internalOrderID + "_" + selectedCinema) +
 		             "&internalId=" + System.Uri.EscapeDataString (finalOrderID) + "&mode=MIGS" +
 		             "&email=" + System.Uri.EscapeDataString (emailField.text) + "&phone=" + System.Uri.EscapeDataString (mobileField.text);
 		ShowTicketsWebView (url);
@@ -187,7 +187,7 @@ public class TicketsManager : MonoBehaviour
 			errorText.gameObject.SetActive (false);
 
 
-		string url = "http://www.tickets.example/payment.html?amount=" + ReturnSeatPrices () + "&orderId=" + System.Uri.EscapeDataString (internalOrderID + "_" + selectedCinema) +
+		string url = "https://www.tickets.example/payment.html?amount=" + ReturnSeatPrices () + "&orderId=" + System.Uri.EscapeDataString (internalOrderID + "_" + selectedCinema) +
 		             "&internalId=" + System.Uri.EscapeDataString (finalOrderID) + "&mode=MWALLET" +
 		             "&email=" + System.Uri.EscapeDataString (emailField.text) + "&phone=" + System.Uri.EscapeDataString (mobileField.text);
 		ShowTicketsWebView (url);

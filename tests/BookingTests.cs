@@ -32,7 +32,7 @@ public class BookingTests
 			// A1 and D1 (600 + 900); the taken B2 can't be chosen.
 			Assert.Contains("rowText: D", s[1]);
 			Assert.Contains("proceedButtonText: Proceed To Payment (2)", s[1]);
-			Assert.Contains("OpenURL: http://www.tickets.example/payment.html?amount=1500&orderId=IO1001_31&internalId=5001&mode=MIGS&email=me%40mail.example&phone=03001234567", first);
+			Assert.Contains("OpenURL: https://www.tickets.example/payment.html?amount=1500&orderId=IO1001_31&internalId=5001&mode=MIGS&email=me%40mail.example&phone=03001234567", first);
 			// The same seats held again: the server refuses, the error panel says why.
 			Assert.Contains("errorPanel3Text: Seat A1 is no longer available", s[2]);
 
