@@ -510,9 +510,6 @@ public class EnemyAINew : MonoBehaviour
 
 			if (wait == 0) {
 				shootDuration = Random.Range (shootDurationMin, shootDurationMax);
-			}
-
-			if (wait == 0) {
 				inShoot = true;
 				if (!bazookaEnemy) {
 					this.BroadcastMessage ("Fire");
@@ -639,9 +636,6 @@ public class EnemyAINew : MonoBehaviour
 			if (wait == 0) {
 				shootDuration = Random.Range(shootDurationMin, shootDurationMax);
 				shootDuration *= Random.Range(minBurstsInCover, maxBurstsInCover + 1);
-			}
-
-			if (wait == 0) {
 				if (!bazookaEnemy) {
 					inShoot = true;
 					this.BroadcastMessage ("Fire");
