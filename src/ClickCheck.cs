@@ -84,7 +84,7 @@ public class ClickCheck : MonoBehaviour
 
         UpdatePrimSecGUI();
 
-        GunDescription selected = ScrollContent.transform.GetChild(0).GetComponent<GunDescription>() as GunDescription;
+        GunDescription selected = ScrollContent.transform.GetChild(0).GetComponent<GunDescription>();
         GunPreview(selected.Name, selected.GunImage, selected.Price, selected.Accuracy, selected.Damage, selected.Range, selected.Purchased, selected.Equipped);
         selectedWeapon = selected.gameObject;
         StatsPanel.SetActive(true);
@@ -121,7 +121,7 @@ public class ClickCheck : MonoBehaviour
     {
         GUIManager.Instance.ButtonClick();
         print("Click");
-        GunDescription temp = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>() as GunDescription;
+        GunDescription temp = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>();
         GunPreview(temp.Name, temp.GunImage, temp.Price, temp.Accuracy, temp.Damage, temp.Range, temp.Purchased , temp.Equipped);
         print("create preview: " + temp.Name);
 

@@ -20,7 +20,7 @@ public class RatePopUpScript : MonoBehaviour {
 	/// returns true unless Rated is set.
 	/// </summary>
 	public bool RatePopupCriteria(){
-		var missionsSucceeded = (int)PlayerPrefs.GetInt("missionsSucceeded", 0);
+		var missionsSucceeded = PlayerPrefs.GetInt("missionsSucceeded", 0);
 		missionsSucceeded = missionsSucceeded+1;
 		
 		if (PlayerPrefs.GetInt("Rated") == 0 && missionsSucceeded%3==0) {
@@ -29,7 +29,7 @@ public class RatePopUpScript : MonoBehaviour {
 		return false;
 	}
 	public bool CheckAndShowPopup(){
-		var missionsSucceeded = (int)PlayerPrefs.GetInt("missionsSucceeded", 0);
+		var missionsSucceeded = PlayerPrefs.GetInt("missionsSucceeded", 0);
 		missionsSucceeded = missionsSucceeded+1;
 	
 		if (PlayerPrefs.GetInt("Rated") == 0 && missionsSucceeded%3==0) {

@@ -127,7 +127,7 @@ public class SettingsManager : MonoBehaviour
 				}
 				// Checked after the flip, so the click sounds only when sound effects have just
 				// been turned on, and only if this object has an AudioSource.
-				if ((PlayerPrefs.GetInt ("soundfx") == 1) && (bool)GetComponent<AudioSource> ()) {
+				if ((PlayerPrefs.GetInt ("soundfx") == 1) && GetComponent<AudioSource> ()) {
 						GetComponent<AudioSource> ().PlayOneShot (btnClick);
 				}
 
@@ -137,7 +137,7 @@ public class SettingsManager : MonoBehaviour
 		{
 				// Unlike SoundOnOff, the click plays before the change and depends only on sound
 				// effects being on.
-				if ((PlayerPrefs.GetInt ("soundfx") == 1) && (bool)GetComponent<AudioSource> ()) {
+				if ((PlayerPrefs.GetInt ("soundfx") == 1) && GetComponent<AudioSource> ()) {
 						GetComponent<AudioSource> ().PlayOneShot (btnClick);
 				}
 				if (PlayerPrefs.GetInt ("music") == 1) {
@@ -166,7 +166,7 @@ public class SettingsManager : MonoBehaviour
 
 		public void AutoFireOnOff ()
 		{
-				if ((PlayerPrefs.GetInt ("soundfx") == 1) && (bool)GetComponent<AudioSource> ()) {
+				if ((PlayerPrefs.GetInt ("soundfx") == 1) && GetComponent<AudioSource> ()) {
 						GetComponent<AudioSource> ().PlayOneShot (btnClick);
 				}
 
@@ -184,7 +184,7 @@ public class SettingsManager : MonoBehaviour
 
 		public void GraphicsHighLow ()
 		{
-				if ((PlayerPrefs.GetInt ("soundfx") == 1) && (bool)GetComponent<AudioSource> ()) {
+				if ((PlayerPrefs.GetInt ("soundfx") == 1) && GetComponent<AudioSource> ()) {
 						GetComponent<AudioSource> ().PlayOneShot (btnClick);
 				}
 

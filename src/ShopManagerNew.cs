@@ -142,8 +142,8 @@ public class ShopManagerNew : MonoBehaviour
         foreach (System.Collections.DictionaryEntry gunKeyValuePair in WeaponProperties.GetInstance.weaponsConfiguration)
         {
             weapons[i] = WeaponProperties.GetInstance.GetWeaponProperties((string)gunKeyValuePair.Key);
-            weapons[i].gunImage = (Sprite)Resources.Load<Sprite>("Guns/" + weapons[i].usedGameIndex);
-            weapons[i].gunGlow = (Sprite)Resources.Load<Sprite>("Guns/Glow/" + weapons[i].usedGameIndex + "_glow");
+            weapons[i].gunImage = Resources.Load<Sprite>("Guns/" + weapons[i].usedGameIndex);
+            weapons[i].gunGlow = Resources.Load<Sprite>("Guns/Glow/" + weapons[i].usedGameIndex + "_glow");
             i++;
         }
 
@@ -515,7 +515,7 @@ public class ShopManagerNew : MonoBehaviour
         float itemWidth = scrollItems[index].gameObject.GetComponent<RectTransform>().sizeDelta.x;
         float spacingWidth = contentRect.GetComponent<HorizontalLayoutGroup>().spacing;
         HorizontalLayoutGroup horizontalLayout = contentRect.GetComponent<HorizontalLayoutGroup>();
-        float shift = itemWidth * (float)(index - 1) + (spacingWidth) * (float)(index - 2);
+        float shift = itemWidth * (index - 1) + spacingWidth * (index - 2);
         Vector2 newAnchors = new Vector2(initialAnchorsMin.x - shift, initialAnchorsMin.y);
         contentRect.offsetMin = newAnchors;
         newAnchors = new Vector2(initialAnchorsMax.x - shift, initialAnchorsMax.y);
