@@ -177,11 +177,9 @@ public class LevelManager : MonoBehaviour
         EnableEndlessNormalImages();
         missionScrollerMultiple = GetComponent<MissionScrollerMultiple>();
         missionScrollerMultiple.LoadMissions();
-        int chaptIndex = 0;
         selectedChapter = PlayerPrefs.GetInt("lastSelectedChapter");
-        chaptIndex = selectedChapter;
         CheckAndUpdateChapterLockState();
-        SelectChapter(chaptIndex);
+        SelectChapter(selectedChapter);
         
         for(int i=0; i<MissionDetails.GetInstance.totalChapters; i++) {
             progressBar.Add(new List<Image>());
@@ -402,7 +400,7 @@ public class LevelManager : MonoBehaviour
 		setStatement = false;
 
 		RedLockedOFF ();
-		levelLocks [num - 1].transform.GetChild (1).transform.gameObject.SetActive (true);
+		levelLocks [num - 1].transform.GetChild (1).gameObject.SetActive (true);
 		Invoke ("RedLockedOFF", 2.1f);
 	}
 
@@ -410,7 +408,7 @@ public class LevelManager : MonoBehaviour
 	{
 		CancelInvoke ("RedLockedOFF");
 		for (int i = 0; i < levelLocks.Length; i++) {
-			levelLocks [i].transform.GetChild (1).transform.gameObject.SetActive (false);
+			levelLocks [i].transform.GetChild (1).gameObject.SetActive (false);
 		}
 	}
 

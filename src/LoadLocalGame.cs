@@ -89,8 +89,7 @@ public class LoadLocalGame: MonoBehaviour
         UnLoadCurrentGame();
         string gameURLName = GameState.GetInstance.SceneName((int)GameState.GetInstance.currentMission);
 		GameObject go = new GameObject("LocalLoader" + "-" + gameURLName);
-		LoadLocalGame loader = null;
-		loader = go.AddComponent<LoadLocalGame>();
+		LoadLocalGame loader = go.AddComponent<LoadLocalGame>();
 		loader.resourceLoadFile = go.AddComponent<AssetBundleLoader>();
 		loader.sceneLoadFile = go.AddComponent<AssetBundleLoader>();
 		loader.sceneFileName = string.Format("{0}scene.unity3d", gameURLName.ToLower());

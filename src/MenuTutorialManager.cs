@@ -128,7 +128,6 @@ public class MenuTutorialManager : MonoBehaviour
     {
         if (eventBehave == 2)
         {
-            Transform t1 = grenade;
             int temp1 = pistol.GetSiblingIndex();
             pistol.SetSiblingIndex(grenade.GetSiblingIndex());
             grenade.SetSiblingIndex(temp1);
@@ -137,7 +136,6 @@ public class MenuTutorialManager : MonoBehaviour
         }
         else if (eventBehave == 3)
         {
-            Transform t2 = pistol;
             int temp2 = mp5.GetSiblingIndex();
             mp5.SetSiblingIndex(pistol.GetSiblingIndex());
             pistol.SetSiblingIndex(temp2);
@@ -172,7 +170,6 @@ public class MenuTutorialManager : MonoBehaviour
         }
         else if(what == 2)
         {
-            Transform t1 = primaryTrans;
             int temp1 = secondaryTrans.GetSiblingIndex();
             secondaryTrans.SetSiblingIndex(primaryTrans.GetSiblingIndex());
             primaryTrans.SetSiblingIndex(temp1);
@@ -183,21 +180,18 @@ public class MenuTutorialManager : MonoBehaviour
     {
         if (eventBehave == 2)
         {
-            Transform t1 = shop;
             int temp1 = tutorial.GetSiblingIndex();
             tutorial.SetSiblingIndex(shop.GetSiblingIndex());
             shop.SetSiblingIndex(temp1);
         }
         else if (eventBehave == 3)
         {
-            Transform t1 = shop;
             int temp1 = selectMap.GetSiblingIndex();
             selectMap.SetSiblingIndex(shop.GetSiblingIndex());
             shop.SetSiblingIndex(temp1);
         }
         else if (eventBehave == 4)
         {
-            Transform t1 = shop;
             int temp1 = tutorial.GetSiblingIndex();
             tutorial.SetSiblingIndex(shop.GetSiblingIndex());
             shop.SetSiblingIndex(temp1);

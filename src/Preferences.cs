@@ -18,7 +18,7 @@ public class Preferences : MonoBehaviour {
 
     void Start()
     {
-        for (int _i = 18, i = 0; i < _i; i++)
+        for (int i = 0; i < 18; i++)
         {
             if (!PlayerPrefs.HasKey("gun" + (i + 1) + "Unlock"))
             {

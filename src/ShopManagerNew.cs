@@ -195,7 +195,6 @@ public class ShopManagerNew : MonoBehaviour
 			EnableFirstPreviewObjects ();
 		}
 
-		WeaponScrollItem push = ScrollContent.transform.GetChild (0).GetComponent<WeaponScrollItem> ();
 		WeaponScrollItem shotgun = ScrollContent.transform.GetChild (1).GetComponent<WeaponScrollItem> ();
 		selectedWeaponItem = scrollItems[0];
         selectedWeaponIndex = 0;
@@ -514,7 +513,6 @@ public class ShopManagerNew : MonoBehaviour
     {
         float itemWidth = scrollItems[index].gameObject.GetComponent<RectTransform>().sizeDelta.x;
         float spacingWidth = contentRect.GetComponent<HorizontalLayoutGroup>().spacing;
-        HorizontalLayoutGroup horizontalLayout = contentRect.GetComponent<HorizontalLayoutGroup>();
         float shift = itemWidth * (index - 1) + spacingWidth * (index - 2);
         Vector2 newAnchors = new Vector2(initialAnchorsMin.x - shift, initialAnchorsMin.y);
         contentRect.offsetMin = newAnchors;
@@ -1247,8 +1245,7 @@ public class ShopManagerNew : MonoBehaviour
 			for (int j = i + 1; j < weapons.Length; j++) {
 				WeaponProperties.Weapons tempJ = weapons [j];
 				if (tempJ.order < tempI.order) {
-					WeaponProperties.Weapons temp = new WeaponProperties.Weapons();
-					temp = tempI;
+					WeaponProperties.Weapons temp = tempI;
 					tempI = tempJ;
 					tempJ = temp;
 					weapons [i] = tempI;
@@ -1287,20 +1284,16 @@ public class ShopManagerNew : MonoBehaviour
 
 	public float GetAdjustedDamage(float damage)
     {
-		float tempDamage = damage;
-		if (tempDamage > maxDamageBase) {
-			tempDamage = maxDamageBase;
-			damage = tempDamage + (damage - maxDamageBase) / 10;
+		if (damage > maxDamageBase) {
+			damage = maxDamageBase + (damage - maxDamageBase) / 10;
 		}
 		return damage;
 	}
 
     public float GetAdjustedRange(float range)
     {
-		float tempRange = range;
-		if (tempRange > maxRangeBase) {
-			tempRange = maxRangeBase;
-			range = tempRange + (range - maxRangeBase) / 10;
+		if (range > maxRangeBase) {
+			range = maxRangeBase + (range - maxRangeBase) / 10;
 		}
 		return range;
 	}
