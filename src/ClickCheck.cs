@@ -121,11 +121,11 @@ public class ClickCheck : MonoBehaviour
     {
         GUIManager.Instance.ButtonClick();
         print("Click");
-        GunDescription temp = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>();
-        GunPreview(temp.Name, temp.GunImage, temp.Price, temp.Accuracy, temp.Damage, temp.Range, temp.Purchased , temp.Equipped);
-        print("create preview: " + temp.Name);
+        GunDescription clicked = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>();
+        GunPreview(clicked.Name, clicked.GunImage, clicked.Price, clicked.Accuracy, clicked.Damage, clicked.Range, clicked.Purchased , clicked.Equipped);
+        print("create preview: " + clicked.Name);
 
-        selectedWeapon = temp.gameObject;
+        selectedWeapon = clicked.gameObject;
 
         StatsPanel.SetActive(true);
         StatsArmor.SetActive(false);

@@ -141,7 +141,7 @@ public class ShopManager : MonoBehaviour {
 		if((num==-1 && gunIndex>=2) ||(num==1 && gunIndex< (weaponsList.Length-2))){
 			gunIndex+=num;
 		}
-		tmpSec = 0.33f;
+		scrollDuration = 0.33f;
 		StartCoroutine(ScrollToNext(num, 0));
 
 		if(gunIndex<=1){
@@ -153,17 +153,17 @@ public class ShopManager : MonoBehaviour {
 			nextBtnGun.SetActive(true);
 		}
 	}
-	float tmpSec;
+	float scrollDuration;
 
 	public GameObject selectPrimaryObj, selectSecObj;
 	bool selectPrimary = false;
 	IEnumerator ScrollToNext(int num, float secs){
 		yield return new WaitForFixedUpdate();
-		if(secs< tmpSec){
-			float step = Mathf.Min(Time.fixedDeltaTime, tmpSec - secs);
+		if(secs< scrollDuration){
+			float step = Mathf.Min(Time.fixedDeltaTime, scrollDuration - secs);
 			secs+= step;
-			contentWeapons.GetComponent<RectTransform>().offsetMin+= new Vector2(num*dist/(tmpSec/step),0);
-			contentWeapons.GetComponent<RectTransform>().offsetMax+= new Vector2(num*dist/(tmpSec/step), 0);
+			contentWeapons.GetComponent<RectTransform>().offsetMin+= new Vector2(num*dist/(scrollDuration/step),0);
+			contentWeapons.GetComponent<RectTransform>().offsetMax+= new Vector2(num*dist/(scrollDuration/step), 0);
 			StartCoroutine(ScrollToNext(num , secs));
 		}
 	}
@@ -512,7 +512,7 @@ public class ShopManager : MonoBehaviour {
 			case 11:
 				purchaseText.text = "Are you sure you want to purchase this Item?";
 				if(GameStatisticsManager.Instance.totalMedals >= weaponPrice[num]){
-					tmpGunNum = num;
+					gunToBuy = num;
 					ShowConfirmPurchasePopup(0);
 				}else{
 					ShowConfirmPurchasePopup(1);
@@ -521,7 +521,7 @@ public class ShopManager : MonoBehaviour {
 			case 12:
 				purchaseText.text = "Are you sure you want to Upgrade the Armor?";
 				if(GameStatisticsManager.Instance.totalMedals >= weaponPrice[num]){
-					tmpGunNum = num;
+					gunToBuy = num;
 					ShowConfirmPurchasePopup(0);
 				}else{
 					ShowConfirmPurchasePopup(1);
@@ -550,9 +550,9 @@ public class ShopManager : MonoBehaviour {
 			purchaseText.text = "Are you sure you want to Upgrade the Armor?";
 		}
 		if(GameStatisticsManager.Instance.totalMedals >= weaponPrice[num]){
-			tmpGunNum = num;
+			gunToBuy = num;
 
-			if(tmpGunNum < 12){
+			if(gunToBuy < 12){
 				ShowConfirmPurchasePopup(0);
 			}else if(PlayerPrefs.GetInt("ArmorUpgrade") < 2){
 				ShowConfirmPurchasePopup(0);
@@ -590,19 +590,19 @@ public class ShopManager : MonoBehaviour {
 	}
 
 	public void ConfirmPurchase(){
-		GameStatisticsManager.Instance.totalMedals -= weaponPrice[tmpGunNum];
+		GameStatisticsManager.Instance.totalMedals -= weaponPrice[gunToBuy];
 		CancelPurchasePopup();
 
-		if(tmpGunNum != 11 && tmpGunNum != 12){
-			gunLocked[tmpGunNum]=1;
+		if(gunToBuy != 11 && gunToBuy != 12){
+			gunLocked[gunToBuy]=1;
 			SaveGuns();
 			CheckLockedEquippedEquip();
-			EquipGun(tmpGunNum);
+			EquipGun(gunToBuy);
 		}else{
-			if(tmpGunNum == 11){
+			if(gunToBuy == 11){
 				PlayerPrefs.SetInt("Grenades", PlayerPrefs.GetInt("Grenades")+1);
 				totalGrenades.text = PlayerPrefs.GetInt("Grenades").ToString();
-			}else if(tmpGunNum == 12 && PlayerPrefs.GetInt("ArmorUpgrade") < 2){
+			}else if(gunToBuy == 12 && PlayerPrefs.GetInt("ArmorUpgrade") < 2){
 				PlayerPrefs.SetInt("ArmorUpgrade", PlayerPrefs.GetInt("ArmorUpgrade")+1);
 				UpdateArmorStats();
 				UpdateGunStats();
@@ -649,5 +649,5 @@ public class ShopManager : MonoBehaviour {
 
 	}
 	public int[] weaponPrice;
-	int tmpGunNum;
+	int gunToBuy;
 }

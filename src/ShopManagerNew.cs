@@ -120,7 +120,7 @@ public class ShopManagerNew : MonoBehaviour
     private int currencyRequired;
     private int currencyAvailable;
     private string currencyType = "soft";
-    private bool upgradingGrenade;
+    private bool upgrading;
 
     public Animator[] tutorialStateAnimators;
     public Animator[] tutorialStateArrows;
@@ -527,7 +527,7 @@ public class ShopManagerNew : MonoBehaviour
             GUIManager.Instance.GunBuy();
             confirmPurchase.SetActive(false);
         }
-		upgradingGrenade = false;
+		upgrading = false;
 	}
 
     public void VanishConfirmUpgrade()
@@ -537,7 +537,7 @@ public class ShopManagerNew : MonoBehaviour
             GUIManager.Instance.GunUpgrade();
             confirmUpgrade.SetActive(false);
         }
-		upgradingGrenade = false;
+		upgrading = false;
     }
 
     public void Purchase()
@@ -560,7 +560,7 @@ public class ShopManagerNew : MonoBehaviour
 
             if (this.previewType == PreviewType.grenade)
             {
-                if (upgradingGrenade)
+                if (upgrading)
                 {
                     if (PlayerPrefs.GetInt("GrenadeLevel", 1) < WeaponProperties.GetInstance.GrenadeMaxUpdates())
                     {
@@ -577,7 +577,7 @@ public class ShopManagerNew : MonoBehaviour
             }
             else if (this.previewType == PreviewType.armor)
             {
-                if (upgradingGrenade)
+                if (upgrading)
                 {
                     if (PlayerPrefs.GetInt("ArmorLevel", 1) < WeaponProperties.GetInstance.ArmorMaxUpdates())
                     {
@@ -646,7 +646,7 @@ public class ShopManagerNew : MonoBehaviour
             PreviewSelectedArmor();
         }
 
-        upgradingGrenade = false;
+        upgrading = false;
 	}
 
 	public void StartUpgradeAnimation ()
@@ -663,7 +663,7 @@ public class ShopManagerNew : MonoBehaviour
     public void vanishNotEnough()
     {
         notEnoughMedals.SetActive(false);
-        upgradingGrenade = false;
+        upgrading = false;
     }
 
 	public void ConfirmPurchasePopup ()
@@ -699,7 +699,7 @@ public class ShopManagerNew : MonoBehaviour
 		} 
 		else if (this.previewType == PreviewType.grenade) 
 		{
-            if (upgradingGrenade)
+            if (upgrading)
             {
 				couldPurchase = UpgradingGrenade ();
             }
@@ -710,7 +710,7 @@ public class ShopManagerNew : MonoBehaviour
 		} 
         else if (this.previewType == PreviewType.armor) 
         {
-            if (upgradingGrenade)
+            if (upgrading)
             {
                 couldPurchase = UpgradingArmor ();
             }
@@ -822,7 +822,7 @@ public class ShopManagerNew : MonoBehaviour
 
     public void ConfirmGrenadeUpgrade()
     {
-        upgradingGrenade = true;
+        upgrading = true;
         ConfirmPurchasePopup();
     }
 
@@ -1179,8 +1179,8 @@ public class ShopManagerNew : MonoBehaviour
         if ((int)tState < (int)TutorialState.shop_closed)
         {
             int step = (int)tState + 1;
-            string tutorialState = tState.ToString();
-            AnalyticsManager.GetInstance.FunnelTutorialWithStep(step, tutorialState);
+            string stepName = tState.ToString();
+            AnalyticsManager.GetInstance.FunnelTutorialWithStep(step, stepName);
         }
 
         ///When going from secondary_confirmed to shop_closed, run the tutorial.
