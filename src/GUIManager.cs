@@ -573,12 +573,12 @@ public class GUIManager : MonoBehaviour
         mainGui.SetActive(true);
     }
 
-    public string GetTimeString(int timeTkn)
+    public string GetTimeString(int seconds)
     {
-        int hours = timeTkn / 3600;
-        timeTkn = timeTkn % 3600;
+        int hours = seconds / 3600;
+        seconds = seconds % 3600;
 
-        int mins = timeTkn / 60;
+        int mins = seconds / 60;
 
         timeString = hours.ToString() + "h:" + mins.ToString() + "m";
         return timeString;
@@ -881,14 +881,14 @@ public class GUIManager : MonoBehaviour
     {
         if(debugMode)
         {
-            foreach (GameObject gO in debugPanels)
-                gO.SetActive(true);
+            foreach (GameObject panel in debugPanels)
+                panel.SetActive(true);
             additionalStars.text = PlayerPrefs.GetString("additionalStarsField");
         }
         else
         {
-            foreach (GameObject gO in debugPanels)
-                gO.SetActive(false);
+            foreach (GameObject panel in debugPanels)
+                panel.SetActive(false);
 
             PlayerPrefs.SetInt("playerDamage", 1);
         }

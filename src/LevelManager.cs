@@ -10,7 +10,7 @@ public class LevelManager : MonoBehaviour
 	public GameObject heroicPanel;
 	public GameObject legendaryPanel;
 	float startSwipe, endSwipe;
-	float tmpSec;
+	float scrollDuration;
 	public RectTransform contentLevels, contentLevelsLegendary;
 	public float dist;
 	public static LevelManager Instance {
@@ -435,7 +435,7 @@ public class LevelManager : MonoBehaviour
 	{
 		if (num == -1 && levelIndex >= 2 || num == 1 && levelIndex < levelList.Length - 2 || num > 1)
 			levelIndex += num;
-		tmpSec = 0.33f;
+		scrollDuration = 0.33f;
 		StartCoroutine (ScrollToNextLegendary (num, 0));
 	}
 

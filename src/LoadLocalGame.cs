@@ -117,8 +117,8 @@ public class LoadLocalGame: MonoBehaviour
 			// Only the last path segment is used as the asset name inside the bundle, so
 			// Prefabs/Enemies/Rocket looks up Rocket; with no game loaded, the full path goes to
 			// Resources.Load.
-			string[] ss = _path.Split('/');
-			string lastPath = ss[ss.Length - 1];
+			string[] parts = _path.Split('/');
+			string lastPath = parts[parts.Length - 1];
 			return GetCurrentlyLoadedGameBundle().LoadAsset(lastPath);
 		}
 	}
@@ -131,8 +131,8 @@ public class LoadLocalGame: MonoBehaviour
 		}
 		else
 		{
-			string[] ss = _path.Split('/');
-			string lastPath = ss[ss.Length - 1];
+			string[] parts = _path.Split('/');
+			string lastPath = parts[parts.Length - 1];
 
 			return (T)GetCurrentlyLoadedGameBundle().LoadAsset(lastPath,typeof(T));
 		}

@@ -128,17 +128,17 @@ public class MenuTutorialManager : MonoBehaviour
     {
         if (eventBehave == 2)
         {
-            int temp1 = pistol.GetSiblingIndex();
+            int pistolIndex = pistol.GetSiblingIndex();
             pistol.SetSiblingIndex(grenade.GetSiblingIndex());
-            grenade.SetSiblingIndex(temp1);
+            grenade.SetSiblingIndex(pistolIndex);
 
             primaryTrans.SetSiblingIndex(3);
         }
         else if (eventBehave == 3)
         {
-            int temp2 = mp5.GetSiblingIndex();
+            int mp5Index = mp5.GetSiblingIndex();
             mp5.SetSiblingIndex(pistol.GetSiblingIndex());
-            pistol.SetSiblingIndex(temp2);
+            pistol.SetSiblingIndex(mp5Index);
 
             GetComponent<ShopManager>().EquipGun(0);
             SwapPrimSec(1);
@@ -170,9 +170,9 @@ public class MenuTutorialManager : MonoBehaviour
         }
         else if(what == 2)
         {
-            int temp1 = secondaryTrans.GetSiblingIndex();
+            int secondaryIndex = secondaryTrans.GetSiblingIndex();
             secondaryTrans.SetSiblingIndex(primaryTrans.GetSiblingIndex());
-            primaryTrans.SetSiblingIndex(temp1);
+            primaryTrans.SetSiblingIndex(secondaryIndex);
         }
     }
 
@@ -180,21 +180,21 @@ public class MenuTutorialManager : MonoBehaviour
     {
         if (eventBehave == 2)
         {
-            int temp1 = tutorial.GetSiblingIndex();
+            int tutorialIndex = tutorial.GetSiblingIndex();
             tutorial.SetSiblingIndex(shop.GetSiblingIndex());
-            shop.SetSiblingIndex(temp1);
+            shop.SetSiblingIndex(tutorialIndex);
         }
         else if (eventBehave == 3)
         {
-            int temp1 = selectMap.GetSiblingIndex();
+            int selectMapIndex = selectMap.GetSiblingIndex();
             selectMap.SetSiblingIndex(shop.GetSiblingIndex());
-            shop.SetSiblingIndex(temp1);
+            shop.SetSiblingIndex(selectMapIndex);
         }
         else if (eventBehave == 4)
         {
-            int temp1 = tutorial.GetSiblingIndex();
+            int tutorialIndex = tutorial.GetSiblingIndex();
             tutorial.SetSiblingIndex(shop.GetSiblingIndex());
-            shop.SetSiblingIndex(temp1);
+            shop.SetSiblingIndex(tutorialIndex);
             fade.gameObject.SetActive(false);
         }
     }
