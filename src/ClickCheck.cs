@@ -84,7 +84,7 @@ public class ClickCheck : MonoBehaviour
 
         UpdatePrimSecGUI();
 
-        GunDescription selected = ScrollContent.transform.GetChild(0).GetComponent<GunDescription>() as GunDescription;
+        GunDescription selected = ScrollContent.transform.GetChild(0).GetComponent<GunDescription>();
         GunPreview(selected.Name, selected.GunImage, selected.Price, selected.Accuracy, selected.Damage, selected.Range, selected.Purchased, selected.Equipped);
         selectedWeapon = selected.gameObject;
         StatsPanel.SetActive(true);
@@ -121,11 +121,11 @@ public class ClickCheck : MonoBehaviour
     {
         GUIManager.Instance.ButtonClick();
         print("Click");
-        GunDescription temp = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>() as GunDescription;
-        GunPreview(temp.Name, temp.GunImage, temp.Price, temp.Accuracy, temp.Damage, temp.Range, temp.Purchased , temp.Equipped);
-        print("create preview: " + temp.Name);
+        GunDescription clicked = EventSystem.current.currentSelectedGameObject.GetComponent<GunDescription>();
+        GunPreview(clicked.Name, clicked.GunImage, clicked.Price, clicked.Accuracy, clicked.Damage, clicked.Range, clicked.Purchased , clicked.Equipped);
+        print("create preview: " + clicked.Name);
 
-        selectedWeapon = temp.gameObject;
+        selectedWeapon = clicked.gameObject;
 
         StatsPanel.SetActive(true);
         StatsArmor.SetActive(false);

@@ -89,8 +89,7 @@ public class LoadLocalGame: MonoBehaviour
         UnLoadCurrentGame();
         string gameURLName = GameState.GetInstance.SceneName((int)GameState.GetInstance.currentMission);
 		GameObject go = new GameObject("LocalLoader" + "-" + gameURLName);
-		LoadLocalGame loader = null;
-		loader = go.AddComponent<LoadLocalGame>();
+		LoadLocalGame loader = go.AddComponent<LoadLocalGame>();
 		loader.resourceLoadFile = go.AddComponent<AssetBundleLoader>();
 		loader.sceneLoadFile = go.AddComponent<AssetBundleLoader>();
 		loader.sceneFileName = string.Format("{0}scene.unity3d", gameURLName.ToLower());
@@ -118,8 +117,8 @@ public class LoadLocalGame: MonoBehaviour
 			// Only the last path segment is used as the asset name inside the bundle, so
 			// Prefabs/Enemies/Rocket looks up Rocket; with no game loaded, the full path goes to
 			// Resources.Load.
-			string[] ss = _path.Split('/');
-			string lastPath = ss[ss.Length - 1];
+			string[] parts = _path.Split('/');
+			string lastPath = parts[parts.Length - 1];
 			return GetCurrentlyLoadedGameBundle().LoadAsset(lastPath);
 		}
 	}
@@ -132,8 +131,8 @@ public class LoadLocalGame: MonoBehaviour
 		}
 		else
 		{
-			string[] ss = _path.Split('/');
-			string lastPath = ss[ss.Length - 1];
+			string[] parts = _path.Split('/');
+			string lastPath = parts[parts.Length - 1];
 
 			return (T)GetCurrentlyLoadedGameBundle().LoadAsset(lastPath,typeof(T));
 		}

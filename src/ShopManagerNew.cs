@@ -120,7 +120,7 @@ public class ShopManagerNew : MonoBehaviour
     private int currencyRequired;
     private int currencyAvailable;
     private string currencyType = "soft";
-    private bool upgradingGrenade;
+    private bool upgrading;
 
     public Animator[] tutorialStateAnimators;
     public Animator[] tutorialStateArrows;
@@ -142,8 +142,8 @@ public class ShopManagerNew : MonoBehaviour
         foreach (System.Collections.DictionaryEntry gunKeyValuePair in WeaponProperties.GetInstance.weaponsConfiguration)
         {
             weapons[i] = WeaponProperties.GetInstance.GetWeaponProperties((string)gunKeyValuePair.Key);
-            weapons[i].gunImage = (Sprite)Resources.Load<Sprite>("Guns/" + weapons[i].usedGameIndex);
-            weapons[i].gunGlow = (Sprite)Resources.Load<Sprite>("Guns/Glow/" + weapons[i].usedGameIndex + "_glow");
+            weapons[i].gunImage = Resources.Load<Sprite>("Guns/" + weapons[i].usedGameIndex);
+            weapons[i].gunGlow = Resources.Load<Sprite>("Guns/Glow/" + weapons[i].usedGameIndex + "_glow");
             i++;
         }
 
@@ -195,7 +195,6 @@ public class ShopManagerNew : MonoBehaviour
 			EnableFirstPreviewObjects ();
 		}
 
-		WeaponScrollItem push = ScrollContent.transform.GetChild (0).GetComponent<WeaponScrollItem> ();
 		WeaponScrollItem shotgun = ScrollContent.transform.GetChild (1).GetComponent<WeaponScrollItem> ();
 		selectedWeaponItem = scrollItems[0];
         selectedWeaponIndex = 0;
@@ -514,8 +513,7 @@ public class ShopManagerNew : MonoBehaviour
     {
         float itemWidth = scrollItems[index].gameObject.GetComponent<RectTransform>().sizeDelta.x;
         float spacingWidth = contentRect.GetComponent<HorizontalLayoutGroup>().spacing;
-        HorizontalLayoutGroup horizontalLayout = contentRect.GetComponent<HorizontalLayoutGroup>();
-        float shift = itemWidth * (float)(index - 1) + (spacingWidth) * (float)(index - 2);
+        float shift = itemWidth * (index - 1) + spacingWidth * (index - 2);
         Vector2 newAnchors = new Vector2(initialAnchorsMin.x - shift, initialAnchorsMin.y);
         contentRect.offsetMin = newAnchors;
         newAnchors = new Vector2(initialAnchorsMax.x - shift, initialAnchorsMax.y);
@@ -529,7 +527,7 @@ public class ShopManagerNew : MonoBehaviour
             GUIManager.Instance.GunBuy();
             confirmPurchase.SetActive(false);
         }
-		upgradingGrenade = false;
+		upgrading = false;
 	}
 
     public void VanishConfirmUpgrade()
@@ -539,7 +537,7 @@ public class ShopManagerNew : MonoBehaviour
             GUIManager.Instance.GunUpgrade();
             confirmUpgrade.SetActive(false);
         }
-		upgradingGrenade = false;
+		upgrading = false;
     }
 
     public void Purchase()
@@ -562,7 +560,7 @@ public class ShopManagerNew : MonoBehaviour
 
             if (this.previewType == PreviewType.grenade)
             {
-                if (upgradingGrenade)
+                if (upgrading)
                 {
                     if (PlayerPrefs.GetInt("GrenadeLevel", 1) < WeaponProperties.GetInstance.GrenadeMaxUpdates())
                     {
@@ -579,7 +577,7 @@ public class ShopManagerNew : MonoBehaviour
             }
             else if (this.previewType == PreviewType.armor)
             {
-                if (upgradingGrenade)
+                if (upgrading)
                 {
                     if (PlayerPrefs.GetInt("ArmorLevel", 1) < WeaponProperties.GetInstance.ArmorMaxUpdates())
                     {
@@ -648,7 +646,7 @@ public class ShopManagerNew : MonoBehaviour
             PreviewSelectedArmor();
         }
 
-        upgradingGrenade = false;
+        upgrading = false;
 	}
 
 	public void StartUpgradeAnimation ()
@@ -665,7 +663,7 @@ public class ShopManagerNew : MonoBehaviour
     public void vanishNotEnough()
     {
         notEnoughMedals.SetActive(false);
-        upgradingGrenade = false;
+        upgrading = false;
     }
 
 	public void ConfirmPurchasePopup ()
@@ -701,7 +699,7 @@ public class ShopManagerNew : MonoBehaviour
 		} 
 		else if (this.previewType == PreviewType.grenade) 
 		{
-            if (upgradingGrenade)
+            if (upgrading)
             {
 				couldPurchase = UpgradingGrenade ();
             }
@@ -712,7 +710,7 @@ public class ShopManagerNew : MonoBehaviour
 		} 
         else if (this.previewType == PreviewType.armor) 
         {
-            if (upgradingGrenade)
+            if (upgrading)
             {
                 couldPurchase = UpgradingArmor ();
             }
@@ -824,7 +822,7 @@ public class ShopManagerNew : MonoBehaviour
 
     public void ConfirmGrenadeUpgrade()
     {
-        upgradingGrenade = true;
+        upgrading = true;
         ConfirmPurchasePopup();
     }
 
@@ -1181,8 +1179,8 @@ public class ShopManagerNew : MonoBehaviour
         if ((int)tState < (int)TutorialState.shop_closed)
         {
             int step = (int)tState + 1;
-            string tutorialState = tState.ToString();
-            AnalyticsManager.GetInstance.FunnelTutorialWithStep(step, tutorialState);
+            string stepName = tState.ToString();
+            AnalyticsManager.GetInstance.FunnelTutorialWithStep(step, stepName);
         }
 
         ///When going from secondary_confirmed to shop_closed, run the tutorial.
@@ -1247,8 +1245,7 @@ public class ShopManagerNew : MonoBehaviour
 			for (int j = i + 1; j < weapons.Length; j++) {
 				WeaponProperties.Weapons tempJ = weapons [j];
 				if (tempJ.order < tempI.order) {
-					WeaponProperties.Weapons temp = new WeaponProperties.Weapons();
-					temp = tempI;
+					WeaponProperties.Weapons temp = tempI;
 					tempI = tempJ;
 					tempJ = temp;
 					weapons [i] = tempI;
@@ -1287,20 +1284,16 @@ public class ShopManagerNew : MonoBehaviour
 
 	public float GetAdjustedDamage(float damage)
     {
-		float tempDamage = damage;
-		if (tempDamage > maxDamageBase) {
-			tempDamage = maxDamageBase;
-			damage = tempDamage + (damage - maxDamageBase) / 10;
+		if (damage > maxDamageBase) {
+			damage = maxDamageBase + (damage - maxDamageBase) / 10;
 		}
 		return damage;
 	}
 
     public float GetAdjustedRange(float range)
     {
-		float tempRange = range;
-		if (tempRange > maxRangeBase) {
-			tempRange = maxRangeBase;
-			range = tempRange + (range - maxRangeBase) / 10;
+		if (range > maxRangeBase) {
+			range = maxRangeBase + (range - maxRangeBase) / 10;
 		}
 		return range;
 	}
