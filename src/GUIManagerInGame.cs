@@ -300,7 +300,7 @@ public class GUIManagerInGame : MonoBehaviour
             DisableEndScreenButtons();
             loadingPanel.SetActive(false);
         }
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         playerObj = GameObject.FindGameObjectWithTag("Player");
         powerUpNotifier = GameObject.FindWithTag("PowerUp");
 

@@ -1526,7 +1526,7 @@ public class GameController : MonoBehaviour {
 					
 					enemyPos = GameState.GetInstance.ParseVector3(pos);
 					
-					ret = (GameObject)Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
+					ret = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
 					
 					if (posData.ContainsKey("rotation"))
 					{
@@ -1540,7 +1540,7 @@ public class GameController : MonoBehaviour {
 					string pos = (string)enemyData["position"];				
 					enemyPos = GameState.GetInstance.ParseVector3(pos);
 					
-					ret = (GameObject)Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
+					ret = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
 					
 					if (enemyData.ContainsKey("rotation"))
 					{
@@ -1797,7 +1797,7 @@ public class GameController : MonoBehaviour {
 
 			if (float.TryParse(num, out gNum))
 			{
-				fin = (int)Mathf.CeilToInt(gNum);
+				fin = Mathf.CeilToInt(gNum);
 			}
 
 			Hashtable preset = terroristsPresets["Grenade" + fin] as Hashtable;

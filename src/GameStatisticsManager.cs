@@ -231,7 +231,7 @@ public class GameStatisticsManager : MonoBehaviour
 
         TournamentServices.Instance.PushScores(PlayerPrefs.GetString(TournamentManager.userEmail), PlayerPrefs.GetString(TournamentManager.userID), PlayerPrefs.GetString(TournamentManager.userName), PlayerPrefs.GetString(TournamentManager.tournamentID),
                                 (kills + killsLevel).ToString(), (headkills + headKillsLevel).ToString(), (shotsFired + shotsFiredLevel).ToString(), (shotsHit + shotsHitLevel).ToString(),
-                                PlayerPrefs.GetInt( key + "StatslongestShotDistance", longestShotDist).ToString(), (totalTime + totalTimePlayedLevel).ToString(), stars.ToString());
+                                PlayerPrefs.GetInt( key + "StatslongestShotDistance", longestShotDist).ToString(), (totalTime + totalTimePlayedLevel).ToString(), stars);
     }
 
     string GetTournamentKey()

@@ -19,7 +19,7 @@ public class GrenadeThrow : MonoBehaviour
 		Vector3 throwDirection = shootPointObject.transform.forward;
 		float distance = Vector3.Distance(shootPointObject.transform.position, target.position);
 		if(distance > 5f){
-			GameObject grenade = Instantiate(GrenadeObject, shootPointObject.transform.position, shootPointObject.transform.rotation) as GameObject;
+			GameObject grenade = Instantiate(GrenadeObject, shootPointObject.transform.position, shootPointObject.transform.rotation);
 			GrenadeScript grenadeScript = grenade.GetComponent<GrenadeScript>();
 			grenadeScript.player = shootPointObject;
 			grenadeScript.forceDirection = throwDirection;

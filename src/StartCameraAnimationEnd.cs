@@ -16,9 +16,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		if(GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners)
 		{	
 			GameController.Instance.BeginMission(1.0f);
-			// Instantiate returns an Object, so the "as GameObject" cast is needed to reach
-			// GetComponent.
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			// The tag must be defined in the project's tag list, or assigning it throws at run
 			// time.
 			levelLoadFade.tag = "fadein";
@@ -31,7 +29,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 			if(GameObject.FindWithTag("Checkpoint"))
 				GameObject.FindWithTag("Checkpoint").GetComponent<Checkpoint>().Enable();
 			
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 			
@@ -53,7 +51,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelBombs)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 			// This branch shows the in-map objective text instead of the plain objective field.
@@ -65,7 +63,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleDay_Hostages)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 			ObjectivesManager.Instance.ShowNotificiationAlert(ObjectivesManager.Instance.missionObjectives[0].inMapObjective.text, 2.0f);
@@ -81,7 +79,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		{
 			// This branch and the remaining ones are the same: fade, stop and disable the
 			// Animator, then begin the mission, with no alerts.
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 			
@@ -92,7 +90,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundNight_StealthHostage)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 			
@@ -103,7 +101,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortFirst)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 
@@ -114,7 +112,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortSniper)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 
@@ -126,7 +124,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemySnipers)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 
@@ -137,7 +135,7 @@ public class StartCameraAnimationEnd : StateMachineBehaviour
 		}
 		else if(GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemyBazookas)
 		{
-			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject) as GameObject;
+			GameObject levelLoadFade = GameObject.Instantiate(GameController.Instance.levelLoadFadeObject);
 			levelLoadFade.tag = "fadein";
 			levelLoadFade.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 1.0f, false);
 

@@ -39,7 +39,7 @@ public class WeaponSpawn : MonoBehaviour
 
 	void Spawn()
 	{
-		gunInstance = (GameObject)Instantiate(gunPrefab, transform.position, transform.rotation);
+		gunInstance = Instantiate(gunPrefab, transform.position, transform.rotation);
         timeLeft = spawnTime;
 	}
 }
