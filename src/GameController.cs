@@ -99,7 +99,6 @@ public class GameController : MonoBehaviour {
 	public bool holdLastWave;
 	public bool alarmRaised;
 
-	static Dictionary<string, int> bdh;
 
 	//-------------------------------------------------------------------------------------
 	//PROPERTIES:
@@ -234,12 +233,12 @@ public class GameController : MonoBehaviour {
 		else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortNight_Escape)
 		{
 			Transform vehicleEscape = GameObject.Find("VehicleEscape").transform;
-			Rigidbody _gunnerEscapeCarRigidbody = player1.GetComponent<Rigidbody>();
+			Rigidbody playerBody = player1.GetComponent<Rigidbody>();
 
 			player1.transform.SetParent(vehicleEscape);
-			_gunnerEscapeCarRigidbody.constraints = RigidbodyConstraints.FreezeAll;
-			_gunnerEscapeCarRigidbody.isKinematic = true;
-			_gunnerEscapeCarRigidbody.useGravity = false;
+			playerBody.constraints = RigidbodyConstraints.FreezeAll;
+			playerBody.isKinematic = true;
+			playerBody.useGravity = false;
 			player1.GetComponent<CapsuleCollider>().enabled = false;
 
 			playerupper.transform.SetParent(vehicleEscape);
@@ -331,18 +330,18 @@ public class GameController : MonoBehaviour {
 			if (endlessData.Count > 0)
 			{
 				GameState.SectorData sectorData = null;
-				int ad = 0;
-				foreach(GameState.SectorData se in endlessData)
+				int sectorNumber = 0;
+				foreach(GameState.SectorData sector in endlessData)
 				{
-					ad++;
+					sectorNumber++;
 					if (sectorData == null)
 					{
-						sectorData = se;
+						sectorData = sector;
 					}
-					else if(Vector3.Distance(player.transform.position, sectorData.cornerPosition) < Vector3.Distance(player.transform.position, se.cornerPosition) )
+					else if(Vector3.Distance(player.transform.position, sectorData.cornerPosition) < Vector3.Distance(player.transform.position, sector.cornerPosition) )
 					{
-							sectorData = se;
-						Debug.Log("Sector" + ad);
+							sectorData = sector;
+						Debug.Log("Sector" + sectorNumber);
 
 					}
 
@@ -1316,17 +1315,17 @@ public class GameController : MonoBehaviour {
 
 
 					GameState.SectorData sectorData = null;
-					int ad = 0;
-					foreach(GameState.SectorData se in endlessData)
+					int sectorNumber = 0;
+					foreach(GameState.SectorData sector in endlessData)
 					{
-						ad++;
+						sectorNumber++;
 						if (sectorData == null)
 						{
-							sectorData = se;
+							sectorData = sector;
 						}
-						else if(Vector3.Distance(player1.transform.position, sectorData.cornerPosition) < Vector3.Distance(player1.transform.position, se.cornerPosition) )
+						else if(Vector3.Distance(player1.transform.position, sectorData.cornerPosition) < Vector3.Distance(player1.transform.position, sector.cornerPosition) )
 						{
-							sectorData = se;
+							sectorData = sector;
 						}
 
 					}
@@ -1400,9 +1399,9 @@ public class GameController : MonoBehaviour {
         }
 	}
 
-	public void ForceNextWave(int num)
+	public void ForceNextWave(int nextWaveIndex)
 	{
-		if (currentWaveIndex == num -1 )
+		if (currentWaveIndex == nextWaveIndex -1 )
 		{
 
 			if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelCollection)
@@ -1431,19 +1430,19 @@ public class GameController : MonoBehaviour {
 
 	}
 
-	public void ForceNextWaveRepeated(int num)
+	public void ForceNextWaveRepeated(int nextWaveIndex)
 	{
 		if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelDestruction && tunnelMapEntryPoint.isBeforePoint && !tunnelMapEntryPoint.isAfterPoint)
 		{
 			return;
 		}
 
-		if (currentWaveIndex == num -1 )
+		if (currentWaveIndex == nextWaveIndex -1 )
 		{
 			currentWaveIndex++;
 		}
 			
-		if (currentWaveIndex == num )
+		if (currentWaveIndex == nextWaveIndex )
 		{
 			enemiesShouldDie += lastWaveCount;
 			waveIndexCounter = 0;
@@ -1464,7 +1463,7 @@ public class GameController : MonoBehaviour {
 		}
 		enemiesInCurrentWave = enemiesInWave;
 
-		GameObject ret = null;
+		GameObject enemy = null;
 		for (int i = 0; i < enemiesInWave; i++)
 		{
 			enemiesSpawnCount++;
@@ -1526,13 +1525,13 @@ public class GameController : MonoBehaviour {
 					
 					enemyPos = GameState.GetInstance.ParseVector3(pos);
 					
-					ret = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
+					enemy = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
 					
 					if (posData.ContainsKey("rotation"))
 					{
 						string rot = (string)posData["rotation"];
 						
-						ret.transform.localEulerAngles = GameState.GetInstance.ParseVector3(rot);
+						enemy.transform.localEulerAngles = GameState.GetInstance.ParseVector3(rot);
 					}
 				}
 				else
@@ -1540,18 +1539,18 @@ public class GameController : MonoBehaviour {
 					string pos = (string)enemyData["position"];				
 					enemyPos = GameState.GetInstance.ParseVector3(pos);
 					
-					ret = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
+					enemy = Instantiate(terrorists[enemyNum], enemyPos, Quaternion.identity);
 					
 					if (enemyData.ContainsKey("rotation"))
 					{
 						string rot = (string)enemyData["rotation"];
 						
-						ret.transform.localEulerAngles = GameState.GetInstance.ParseVector3(rot);
+						enemy.transform.localEulerAngles = GameState.GetInstance.ParseVector3(rot);
 					}
 		
 				}
 				
-				AssignEnemyProperties(ret, enemyData);
+				AssignEnemyProperties(enemy, enemyData);
 				generatedInThisWave++;
 			}
 			
@@ -1563,9 +1562,9 @@ public class GameController : MonoBehaviour {
 			}
 		}
 		
-		return ret;
+		return enemy;
     }
-    void AssignEnemyProperties(GameObject gO, Hashtable enemyData)
+    void AssignEnemyProperties(GameObject enemy, Hashtable enemyData)
     {
         string enemyDif = (string) enemyData["difficulty"];
 
@@ -1599,16 +1598,16 @@ public class GameController : MonoBehaviour {
         int activateRange = int.Parse((string)AIPreset["ActivateRange"]);
         int listenRange = int.Parse((string)AIPreset["ListenRange"]);
 
-        NPCAttack npcAtt = gO.GetComponent<NPCAttack>();
-        CharacterDamage characterDamage = gO.GetComponent<CharacterDamage>();
-        EnemyAI enemyAI = gO.GetComponent<EnemyAI>();
+        NPCAttack npcAtt = enemy.GetComponent<NPCAttack>();
+        CharacterDamage characterDamage = enemy.GetComponent<CharacterDamage>();
+        EnemyAI enemyAI = enemy.GetComponent<EnemyAI>();
 
         //set hitpoints
         if (enemyDif.Contains("Gunner"))
         {
             //get attack and ai script from child
             EnemyGunnerAI  gunnerAI; 
-            gunnerAI = gO.GetComponentInChildren<EnemyGunnerAI>();
+            gunnerAI = enemy.GetComponentInChildren<EnemyGunnerAI>();
 
             gunnerAI.hitPoints = hp;
             gunnerAI.damage = damage;
@@ -1624,7 +1623,7 @@ public class GameController : MonoBehaviour {
         {
             //get attack and ai script from child
             EnemySniperAI sniperAI; 
-            sniperAI = gO.GetComponentInChildren<EnemySniperAI>();
+            sniperAI = enemy.GetComponentInChildren<EnemySniperAI>();
 
             sniperAI.hitPoints = hp;
             sniperAI.damage = damage;
@@ -1644,7 +1643,7 @@ public class GameController : MonoBehaviour {
             enemyAI.isSuicideBomber = true;
             enemyAI.suicideTimer = explodeTimer;
 
-            GrenadeScript gScript = gO.GetComponent<GrenadeScript>();
+            GrenadeScript gScript = enemy.GetComponent<GrenadeScript>();
             gScript.radius = blastRadius;
         }
         else if (enemyDif.Contains("Static"))
@@ -1679,7 +1678,7 @@ public class GameController : MonoBehaviour {
 
         if (enemyDif.Contains("Bazooka"))
         {
-            BazookaFire bazookaFire = gO.GetComponent<BazookaFire>();
+            BazookaFire bazookaFire = enemy.GetComponent<BazookaFire>();
             bazookaFire.accuracy = acc;
             if (PlayerPrefs.GetInt("BazookaFireFirst", 0) == 0)
             {
@@ -1696,7 +1695,7 @@ public class GameController : MonoBehaviour {
 			float coverTime = float.Parse((string)AIPreset["stayInCover"]);
 			float percentageCoverRange = float.Parse((string)AIPreset["percentageCoverRange"]);
 			
-			EnemyAINew newEnemy = gO.GetComponentInChildren<EnemyAINew>();
+			EnemyAINew newEnemy = enemy.GetComponentInChildren<EnemyAINew>();
 			
 			newEnemy.shootRange = shootRange;
 			newEnemy.attackRange = activateRange;
@@ -1790,17 +1789,17 @@ public class GameController : MonoBehaviour {
             if (enemyDif.Contains("Bazooka")) 
                 return;
 
-			string num = enemyDif.Replace("Cover", string.Empty);
+			string level = enemyDif.Replace("Cover", string.Empty);
 
-			float gNum = 1.0f;
-			int fin = 1;
+			float parsedLevel = 1.0f;
+			int grenadeLevel = 1;
 
-			if (float.TryParse(num, out gNum))
+			if (float.TryParse(level, out parsedLevel))
 			{
-				fin = Mathf.CeilToInt(gNum);
+				grenadeLevel = Mathf.CeilToInt(parsedLevel);
 			}
 
-			Hashtable preset = terroristsPresets["Grenade" + fin] as Hashtable;
+			Hashtable preset = terroristsPresets["Grenade" + grenadeLevel] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
 			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
@@ -1811,10 +1810,10 @@ public class GameController : MonoBehaviour {
         }
 		else if (enemyDif == "Normal2" || enemyDif == "Normal3" || enemyDif == "Normal4")
 		{
-			string num = enemyDif.Replace("Normal", string.Empty);
-			int fin = int.Parse(num) - 1;
+			string level = enemyDif.Replace("Normal", string.Empty);
+			int grenadeLevel = int.Parse(level) - 1;
 
-			Hashtable preset = terroristsPresets["Grenade" + fin] as Hashtable;
+			Hashtable preset = terroristsPresets["Grenade" + grenadeLevel] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
 			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
@@ -1824,8 +1823,8 @@ public class GameController : MonoBehaviour {
 		}
 		else if (enemyDif == "Static1" || enemyDif == "Static2" || enemyDif == "Static3" || enemyDif == "Static4")
 		{
-			string num = enemyDif.Replace("Static", string.Empty);
-			Hashtable preset = terroristsPresets["Grenade" + num] as Hashtable;
+			string level = enemyDif.Replace("Static", string.Empty);
+			Hashtable preset = terroristsPresets["Grenade" + level] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
 			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
@@ -1969,52 +1968,52 @@ public class GameController : MonoBehaviour {
             enemyAI.viewAngle = float.Parse((string)AIPreset["viewAngle"]);
         }
 
-        AssignPatrolling(gO, enemyData);
+        AssignPatrolling(enemy, enemyData);
     }
 
 	string GetEndlessDifficulty()
 	{
-		string lol = "CoverE";
+		string difficulty = "CoverE";
 		int step = GetEndlessWaveStep();
 
 		if (step == 1 && enemiesSpawnCount == 4)
 		{
 			
-			lol = "Suicide1";
+			difficulty = "Suicide1";
 		}
 
 		if (step == 2 && enemiesSpawnCount == 4)
 		{
 			
-			lol = "Suicide1";
+			difficulty = "Suicide1";
 		}
 		
 		if (step == 2 && enemiesSpawnCount == 5)
 		{
 			
-			lol = "Bazooka1";
+			difficulty = "Bazooka1";
 		}
 
 		if (step == 3 && enemiesSpawnCount == 4)
 		{
 			
-			lol = "Suicide1";
+			difficulty = "Suicide1";
 		}
 
 		if (step == 3 && enemiesSpawnCount == 5)
 		{
 			
-			lol = "Bazooka1";
+			difficulty = "Bazooka1";
 		}
 
 		if (step == 3 && enemiesSpawnCount == 6)
 		{
 			
-			lol = "Bazooka1";
+			difficulty = "Bazooka1";
 		}
 
 
-		return lol;
+		return difficulty;
 	}
 
 	int GetEndlessWaveStep()
@@ -2036,9 +2035,9 @@ public class GameController : MonoBehaviour {
 	}
 
 
-	void AssignPatrolling(GameObject gO, Hashtable enemyData)
+	void AssignPatrolling(GameObject enemy, Hashtable enemyData)
 	{
-		EnemyAI enemyAI = gO.GetComponent<EnemyAI>();
+		EnemyAI enemyAI = enemy.GetComponent<EnemyAI>();
 		
 		if (enemyData.ContainsKey("doPatrol"))
 		{
@@ -2072,7 +2071,7 @@ public class GameController : MonoBehaviour {
 
 	GameObject GetStartCamObject()
 	{ 
-		GameObject returner = null;
+		GameObject startCamObject = null;
 		if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_Sniper ||
 		    GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners ||
 		    GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelBombs ||
@@ -2080,7 +2079,7 @@ public class GameController : MonoBehaviour {
 		    GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundNight_Boss ||
 		    GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortFirst)
 		{
-			returner = GameObject.Find("StartCam");
+			startCamObject = GameObject.Find("StartCam");
 
 			if (GameObject.Find("StartCam2"))
 			{
@@ -2100,7 +2099,7 @@ public class GameController : MonoBehaviour {
 		}
 		else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_First)
 		{
-			returner = GameObject.Find("StartCam2");
+			startCamObject = GameObject.Find("StartCam2");
 			
 			if (GameObject.Find("StartCam"))
 			{
@@ -2120,7 +2119,7 @@ public class GameController : MonoBehaviour {
 		}
 		else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortSniper)
 		{
-			returner = GameObject.Find("StartCam2").GetComponentInChildren<Camera>().gameObject;
+			startCamObject = GameObject.Find("StartCam2").GetComponentInChildren<Camera>().gameObject;
 			
 			if (GameObject.Find("StartCam"))
 			{
@@ -2140,7 +2139,7 @@ public class GameController : MonoBehaviour {
 		}
 		else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemySnipers)
 		{
-			returner = GameObject.Find("StartCam3");
+			startCamObject = GameObject.Find("StartCam3");
 			
 			if (GameObject.Find("StartCam"))
 			{
@@ -2160,7 +2159,7 @@ public class GameController : MonoBehaviour {
 		}
 		else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemyBazookas)
 		{
-			returner = GameObject.Find("StartCam4");
+			startCamObject = GameObject.Find("StartCam4");
 			
 			if (GameObject.Find("StartCam"))
 			{
@@ -2202,7 +2201,7 @@ public class GameController : MonoBehaviour {
 			}
 		}
 
-		return returner;
+		return startCamObject;
 	}
 
 	public void RaiseAlarm(int soundEffectIndex = -1)
