@@ -131,7 +131,7 @@ public class GameController : MonoBehaviour {
 		GameState.GetInstance.shouldFinishLevel = false;
 
 		Application.targetFrameRate = 60;
-		if ((int)(GameState.GetInstance.currentMission) >= 37)
+		if ((int)(GameState.GetInstance.currentMission) >= (int)GameState.AllMissions.k_JungleDay_Endless)
 		{
 			this.isEndless = true;
 		}
