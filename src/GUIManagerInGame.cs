@@ -30,8 +30,8 @@ public class GUIManagerInGame : MonoBehaviour
     public bool onceCall = false;
     public static bool gameover = true;
     private bool adstatus = true;
-    private bool calledOnce = true;
-    private bool calledOnce2 = true;
+    private bool successPending = true;
+    private bool objectiveStepPending = true;
     private string sniperKillHint = "Alarm Raised! You were killed by enemy sniper.";
     private string stealthHint = "Recommended Weapon = M1911S";
     private int hintno = 1;
@@ -263,8 +263,8 @@ public class GUIManagerInGame : MonoBehaviour
         hints[9] = GameState.GetInstance.GetLocalizedString("Upgrade weapons from shop to increase weapon performance.", LocalizationManager.CurrentLanguage);
 
         adstatus = true;
-        calledOnce = true;
-        calledOnce2 = true;
+        successPending = true;
+        objectiveStepPending = true;
         gamestart = true;
         gameover = false;
         Time.timeScale = 1;
@@ -364,190 +364,190 @@ public class GUIManagerInGame : MonoBehaviour
     {
         if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelBombs)
         {
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
                 if (BombManager.Instance && !BombManager.Instance.AllBombsDiffused())
                 {
                     ObjectivesManager.Instance.ShowNotificiationAlert("Hurry up! Time is running out!", 1);
                 }
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
 
-            if (calledOnce && BombManager.Instance.AllBombsDiffused() && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && BombManager.Instance.AllBombsDiffused() && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleDay_Hostages)
         {
-            if (calledOnce && HostageManager.Instance.AllHostagesSaved() && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && HostageManager.Instance.AllHostagesSaved() && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ShowNotificiationAlert("Release The last hostage!", 1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundNight_StealthHostage)
         {
-            if (calledOnce && HostageManager.Instance.AllHostagesSaved() && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && HostageManager.Instance.AllHostagesSaved() && KilledAnimals >= GameController.enemiesShouldDie)
             {
-                if (calledOnce2)
+                if (objectiveStepPending)
                 {
                     ObjectivesManager.Instance.ObjectiveCompleted(0);
                 }
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
-                if (calledOnce)
+                if (successPending)
                 {
                     ObjectivesManager.Instance.ShowNotificiationAlert("Release The last hostage!", 1);
                 }
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelDark)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 GPSIndicator.Instance.DisableGPSIndicator();
-                StartCoroutine(waitforSuccess2());
-                calledOnce = false;
+                StartCoroutine(succeedWithoutWait());
+                successPending = false;
             }
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 ObjectivesManager.Instance.ShowNotificiationAlert(ObjectivesManager.Instance.missionObjectives[2].objective, .25f);
                 LevelSoundManager.Instance.PlayLevelAVoiceOver(2, 1);
                 GameObject.FindGameObjectWithTag("Checkpoint").GetComponent<Checkpoint>().Enable();
                 GPSIndicator.Instance.EnableGPSIndicator(GameObject.FindGameObjectWithTag("Checkpoint").transform);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelHostages_Legendary)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayRescue_Hostage)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && HostageManager.Instance.AllHostagesSaved())
+            if (objectiveStepPending && HostageManager.Instance.AllHostagesSaved())
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(0);
                 ObjectivesManager.Instance.ShowNotificiationAlert(ObjectivesManager.Instance.missionObjectives[1].objective, 1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_Getaway)
         {
-            if (calledOnce)
+            if (successPending)
             {
                 if (GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
                 {
-                    if (calledOnce2)
+                    if (objectiveStepPending)
                     {
                         ObjectivesManager.Instance.ObjectiveCompleted(0);
                     }
                     StartCoroutine(waitforSuccess());
-                    calledOnce = false;
+                    successPending = false;
                 }
-                if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie && !GameState.GetInstance.shouldFinishLevel)
+                if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie && !GameState.GetInstance.shouldFinishLevel)
                 {
                     ObjectivesManager.Instance.ObjectiveCompleted(0);
-                    calledOnce2 = false;
+                    objectiveStepPending = false;
                 }
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_First)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundNight_Boss)
         {
-            if (calledOnce && KilledAnimals > GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals > GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundNight_Documents)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ShowNotificiationAlert("Reach extraction point!", 1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayDocuments)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
                 ObjectivesManager.Instance.ShowNotificiationAlert("Reach extraction point!", 1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayBlockage)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners ||
@@ -555,10 +555,10 @@ public class GUIManagerInGame : MonoBehaviour
                  GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1 ||
                  GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
                 if (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1 ||
                     GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2)
                 {
@@ -572,14 +572,14 @@ public class GUIManagerInGame : MonoBehaviour
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNight_Sniper)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 GPSIndicator.Instance.DisableGPSIndicator();
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 LevelSoundManager.Instance.PlayLevelAVoiceOver(4, 1);
                 LevelSoundManager.Instance.PlayLevelAVoiceOver(5, 7);
@@ -589,136 +589,136 @@ public class GUIManagerInGame : MonoBehaviour
                 GPSIndicator.Instance.EnableGPSIndicator(GameController.Instance.EnableWithWaveNumber[6].transform);
                 ObjectivesManager.Instance.ObjectiveCompleted(0);
                 ObjectivesManager.Instance.ShowNotificiationAlert(ObjectivesManager.Instance.missionObjectives[1].objective, 1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleDaySniper_Legendary || GameState.GetInstance.currentMission == GameState.AllMissions.k_JungleNightStealth_Legendary)
         {
 
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(0);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelCollection)
         {
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
 
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_TunnelDestruction)
         {
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie && DestructibleManager.Instance.destructedDestructibles >= DestructibleManager.Instance.totalDestructibles)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie && DestructibleManager.Instance.destructedDestructibles >= DestructibleManager.Instance.totalDestructibles)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
 
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortFirst)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortSecond)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortCollection)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
 
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortSniper)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortSniper2)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemySnipers)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortEnemyBazookas)
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(1);
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
         else if (GameState.GetInstance.currentMission == GameState.AllMissions.k_SeaPortNight_CarGunners)
         {
-            if (calledOnce && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && GameState.GetInstance.shouldFinishLevel && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
-            if (calledOnce2 && KilledAnimals >= GameController.enemiesShouldDie)
+            if (objectiveStepPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 ObjectivesManager.Instance.ObjectiveCompleted(2);
-                calledOnce2 = false;
+                objectiveStepPending = false;
             }
         }
         else
         {
-            if (calledOnce && KilledAnimals >= GameController.enemiesShouldDie)
+            if (successPending && KilledAnimals >= GameController.enemiesShouldDie)
             {
                 StartCoroutine(waitforSuccess());
-                calledOnce = false;
+                successPending = false;
             }
         }
     }
@@ -1139,13 +1139,13 @@ public class GUIManagerInGame : MonoBehaviour
                 onceStatsUpdate = false;
 
                 hintno = UnityEngine.Random.Range(0, hints.Length);
-                int a = PlayerPrefs.GetInt("currentLevel");
-                a--;
-                if (a < 0)
+                int levelIndex = PlayerPrefs.GetInt("currentLevel");
+                levelIndex--;
+                if (levelIndex < 0)
                 {
-                    a = 0;
+                    levelIndex = 0;
                 }
-                randomCash = 60 + (5 * (a + 1));
+                randomCash = 60 + (5 * (levelIndex + 1));
 
                 GameStatisticsManager.Instance.IncrementCash(randomCash);
 
@@ -1544,18 +1544,18 @@ public class GUIManagerInGame : MonoBehaviour
         {
             gift1Ray.SetActive(true);
             gift1.SetActive(true);
-            int gAmount = 1;
-            PlayerPrefs.SetInt("Grenades", PlayerPrefs.GetInt("Grenades") + gAmount);
-            grenadeCount.text = gAmount + "X";
+            int grenades = 1;
+            PlayerPrefs.SetInt("Grenades", PlayerPrefs.GetInt("Grenades") + grenades);
+            grenadeCount.text = grenades + "X";
             GrenText.text = PlayerPrefs.GetInt("Grenades").ToString();
         }
         else if (boxNumber == 2)
         {
             gift2Ray.SetActive(true);
             gift2.SetActive(true);
-            int gAmount = UnityEngine.Random.Range(1, 4) * 5;
-            GameStatisticsManager.Instance.totalMedals = GameStatisticsManager.Instance.totalMedals + gAmount;
-            medalCount.text = gAmount + "X";
+            int medals = UnityEngine.Random.Range(1, 4) * 5;
+            GameStatisticsManager.Instance.totalMedals = GameStatisticsManager.Instance.totalMedals + medals;
+            medalCount.text = medals + "X";
             GameStatisticsManager.Instance.SaveStats();
             totalMedalsText.text = PlayerPrefs.GetInt("StatstotalMedals").ToString();
         }
@@ -1563,9 +1563,9 @@ public class GUIManagerInGame : MonoBehaviour
         {
             gift3Ray.SetActive(true);
             gift3.SetActive(true);
-            int aAmount = 1;
-            PlayerPrefs.SetInt("HasArmor", PlayerPrefs.GetInt("HasArmor") + aAmount);
-            armorCount.text = aAmount + "X";
+            int armor = 1;
+            PlayerPrefs.SetInt("HasArmor", PlayerPrefs.GetInt("HasArmor") + armor);
+            armorCount.text = armor + "X";
             ArmorText.text = PlayerPrefs.GetInt("HasArmor").ToString();
         }
 
@@ -1740,7 +1740,7 @@ public class GUIManagerInGame : MonoBehaviour
         }
     }
 
-    IEnumerator waitforSuccess2()
+    IEnumerator succeedWithoutWait()
     {
         if (!missionfailed)
         {
@@ -1825,10 +1825,10 @@ public class GUIManagerInGame : MonoBehaviour
         }
     }
 
-    public string GetTimeString(int timeTkn)
+    public string GetTimeString(int totalSeconds)
     {
-        int minutes = timeTkn / 60;
-        int seconds = timeTkn % 60;
+        int minutes = totalSeconds / 60;
+        int seconds = totalSeconds % 60;
 
         if (seconds < 10 && minutes < 10)
         {
