@@ -192,7 +192,7 @@ public class GameStatisticsManager : MonoBehaviour
         int headKillsLevel = headKillsCurrentLevel;
         int shotsFiredLevel = shotsFiredCurrentLevel;
         int shotsHitLevel = shotsHitEnemyCurrentLevel;
-        int longestShotDist = (int)longestShotDistanceCurrentLevel;
+        int longestShotLevel = (int)longestShotDistanceCurrentLevel;
         int totalTimePlayedLevel = (int)totalTimePlayedCurrentLevel;
 
         string tournamentID = PlayerPrefs.GetString(TournamentManager.tournamentID, string.Empty);
@@ -208,16 +208,16 @@ public class GameStatisticsManager : MonoBehaviour
         int headkills = PlayerPrefs.GetInt( key + "StatstotalheadKills", 0);
         int shotsFired = PlayerPrefs.GetInt( key + "StatstotalShotsFired", 0);
         int shotsHit = PlayerPrefs.GetInt( key + "StatstotalShotsHitEnemy", 0);
-        int longestShotDis = PlayerPrefs.GetInt( key + "StatslongestShotDistance", 0);
+        int longestShot = PlayerPrefs.GetInt( key + "StatslongestShotDistance", 0);
         int totalTime = PlayerPrefs.GetInt( key + "StatstotalTimePlayed", 0);
 
         PlayerPrefs.SetInt( key + "StatstotalKills", kills + killsLevel);
         PlayerPrefs.SetInt( key + "StatstotalheadKills", headkills + headKillsLevel);
         PlayerPrefs.SetInt( key + "StatstotalShotsFired", shotsFired + shotsFiredLevel);
         PlayerPrefs.SetInt( key + "StatstotalShotsHitEnemy", shotsHit + shotsHitLevel);
-        if(longestShotDist > longestShotDis)
+        if(longestShotLevel > longestShot)
         {
-            PlayerPrefs.SetInt( key + "StatslongestShotDistance", longestShotDist);
+            PlayerPrefs.SetInt( key + "StatslongestShotDistance", longestShotLevel);
         }
         PlayerPrefs.SetInt( key + "StatstotalTimePlayed", totalTime + totalTimePlayedLevel);
 
@@ -231,7 +231,7 @@ public class GameStatisticsManager : MonoBehaviour
 
         TournamentServices.Instance.PushScores(PlayerPrefs.GetString(TournamentManager.userEmail), PlayerPrefs.GetString(TournamentManager.userID), PlayerPrefs.GetString(TournamentManager.userName), PlayerPrefs.GetString(TournamentManager.tournamentID),
                                 (kills + killsLevel).ToString(), (headkills + headKillsLevel).ToString(), (shotsFired + shotsFiredLevel).ToString(), (shotsHit + shotsHitLevel).ToString(),
-                                PlayerPrefs.GetInt( key + "StatslongestShotDistance", longestShotDist).ToString(), (totalTime + totalTimePlayedLevel).ToString(), stars);
+                                PlayerPrefs.GetInt( key + "StatslongestShotDistance", longestShotLevel).ToString(), (totalTime + totalTimePlayedLevel).ToString(), stars);
     }
 
     string GetTournamentKey()
@@ -305,7 +305,7 @@ public class GameStatisticsManager : MonoBehaviour
     private bool updatingPrevMeds = false;
 
     // Used to align killPoints near total : docking effect
-    IEnumerator UpdateTotalKillPoints(int num, bool positive)
+    IEnumerator UpdateTotalKillPoints(int points, bool positive)
     {
         while (updatingPrev)
         {
@@ -313,7 +313,7 @@ public class GameStatisticsManager : MonoBehaviour
         }
 
         updatingPrev = true;
-        float delta = (float)num / 30f;
+        float delta = (float)points / 30f;
         for (float i = 0; i < 30; i++)
         {
             if (GameState.GetInstance.currentGameMode == GameState.GameMode.Heroic.ToString())
@@ -347,7 +347,7 @@ public class GameStatisticsManager : MonoBehaviour
         SaveStats();
     }
 
-    IEnumerator UpdateTotalMedals(int num, bool positive)
+    IEnumerator UpdateTotalMedals(int medals, bool subtract)
     {
         while (updatingPrevMeds)
         {
@@ -355,10 +355,10 @@ public class GameStatisticsManager : MonoBehaviour
         }
 
         updatingPrevMeds = true;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < medals; i++)
         {
 
-            if (positive)
+            if (subtract)
             {
                 totalMedals -= 1;
             }
@@ -421,42 +421,42 @@ public class GameStatisticsManager : MonoBehaviour
         }
     }
 
-    IEnumerator GKP(int num)
+    IEnumerator GiveKillPointsWhenFree(int points)
     {
         while (killPointsObj.activeSelf)
         {
             yield return new WaitForFixedUpdate();
         }
 
-        GiveKillPoints(num, false);
+        GiveKillPoints(points, false);
     }
 
-    IEnumerator GKPH(int num)
+    IEnumerator GiveHeadKillPointsWhenFree(int points)
     {
         while (killPointsHeadObj.activeSelf)
         {
             yield return new WaitForFixedUpdate();
         }
 
-        GiveKillPoints(num, true);
+        GiveKillPoints(points, true);
     }
 
-    public void GiveKillPoints(int num, bool head)
+    public void GiveKillPoints(int points, bool head)
     {
         if (head && killPointsHeadObj.activeSelf)
         {
-            StartCoroutine(GKPH(num));
+            StartCoroutine(GiveHeadKillPointsWhenFree(points));
             return;
         }
         else if (!head && killPointsObj.activeSelf)
         {
-            StartCoroutine(GKP(num));
+            StartCoroutine(GiveKillPointsWhenFree(points));
             return;
         }
 
-        killPointsCurrentLevel += num;
-        StartCoroutine(UpdateTotalKillPoints(num, true));
-        StartCoroutine(UpdateKillPointsUI(num, head));
+        killPointsCurrentLevel += points;
+        StartCoroutine(UpdateTotalKillPoints(points, true));
+        StartCoroutine(UpdateKillPointsUI(points, head));
 
         if (head)
         {
@@ -470,22 +470,22 @@ public class GameStatisticsManager : MonoBehaviour
         }
     }
 
-    public void GiveBonusPts(int num)
+    public void GiveBonusPts(int points)
     {
-        killPointsCurrentLevel += num;
-        StartCoroutine(UpdateTotalKillPoints(num, true));
+        killPointsCurrentLevel += points;
+        StartCoroutine(UpdateTotalKillPoints(points, true));
     }
 
-    IEnumerator UpdateKillPointsUI(int num, bool head)
+    IEnumerator UpdateKillPointsUI(int points, bool head)
     {
         if (!head)
         {
             for (float i = 0; i <= 1; i += Time.deltaTime)
             {
-                killpointsText.text = "+" + ((int)(num * i)).ToString();
+                killpointsText.text = "+" + ((int)(points * i)).ToString();
                 yield return new WaitForFixedUpdate();
             }
-            killpointsText.text = "+" + num;
+            killpointsText.text = "+" + points;
 
             yield return new WaitForSeconds(0.25f);
             killPointsObj.SetActive(false);
@@ -495,10 +495,10 @@ public class GameStatisticsManager : MonoBehaviour
         {
             for (float i = 0; i <= 1; i += Time.deltaTime)
             {
-                killpointsHeadText.text = "+" + ((int)(num * i)).ToString();
+                killpointsHeadText.text = "+" + ((int)(points * i)).ToString();
                 yield return new WaitForFixedUpdate();
             }
-            killpointsHeadText.text = "+" + num;
+            killpointsHeadText.text = "+" + points;
 
             yield return new WaitForSeconds(0.25f);
             killPointsHeadObj.SetActive(false);
