@@ -47,8 +47,8 @@ public class CollectibleManager : MonoBehaviour {
 	public void Collect()
 	{
 		collectedCollectibles++;
-		string s = GameState.GetInstance.GetLocalizedString("Packages",I2.Loc.LocalizationManager.CurrentLanguage);
-		ObjectivesManager.Instance.ShowNotificiationAlert(s + ": " + collectedCollectibles + "/" + totalCollectibles,0);
+		string packagesLabel = GameState.GetInstance.GetLocalizedString("Packages",I2.Loc.LocalizationManager.CurrentLanguage);
+		ObjectivesManager.Instance.ShowNotificiationAlert(packagesLabel + ": " + collectedCollectibles + "/" + totalCollectibles,0);
 		if (collectedCollectibles == totalCollectibles)
 		{
 			GUIManagerInGame.Instance.UnTriggerLowTime();

@@ -319,20 +319,20 @@ public class ObjectivesManager : MonoBehaviour
 		notificiationAlert.Picked(msg);
 	}
 
-	private Objectives[] RemoveIndices(Objectives[] IndicesArray, int RemoveAt)
+	private Objectives[] RemoveIndices(Objectives[] objectives, int index)
 	{
-		Objectives[] newIndicesArray = new Objectives[IndicesArray.Length - 1];
+		Objectives[] kept = new Objectives[objectives.Length - 1];
 		int i = 0, j = 0;
 
-		while (i < IndicesArray.Length)
+		while (i < objectives.Length)
 		{
-			if (i != RemoveAt)
+			if (i != index)
 			{
-				newIndicesArray[j] = IndicesArray[i];
+				kept[j] = objectives[i];
 				j++;
 			}
 			i++;
 		}
-		return newIndicesArray;
+		return kept;
 	}
 }

@@ -39,7 +39,7 @@ public class PowerUpNotifier : MonoBehaviour
         }
     }
 
-      public void ok(string notifyText)
+      public void ShowNow(string notifyText)
         {   
             anim.SetBool("Picked", true);
             GetComponentInChildren<Text>().text = notifyText;
@@ -54,10 +54,10 @@ public class PowerUpNotifier : MonoBehaviour
             isPicked = true;
         }
 
-      IEnumerator notifyWait(string notify)
+      IEnumerator ShowAfterWait(string notify)
         {
             yield return new WaitForSeconds(0.4f);
-            ok(notify);
+            ShowNow(notify);
         }
 
         public void Picked(string notifyText)
@@ -67,7 +67,7 @@ public class PowerUpNotifier : MonoBehaviour
             {
                 timer = notifyTimer;
                 if (gameObject.activeInHierarchy)
-                    StartCoroutine(notifyWait(notifyText));
+                    StartCoroutine(ShowAfterWait(notifyText));
             }
 
             if (isPicked == false && anim.GetBool("Picked") == false)
