@@ -1802,10 +1802,10 @@ public class GameController : MonoBehaviour {
 			Hashtable preset = terroristsPresets["Grenade" + grenadeLevel] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
-			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
+			float deactivationRange = float.Parse((string)preset["ThrowDistanceDeActivate"]);
 			float damageRad = float.Parse((string)preset["DamageRadius"]);
 			float dmg = float.Parse((string)preset["DMG"]);
-			newEnemy.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deActAR, damageRad, dmg);
+			newEnemy.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deactivationRange, damageRad, dmg);
 			return;
         }
 		else if (enemyDif == "Normal2" || enemyDif == "Normal3" || enemyDif == "Normal4")
@@ -1816,10 +1816,10 @@ public class GameController : MonoBehaviour {
 			Hashtable preset = terroristsPresets["Grenade" + grenadeLevel] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
-			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
+			float deactivationRange = float.Parse((string)preset["ThrowDistanceDeActivate"]);
 			float damageRad = float.Parse((string)preset["DamageRadius"]);
 			float dmg = float.Parse((string)preset["DMG"]);
-			enemyAI.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deActAR, damageRad, dmg);
+			enemyAI.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deactivationRange, damageRad, dmg);
 		}
 		else if (enemyDif == "Static1" || enemyDif == "Static2" || enemyDif == "Static3" || enemyDif == "Static4")
 		{
@@ -1827,13 +1827,13 @@ public class GameController : MonoBehaviour {
 			Hashtable preset = terroristsPresets["Grenade" + level] as Hashtable;
 			float throwTimer = float.Parse((string)preset["ThrowTime"]);	
 			float activationRange = float.Parse((string)preset["ThrowDistanceActivate"]);
-			float deActAR = float.Parse((string)preset["ThrowDistanceDeActivate"]);
+			float deactivationRange = float.Parse((string)preset["ThrowDistanceDeActivate"]);
 			float damageRad = float.Parse((string)preset["DamageRadius"]);
 			float dmg = float.Parse((string)preset["DMG"]);
 
 			if (enemyData.ContainsKey("canThrowGrenade"))
 			{
-				enemyAI.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deActAR, damageRad, dmg);
+				enemyAI.grenadeConfig.SetGrenadeConfig(true, throwTimer, activationRange, deactivationRange, damageRad, dmg);
 			}
 			else
 			{
