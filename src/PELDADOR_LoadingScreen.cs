@@ -72,10 +72,9 @@ public class PELDADOR_LoadingScreen:MonoBehaviour
 
 	void CopyAssetBundles(string fileName)
 	{
-		string fileNameWithoutExtension = fileName;
-		if(!doesFileExist(fileNameWithoutExtension))
+		if(!doesFileExist(fileName))
 		{
-			StartCoroutine(WriteAssetBundles(fileNameWithoutExtension));
+			StartCoroutine(WriteAssetBundles(fileName));
 		}
 		else
 		{
