@@ -90,11 +90,11 @@ public class EnemyGunnerAI : MonoBehaviour
 		Debug.DrawRay(rayOrigin, targetDir, Color.red);
 		if (Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget())
 		{
-			float y = target.position.y - shootPointObject.position.y;
-			float num = Vector3.Distance(shootPointObject.position, target.position);
-			float num2 = Mathf.Asin(y / num) * 57.32484f;
-			distanceFromPlayer = num;
-			if (num2 < -22f && num > 2f)
+			float heightDiff = target.position.y - shootPointObject.position.y;
+			float distance = Vector3.Distance(shootPointObject.position, target.position);
+			float angle = Mathf.Asin(heightDiff / distance) * 57.32484f;
+			distanceFromPlayer = distance;
+			if (angle < -22f && distance > 2f)
 			{
 				if (animator.GetInteger("state") != 20 && animator.GetInteger("state") != 21)
 				{
@@ -105,30 +105,30 @@ public class EnemyGunnerAI : MonoBehaviour
 			{
 				animator.SetInteger("state", 10);
 			}
-			Vector3 vector = target.position - base.transform.position;
-			vector = new Vector3(vector.x, 0f, vector.z);
-			Quaternion quaternion = Quaternion.LookRotation(vector);
-			float t = Mathf.Min(rotationSpeed * Time.deltaTime, 1f);
-			float y2 = quaternion.eulerAngles.y;
-			if (y2 > 360f - viewAngle / 2f)
+			Vector3 relativePos = target.position - base.transform.position;
+			relativePos = new Vector3(relativePos.x, 0f, relativePos.z);
+			Quaternion newRotation = Quaternion.LookRotation(relativePos);
+			float rotationStep = Mathf.Min(rotationSpeed * Time.deltaTime, 1f);
+			float eulerY = newRotation.eulerAngles.y;
+			if (eulerY > 360f - viewAngle / 2f)
 			{
-				y2 = -(360f - y2);
+				eulerY = -(360f - eulerY);
 			}
-			y2 = Mathf.Clamp(y2, -viewAngle / 2f, viewAngle / 2f);
-			quaternion.eulerAngles = new Vector3(quaternion.eulerAngles.x, y2, quaternion.eulerAngles.z);
-			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, quaternion, t);
+			eulerY = Mathf.Clamp(eulerY, -viewAngle / 2f, viewAngle / 2f);
+			newRotation.eulerAngles = new Vector3(newRotation.eulerAngles.x, eulerY, newRotation.eulerAngles.z);
+			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, newRotation, rotationStep);
 			if (!isShooting)
 			{
 				StartCoroutine(StartShooting());
 				if (!alertOthers && (GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part1 || GameState.GetInstance.currentMission == GameState.AllMissions.k_PathwayToTunnel_Part2))
 				{
 					alertOthers = true;
-					EnemyAI[] array = FindObjectsOfType<EnemyAI>();
-					for (int i = 0; i < array.Length; i++)
+					EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
+					for (int i = 0; i < enemies.Length; i++)
 					{
-						if (array[i] != this && array[i].enemyState != EnemyAI.EnemyState.Attack && array[i].enemyState != EnemyAI.EnemyState.Attack && GameController.Instance.actionRange > Vector3.Distance(base.transform.position, array[i].transform.position))
+						if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].enemyState != EnemyAI.EnemyState.Attack && GameController.Instance.actionRange > Vector3.Distance(base.transform.position, enemies[i].transform.position))
 						{
-							array[i].GoToAttack();
+							enemies[i].GoToAttack();
 						}
 					}
 				}
@@ -152,26 +152,26 @@ public class EnemyGunnerAI : MonoBehaviour
 	private IEnumerator StartShooting()
 	{
 		isShooting = true;
-		LayerMask nPC = 1576448;
+		LayerMask playerMask = 1576448;
 		targetWidth = target.GetComponent<BoxCollider>().size.x;
-		float y = target.GetComponent<BoxCollider>().size.x;
+		float targetHeight = target.GetComponent<BoxCollider>().size.x;
 		inAccuracyFactor = (targetWidth / (accuracy / 100f) - targetWidth) / 2f + targetWidth / 2f;
 		inAccuracyFactorRand = UnityEngine.Random.Range(0f - inAccuracyFactor, inAccuracyFactor);
 		inAccuracy = new Vector3(inAccuracyFactorRand, 0f, 0f);
-		Vector3 vector = target.position;
+		Vector3 targetPos = target.position;
 		shootPointObject.localPosition = new Vector3(0f, shootPointObject.localPosition.y, 0f);
-		targetDir = vector - shootPointObject.position;
+		targetDir = targetPos - shootPointObject.position;
 		shootPointObject.localPosition = new Vector3(0f, shootPointObject.localPosition.y, 0f) + inAccuracy;
 		rayOrigin = new Vector3(shootPointObject.position.x, shootPointObject.position.y, shootPointObject.position.z);
 		RaycastHit hitInfo;
-		if (Physics.Raycast(rayOrigin, targetDir, out hitInfo, shootRange, nPC.value))
+		if (Physics.Raycast(rayOrigin, targetDir, out hitInfo, shootRange, playerMask.value))
 		{
 			if ((bool)hitInfo.rigidbody)
 			{
 				hitInfo.rigidbody.AddForceAtPosition(force * targetDir / (Time.fixedDeltaTime * 100f), hitInfo.point);
 			}
-			float num = (1f - distanceFromPlayer / shootRange) * (damageX / 100f);
-			float damage = this.damage * (1f + num);
+			float factor = (1f - distanceFromPlayer / shootRange) * (damageX / 100f);
+			float finalDamage = damage * (1f + factor);
 			switch (hitInfo.collider.gameObject.layer)
 			{
 			case 10:
@@ -184,47 +184,47 @@ public class EnemyGunnerAI : MonoBehaviour
 			case 13:
 				if ((bool)hitInfo.collider.gameObject.GetComponent<CharacterDamage>())
 				{
-					hitInfo.collider.gameObject.GetComponent<CharacterDamage>().ApplyDamage(damage, Vector3.zero, base.transform.position, false);
+					hitInfo.collider.gameObject.GetComponent<CharacterDamage>().ApplyDamage(finalDamage, Vector3.zero, base.transform.position, false);
 				}
 				break;
 			case 9:
 				if ((bool)hitInfo.collider.gameObject.GetComponent<AppleFall>())
 				{
-					hitInfo.collider.gameObject.GetComponent<AppleFall>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<AppleFall>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 19:
 				if ((bool)hitInfo.collider.gameObject.GetComponent<BreakableObject>())
 				{
-					hitInfo.collider.gameObject.GetComponent<BreakableObject>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<BreakableObject>().ApplyDamage(finalDamage);
 				}
 				else if ((bool)hitInfo.collider.gameObject.GetComponent<ExplosiveObject>())
 				{
-					hitInfo.collider.gameObject.GetComponent<ExplosiveObject>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<ExplosiveObject>().ApplyDamage(finalDamage);
 				}
 				else if ((bool)hitInfo.collider.gameObject.GetComponent<MineExplosion>())
 				{
-					hitInfo.collider.gameObject.GetComponent<MineExplosion>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<MineExplosion>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 11:
 				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
 				{
-					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(damage, false);
+					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(finalDamage, false);
 				}
 				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
 				{
-					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 20:
 				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
 				{
-					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(damage, false);
+					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(finalDamage, false);
 				}
 				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
 				{
-					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(damage);
+					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(finalDamage);
 				}
 				break;
 			}
@@ -234,14 +234,14 @@ public class EnemyGunnerAI : MonoBehaviour
 		{
 			GetComponent<AudioSource>().Play();
 		}
-		Vector3 bulletDir = vector - shootPointObject.transform.position;
+		Vector3 bulletDir = targetPos - shootPointObject.transform.position;
 		GameObject bullet = BulletTrailManager.Instance.GetBulletFromPool();
 		if (bullet != null)
 		{
 			bullet.SetActive(true);
 			bullet.transform.position = shootPointObject.transform.position;
 			bullet.transform.rotation = Quaternion.identity;
-			bullet.transform.LookAt(vector);
+			bullet.transform.LookAt(targetPos);
 			if (bullet.GetComponent<TrailRenderer>().time < 0f)
 			{
 				bullet.GetComponent<TrailRenderer>().time = 0f - bullet.GetComponent<TrailRenderer>().time;
@@ -255,24 +255,24 @@ public class EnemyGunnerAI : MonoBehaviour
 				bullet.GetComponent<TrailRenderer>().time = 0.025f;
 			}
 			bullet.GetComponent<Rigidbody>().isKinematic = false;
-			float num2 = HUDFPS.Instance.fps / 8f;
+			float bulletMult = HUDFPS.Instance.fps / 8f;
 			if ((double)HUDFPS.Instance.fps > 40.0)
 			{
-				num2 = 5f;
+				bulletMult = 5f;
 			}
-			bullet.GetComponent<Rigidbody>().velocity = (bulletDir + new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(0.7f, 0.8f), 0f)) * num2;
+			bullet.GetComponent<Rigidbody>().velocity = (bulletDir + new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(0.7f, 0.8f), 0f)) * bulletMult;
 			BulletTrailManager.Instance.ReturnBulletToPool(bullet, 1.5f);
 		}
 		yield return new WaitForSeconds(fireRate);
 		isShooting = false;
-		Vector3 vector2 = base.transform.position - target.position;
-		float num3 = Vector3.Angle(target.forward, vector2);
-		Vector3 vector3 = Vector3.Cross(target.forward, vector2);
-		if (vector3.y < 0f)
+		Vector3 toEnemy = base.transform.position - target.position;
+		float hitSide = Vector3.Angle(target.forward, toEnemy);
+		Vector3 cross = Vector3.Cross(target.forward, toEnemy);
+		if (cross.y < 0f)
 		{
-			num3 = 0f - num3;
+			hitSide = 0f - hitSide;
 		}
-		CanvasBloodEffects.Instance.EnableIndicator(num3);
+		CanvasBloodEffects.Instance.EnableIndicator(hitSide);
 	}
 
 	private bool CanSeeTarget()
@@ -280,8 +280,8 @@ public class EnemyGunnerAI : MonoBehaviour
 		if (!Physics.Linecast(shootPointObject.position, target.position, out var hitInfo, searchMask))
 		{
 			Vector3 from = base.transform.position - target.position;
-			float num = Vector3.Angle(base.transform.forward, from);
-			if (num > (360f - viewAngle) / 2f)
+			float angle = Vector3.Angle(base.transform.forward, from);
+			if (angle > (360f - viewAngle) / 2f)
 			{
 				return true;
 			}
@@ -293,12 +293,12 @@ public class EnemyGunnerAI : MonoBehaviour
 	private bool PlayerInLineOfFire()
 	{
 		Vector3 from = base.transform.position - target.position;
-		float num = Vector3.Angle(base.transform.forward, from);
-		if (num > 360f - viewAngle / 2f)
+		float angle = Vector3.Angle(base.transform.forward, from);
+		if (angle > 360f - viewAngle / 2f)
 		{
-			num = 0f - (360f - num);
+			angle = 0f - (360f - angle);
 		}
-		if (num > 0f - viewAngle / 2f && num < viewAngle / 2f)
+		if (angle > 0f - viewAngle / 2f && angle < viewAngle / 2f)
 		{
 			return true;
 		}
@@ -390,11 +390,11 @@ public class EnemyGunnerAI : MonoBehaviour
 			GameStatisticsManager.Instance.GiveKillPoints(25, false);
 		}
 		GameStatisticsManager.Instance.UpdateCurrentLevelAccuracy();
-		float num = Vector3.Distance(base.transform.position, target.position);
-		if (num > GameStatisticsManager.Instance.longestShotDistanceCurrentLevel)
+		float shotDistance = Vector3.Distance(base.transform.position, target.position);
+		if (shotDistance > GameStatisticsManager.Instance.longestShotDistanceCurrentLevel)
 		{
-			GameStatisticsManager.Instance.longestShotDistanceCurrentLevel = num;
-			AchievementsManager.GetInstance.UpdateLongestDistanceShot(num);
+			GameStatisticsManager.Instance.longestShotDistanceCurrentLevel = shotDistance;
+			AchievementsManager.GetInstance.UpdateLongestDistanceShot(shotDistance);
 		}
 	}
 
@@ -404,12 +404,12 @@ public class EnemyGunnerAI : MonoBehaviour
 		{
 			AudioSource.PlayClipAtPoint(dieSound, base.transform.position);
 		}
-		EnemyAI[] array = FindObjectsOfType<EnemyAI>();
-		for (int i = 0; i < array.Length; i++)
+		EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			if (array[i] != this && array[i].enemyState != EnemyAI.EnemyState.Attack && array[i].deathRange > Vector3.Distance(base.transform.position, array[i].transform.position))
+			if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].deathRange > Vector3.Distance(base.transform.position, enemies[i].transform.position))
 			{
-				array[i].LookingAround();
+				enemies[i].LookingAround();
 			}
 		}
 		GUI_Controller.KilledAnimals++;
@@ -422,17 +422,17 @@ public class EnemyGunnerAI : MonoBehaviour
 			rigidbody.isKinematic = false;
 		}
 		MonoBehaviour[] array2 = scripts;
-		foreach (MonoBehaviour monoBehaviour in array2)
+		foreach (MonoBehaviour script in array2)
 		{
-			if (!(monoBehaviour.gameObject.tag == "EnemyGunner"))
+			if (!(script.gameObject.tag == "EnemyGunner"))
 			{
-				if ((bool)monoBehaviour.gameObject.GetComponentInChildren<SkinnedMeshRenderer>())
+				if ((bool)script.gameObject.GetComponentInChildren<SkinnedMeshRenderer>())
 				{
-					((FadeOut)(object)monoBehaviour).EnableFading();
+					((FadeOut)(object)script).EnableFading();
 				}
 				else
 				{
-					monoBehaviour.enabled = false;
+					script.enabled = false;
 				}
 			}
 		}
