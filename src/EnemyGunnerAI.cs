@@ -78,7 +78,7 @@ public class EnemyGunnerAI : MonoBehaviour
 		{
 		case EnemyState.Idle:
 			GetComponent<AudioSource>().Stop();
-			if (target != null && Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1f)
+			if (target != null && Vector3.Distance(transform.position, target.position) < shootRange && CanSeeTarget() && target.GetComponent<FPSPlayer>().hitPoints > 1f)
 			{
 				animator.SetInteger("state", 10);
 				enemyState = EnemyState.Attack;
@@ -88,7 +88,7 @@ public class EnemyGunnerAI : MonoBehaviour
 		case EnemyState.Attack:
         {
 		Debug.DrawRay(rayOrigin, targetDir, Color.red);
-		if (Vector3.Distance(base.transform.position, target.position) < shootRange && CanSeeTarget())
+		if (Vector3.Distance(transform.position, target.position) < shootRange && CanSeeTarget())
 		{
 			float heightDiff = target.position.y - shootPointObject.position.y;
 			float distance = Vector3.Distance(shootPointObject.position, target.position);
@@ -105,7 +105,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			{
 				animator.SetInteger("state", 10);
 			}
-			Vector3 relativePos = target.position - base.transform.position;
+			Vector3 relativePos = target.position - transform.position;
 			relativePos = new Vector3(relativePos.x, 0f, relativePos.z);
 			Quaternion newRotation = Quaternion.LookRotation(relativePos);
 			float rotationStep = Mathf.Min(rotationSpeed * Time.deltaTime, 1f);
@@ -116,7 +116,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			}
 			eulerY = Mathf.Clamp(eulerY, -viewAngle / 2f, viewAngle / 2f);
 			newRotation.eulerAngles = new Vector3(newRotation.eulerAngles.x, eulerY, newRotation.eulerAngles.z);
-			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, newRotation, rotationStep);
+			transform.rotation = Quaternion.Lerp(transform.rotation, newRotation, rotationStep);
 			if (!isShooting)
 			{
 				StartCoroutine(StartShooting());
@@ -126,7 +126,7 @@ public class EnemyGunnerAI : MonoBehaviour
 					EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
 					for (int i = 0; i < enemies.Length; i++)
 					{
-						if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].enemyState != EnemyAI.EnemyState.Attack && GameController.Instance.actionRange > Vector3.Distance(base.transform.position, enemies[i].transform.position))
+						if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].enemyState != EnemyAI.EnemyState.Attack && GameController.Instance.actionRange > Vector3.Distance(transform.position, enemies[i].transform.position))
 						{
 							enemies[i].GoToAttack();
 						}
@@ -156,7 +156,7 @@ public class EnemyGunnerAI : MonoBehaviour
 		targetWidth = target.GetComponent<BoxCollider>().size.x;
 		float targetHeight = target.GetComponent<BoxCollider>().size.x;
 		inAccuracyFactor = (targetWidth / (accuracy / 100f) - targetWidth) / 2f + targetWidth / 2f;
-		inAccuracyFactorRand = UnityEngine.Random.Range(0f - inAccuracyFactor, inAccuracyFactor);
+		inAccuracyFactorRand = UnityEngine.Random.Range(-inAccuracyFactor, inAccuracyFactor);
 		inAccuracy = new Vector3(inAccuracyFactorRand, 0f, 0f);
 		Vector3 targetPos = target.position;
 		shootPointObject.localPosition = new Vector3(0f, shootPointObject.localPosition.y, 0f);
@@ -166,7 +166,7 @@ public class EnemyGunnerAI : MonoBehaviour
 		RaycastHit hitInfo;
 		if (Physics.Raycast(rayOrigin, targetDir, out hitInfo, shootRange, playerMask.value))
 		{
-			if ((bool)hitInfo.rigidbody)
+			if (hitInfo.rigidbody)
 			{
 				hitInfo.rigidbody.AddForceAtPosition(force * targetDir / (Time.fixedDeltaTime * 100f), hitInfo.point);
 			}
@@ -182,47 +182,47 @@ public class EnemyGunnerAI : MonoBehaviour
 				}
 				break;
 			case 13:
-				if ((bool)hitInfo.collider.gameObject.GetComponent<CharacterDamage>())
+				if (hitInfo.collider.gameObject.GetComponent<CharacterDamage>())
 				{
-					hitInfo.collider.gameObject.GetComponent<CharacterDamage>().ApplyDamage(finalDamage, Vector3.zero, base.transform.position, false);
+					hitInfo.collider.gameObject.GetComponent<CharacterDamage>().ApplyDamage(finalDamage, Vector3.zero, transform.position, false);
 				}
 				break;
 			case 9:
-				if ((bool)hitInfo.collider.gameObject.GetComponent<AppleFall>())
+				if (hitInfo.collider.gameObject.GetComponent<AppleFall>())
 				{
 					hitInfo.collider.gameObject.GetComponent<AppleFall>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 19:
-				if ((bool)hitInfo.collider.gameObject.GetComponent<BreakableObject>())
+				if (hitInfo.collider.gameObject.GetComponent<BreakableObject>())
 				{
 					hitInfo.collider.gameObject.GetComponent<BreakableObject>().ApplyDamage(finalDamage);
 				}
-				else if ((bool)hitInfo.collider.gameObject.GetComponent<ExplosiveObject>())
+				else if (hitInfo.collider.gameObject.GetComponent<ExplosiveObject>())
 				{
 					hitInfo.collider.gameObject.GetComponent<ExplosiveObject>().ApplyDamage(finalDamage);
 				}
-				else if ((bool)hitInfo.collider.gameObject.GetComponent<MineExplosion>())
+				else if (hitInfo.collider.gameObject.GetComponent<MineExplosion>())
 				{
 					hitInfo.collider.gameObject.GetComponent<MineExplosion>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 11:
-				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
+				if (hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
 				{
 					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(finalDamage, false);
 				}
-				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
+				if (hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
 				{
 					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(finalDamage);
 				}
 				break;
 			case 20:
-				if ((bool)hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
+				if (hitInfo.collider.gameObject.GetComponent<FPSPlayer>())
 				{
 					hitInfo.collider.gameObject.GetComponent<FPSPlayer>().ApplyDamage(finalDamage, false);
 				}
-				if ((bool)hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
+				if (hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>())
 				{
 					hitInfo.collider.gameObject.GetComponent<LeanColliderDamage>().ApplyDamage(finalDamage);
 				}
@@ -244,9 +244,9 @@ public class EnemyGunnerAI : MonoBehaviour
 			bullet.transform.LookAt(targetPos);
 			if (bullet.GetComponent<TrailRenderer>().time < 0f)
 			{
-				bullet.GetComponent<TrailRenderer>().time = 0f - bullet.GetComponent<TrailRenderer>().time;
+				bullet.GetComponent<TrailRenderer>().time = -bullet.GetComponent<TrailRenderer>().time;
 			}
-			if ((double)HUDFPS.Instance.fps < 40.0)
+			if (HUDFPS.Instance.fps < 40f)
 			{
 				bullet.GetComponent<TrailRenderer>().time = 1f / HUDFPS.Instance.fps;
 			}
@@ -256,7 +256,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			}
 			bullet.GetComponent<Rigidbody>().isKinematic = false;
 			float bulletMult = HUDFPS.Instance.fps / 8f;
-			if ((double)HUDFPS.Instance.fps > 40.0)
+			if (HUDFPS.Instance.fps > 40f)
 			{
 				bulletMult = 5f;
 			}
@@ -265,12 +265,12 @@ public class EnemyGunnerAI : MonoBehaviour
 		}
 		yield return new WaitForSeconds(fireRate);
 		isShooting = false;
-		Vector3 toEnemy = base.transform.position - target.position;
+		Vector3 toEnemy = transform.position - target.position;
 		float hitSide = Vector3.Angle(target.forward, toEnemy);
 		Vector3 cross = Vector3.Cross(target.forward, toEnemy);
 		if (cross.y < 0f)
 		{
-			hitSide = 0f - hitSide;
+			hitSide = -hitSide;
 		}
 		CanvasBloodEffects.Instance.EnableIndicator(hitSide);
 	}
@@ -279,8 +279,8 @@ public class EnemyGunnerAI : MonoBehaviour
 	{
 		if (!Physics.Linecast(shootPointObject.position, target.position, out var hitInfo, searchMask))
 		{
-			Vector3 from = base.transform.position - target.position;
-			float angle = Vector3.Angle(base.transform.forward, from);
+			Vector3 from = transform.position - target.position;
+			float angle = Vector3.Angle(transform.forward, from);
 			if (angle > (360f - viewAngle) / 2f)
 			{
 				return true;
@@ -292,13 +292,13 @@ public class EnemyGunnerAI : MonoBehaviour
 
 	private bool PlayerInLineOfFire()
 	{
-		Vector3 from = base.transform.position - target.position;
-		float angle = Vector3.Angle(base.transform.forward, from);
+		Vector3 from = transform.position - target.position;
+		float angle = Vector3.Angle(transform.forward, from);
 		if (angle > 360f - viewAngle / 2f)
 		{
-			angle = 0f - (360f - angle);
+			angle = -(360f - angle);
 		}
-		if (angle > 0f - viewAngle / 2f && angle < viewAngle / 2f)
+		if (angle > -viewAngle / 2f && angle < viewAngle / 2f)
 		{
 			return true;
 		}
@@ -353,7 +353,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			}
 			dead = true;
 			DieStats();
-			Invoke(methodName: "Die", time: 0.25f);
+			Invoke("Die", 0.25f);
 			if (GameState.GetInstance.currentMission == GameState.AllMissions.k_CompoundDay_Gunners)
 			{
 				ObjectivesManager.Instance.gunnersDied++;
@@ -390,7 +390,7 @@ public class EnemyGunnerAI : MonoBehaviour
 			GameStatisticsManager.Instance.GiveKillPoints(25, false);
 		}
 		GameStatisticsManager.Instance.UpdateCurrentLevelAccuracy();
-		float shotDistance = Vector3.Distance(base.transform.position, target.position);
+		float shotDistance = Vector3.Distance(transform.position, target.position);
 		if (shotDistance > GameStatisticsManager.Instance.longestShotDistanceCurrentLevel)
 		{
 			GameStatisticsManager.Instance.longestShotDistanceCurrentLevel = shotDistance;
@@ -400,14 +400,14 @@ public class EnemyGunnerAI : MonoBehaviour
 
 	public void Die()
 	{
-		if ((bool)dieSound && PlayerPrefs.GetInt("soundfx") == 1)
+		if (dieSound && PlayerPrefs.GetInt("soundfx") == 1)
 		{
-			AudioSource.PlayClipAtPoint(dieSound, base.transform.position);
+			AudioSource.PlayClipAtPoint(dieSound, transform.position);
 		}
 		EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
 		for (int i = 0; i < enemies.Length; i++)
 		{
-			if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].deathRange > Vector3.Distance(base.transform.position, enemies[i].transform.position))
+			if (enemies[i] != this && enemies[i].enemyState != EnemyAI.EnemyState.Attack && enemies[i].deathRange > Vector3.Distance(transform.position, enemies[i].transform.position))
 			{
 				enemies[i].LookingAround();
 			}
@@ -421,14 +421,13 @@ public class EnemyGunnerAI : MonoBehaviour
 		{
 			rigidbody.isKinematic = false;
 		}
-		MonoBehaviour[] array2 = scripts;
-		foreach (MonoBehaviour script in array2)
+		foreach (MonoBehaviour script in scripts)
 		{
-			if (!(script.gameObject.tag == "EnemyGunner"))
+			if (script.gameObject.tag != "EnemyGunner")
 			{
-				if ((bool)script.gameObject.GetComponentInChildren<SkinnedMeshRenderer>())
+				if (script.gameObject.GetComponentInChildren<SkinnedMeshRenderer>())
 				{
-					((FadeOut)(object)script).EnableFading();
+					((FadeOut)script).EnableFading();
 				}
 				else
 				{
@@ -439,8 +438,8 @@ public class EnemyGunnerAI : MonoBehaviour
 		gunnerBody.parent = GameObject.FindWithTag("DeadBodies").transform;
 		gunBody.parent = null;
 		gunStandBody.parent = null;
-		muzzle.SetActive(value: false);
+		muzzle.SetActive(false);
 		enemyState = EnemyState.Dead;
-		UnityEngine.Object.Destroy(base.transform.parent.gameObject);
+		Destroy(transform.parent.gameObject);
 	}
 }
