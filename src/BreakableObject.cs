@@ -174,7 +174,7 @@ public class BreakableObject : MonoBehaviour
 		{	
             if (explosion)
             {
-                explosionInstance = Instantiate(explosion, myTransform.position, Quaternion.identity) as GameObject;
+                explosionInstance = Instantiate(explosion, myTransform.position, Quaternion.identity);
                 // Targets are captured once at the moment of the explosion. Anything entering the
                 // radius later is never affected.
                 DetectBodies();

@@ -36,7 +36,7 @@ public class BulletTrailManager : MonoBehaviour
 
 		for(int i = 0; i < poolCount; i++)
 		{
-			bulletTrailsPool[i] = Instantiate(bulletTrailPrefab) as GameObject;
+			bulletTrailsPool[i] = Instantiate(bulletTrailPrefab);
 			bulletTrailsPool[i].SetActive(false);
 			bulletTrailsPool[i].GetComponent<TrailRenderer>().Clear();
 			// Records the prefab trail's time, which is the same value for every copy.

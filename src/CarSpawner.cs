@@ -15,7 +15,7 @@ public class CarSpawner : MonoBehaviour
 			return;
 		}
 		
-		GameObject obj = (GameObject)Instantiate(car, transform.position, transform.rotation);
+		GameObject obj = Instantiate(car, transform.position, transform.rotation);
 		CarAI carAi = obj.GetComponent<CarAI>();
 		carAi.carSpawner = this;
 		carAi.waypoints = new Transform[waypoints.Length];

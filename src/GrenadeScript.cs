@@ -124,7 +124,7 @@ public class GrenadeScript : MonoBehaviour {
         if (isTrigger) {
             explodeTimer -= Time.deltaTime;
             if (explodeTimer <= 0) {
-                explosionInstance = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+                explosionInstance = Instantiate(explosion, transform.position, Quaternion.identity);
                 broken = true;
 
                 // Cars skip DetectBodies, so objectsInRange stays null and the damage pass does

@@ -23,7 +23,7 @@ public class Hit : MonoBehaviour {
 		
 		if(DestroyedObject)
 		{
-			GameObject go_Debris = (GameObject)Instantiate(DestroyedObject, transform.position, transform.rotation);
+			GameObject go_Debris = Instantiate(DestroyedObject, transform.position, transform.rotation);
 
 			float temp_RandomNumberX = Random.Range(0, 180);
 			float temp_RandomNumberY = Random.Range(0, 180);

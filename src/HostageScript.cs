@@ -80,7 +80,7 @@ public class HostageScript : MonoBehaviour {
 
 				if(timerValue >= 0f)
 				{
-					if((bool)AdButtonScheduling.Instance)
+					if(AdButtonScheduling.Instance)
 					{
 						if(timerValue < 15f && timerValue > 0f)
 						{
