@@ -9,38 +9,38 @@ using System.Collections;
 
 public class BazookaFire : MonoBehaviour
 {
-    public UnityEngine.GameObject bulletPrefab;
-    public UnityEngine.Transform firePosition;
-    private UnityEngine.Vector3 direction;
-    private UnityEngine.Transform t;
+    public GameObject bulletPrefab;
+    public Transform firePosition;
+    private Vector3 direction;
+    private Transform t;
     public float force = 100f;
     public float accuracy = 75f;
     public float targetWidth;
     public float inAccuracyFactor;
     public float inAccuracyFactorRand;
-    private UnityEngine.Vector3 inAccuracy;
-    private UnityEngine.Vector3 targetDir;
-    private UnityEngine.Vector3 rayOrigin;
+    private Vector3 inAccuracy;
+    private Vector3 targetDir;
+    private Vector3 rayOrigin;
     private float alarmTimer;
     private bool alarmTimerStarted;
 
-    public void FireBazooka(UnityEngine.Vector3 direction, UnityEngine.Transform trans, float wait)
+    public void FireBazooka(Vector3 direction, Transform trans, float wait)
     {
         StartCoroutine(FireBazookaAfter(direction, trans, wait));
     }
 
-    private IEnumerator FireBazookaAfter(UnityEngine.Vector3 targetPosition, UnityEngine.Transform trans, float wait)
+    private IEnumerator FireBazookaAfter(Vector3 targetPosition, Transform trans, float wait)
     {
         CalculateInaccuracy();
         targetPosition += inAccuracy;
         direction = targetPosition - trans.position;
         t = trans;
         yield return new WaitForSeconds(wait);
-        UnityEngine.GameObject bullet = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(bulletPrefab, firePosition.position, trans.rotation);
+        GameObject bullet = Instantiate(bulletPrefab, firePosition.position, trans.rotation);
         // direction is not normalised, so the impulse grows with distance and is also scaled by
         // the frame's deltaTime: with force 100, deltaTime 0.02 and a target 10 units away, the
         // impulse magnitude is 20.
-        bullet.GetComponent<UnityEngine.Rigidbody>().AddForce(direction * UnityEngine.Time.deltaTime * force, UnityEngine.ForceMode.Impulse);
+        bullet.GetComponent<Rigidbody>().AddForce(direction * Time.deltaTime * force, ForceMode.Impulse);
         t = null;
     }
 
@@ -52,23 +52,23 @@ public class BazookaFire : MonoBehaviour
         // otherwise the shot goes to the exact point.
         if (e && e.targetPlayer && e.targetTag == "Player" && accuracy < 100)
         {
-            targetWidth = e.target.GetComponent<UnityEngine.BoxCollider>().size.x;
+            targetWidth = e.target.GetComponent<BoxCollider>().size.x;
             targetWidth *= 4;
-            float t = e.target.GetComponent<UnityEngine.BoxCollider>().size.x;
+            float t = e.target.GetComponent<BoxCollider>().size.x;
 
             // With W four times the collider width, this reduces to 50·W / accuracy: a width of
             // 0.5 gives W of 2, and accuracy 75 then gives an offset range of ±1.333 along world
             // X.
             inAccuracyFactor = ((targetWidth / (accuracy / 100)) - targetWidth) / 2 + targetWidth / 2;
 
-            inAccuracyFactorRand = UnityEngine.Random.Range(-inAccuracyFactor, inAccuracyFactor);
+            inAccuracyFactorRand = Random.Range(-inAccuracyFactor, inAccuracyFactor);
 
-            inAccuracy = new UnityEngine.Vector3(inAccuracyFactorRand, 0, 0);
+            inAccuracy = new Vector3(inAccuracyFactorRand, 0, 0);
 
         }
         else
         {
-            inAccuracy = new UnityEngine.Vector3(0, 0, 0);
+            inAccuracy = new Vector3(0, 0, 0);
         }
 
     }
@@ -77,7 +77,7 @@ public class BazookaFire : MonoBehaviour
     {
         if (t)
         {
-            UnityEngine.Debug.DrawRay(t.position, direction, UnityEngine.Color.yellow);
+            Debug.DrawRay(t.position, direction, Color.yellow);
         }
 
 
