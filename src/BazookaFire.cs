@@ -12,7 +12,7 @@ public class BazookaFire : MonoBehaviour
     public GameObject bulletPrefab;
     public Transform firePosition;
     private Vector3 direction;
-    private Transform t;
+    private Transform shootPoint;
     public float force = 100f;
     public float accuracy = 75f;
     public float targetWidth;
@@ -34,14 +34,14 @@ public class BazookaFire : MonoBehaviour
         CalculateInaccuracy();
         targetPosition += inAccuracy;
         direction = targetPosition - trans.position;
-        t = trans;
+        shootPoint = trans;
         yield return new WaitForSeconds(wait);
         GameObject bullet = Instantiate(bulletPrefab, firePosition.position, trans.rotation);
         // direction is not normalised, so the impulse grows with distance and is also scaled by
         // the frame's deltaTime: with force 100, deltaTime 0.02 and a target 10 units away, the
         // impulse magnitude is 20.
         bullet.GetComponent<Rigidbody>().AddForce(direction * Time.deltaTime * force, ForceMode.Impulse);
-        t = null;
+        shootPoint = null;
     }
 
     private void CalculateInaccuracy()
@@ -54,7 +54,7 @@ public class BazookaFire : MonoBehaviour
         {
             targetWidth = e.target.GetComponent<BoxCollider>().size.x;
             targetWidth *= 4;
-            float t = e.target.GetComponent<BoxCollider>().size.x;
+            float targetHeight = e.target.GetComponent<BoxCollider>().size.x;
 
             // With W four times the collider width, this reduces to 50·W / accuracy: a width of
             // 0.5 gives W of 2, and accuracy 75 then gives an offset range of ±1.333 along world
@@ -75,9 +75,9 @@ public class BazookaFire : MonoBehaviour
 
     void Update()
     {
-        if (t)
+        if (shootPoint)
         {
-            Debug.DrawRay(t.position, direction, Color.yellow);
+            Debug.DrawRay(shootPoint.position, direction, Color.yellow);
         }
 
 

@@ -94,8 +94,8 @@ public class CarDamage : MonoBehaviour {
 				GameState.GetInstance.shouldFinishLevel = true;
 			}
 
-			string obj1Text = GameState.GetInstance.GetLocalizedString("Vehicles Destroyed",I2.Loc.LocalizationManager.CurrentLanguage);
-			ObjectivesManager.Instance.ShowNotificiationAlert(obj1Text+": "+CarSpawnerManager.Instance.destroyedCars+"/"+CarSpawnerManager.Instance.totalCars, 0f);
+			string vehiclesDestroyedText = GameState.GetInstance.GetLocalizedString("Vehicles Destroyed",I2.Loc.LocalizationManager.CurrentLanguage);
+			ObjectivesManager.Instance.ShowNotificiationAlert(vehiclesDestroyedText+": "+CarSpawnerManager.Instance.destroyedCars+"/"+CarSpawnerManager.Instance.totalCars, 0f);
 
 		}else{
 			// A friendly vehicle is lost: the player takes 1000 damage and the mission fails after

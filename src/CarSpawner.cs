@@ -15,8 +15,8 @@ public class CarSpawner : MonoBehaviour
 			return;
 		}
 		
-		GameObject obj = Instantiate(car, transform.position, transform.rotation);
-		CarAI carAi = obj.GetComponent<CarAI>();
+		GameObject newCar = Instantiate(car, transform.position, transform.rotation);
+		CarAI carAi = newCar.GetComponent<CarAI>();
 		carAi.carSpawner = this;
 		carAi.waypoints = new Transform[waypoints.Length];
 		for (int i = 0; i < waypoints.Length; i++)

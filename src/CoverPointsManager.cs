@@ -19,8 +19,8 @@ public class CoverPointsManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		GameObject[] cp = GameObject.FindGameObjectsWithTag("coverPoint");
-		foreach(GameObject go in cp)
+		GameObject[] coverPointObjects = GameObject.FindGameObjectsWithTag("coverPoint");
+		foreach(GameObject go in coverPointObjects)
 		{
 			coverPoints.Add (go.GetComponent<CoverParent>());
 		}

@@ -25,9 +25,9 @@ public class DestructibleManager : MonoBehaviour {
 		else
 		{
 			instance = null;
-			foreach (GameObject obj in destructibles)
+			foreach (GameObject destructible in destructibles)
 			{
-				obj.SetActive(false);
+				destructible.SetActive(false);
 			}
 			gameObject.SetActive(false);
 		}

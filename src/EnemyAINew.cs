@@ -814,8 +814,8 @@ public class EnemyAINew : MonoBehaviour
 
 	bool GrenadeDetected()
 	{
-		LayerMask searchMask = ( 1 << 28 );
-		Collider[] hitColliders = Physics.OverlapSphere(transform.position, dontComeCloserRange, searchMask);
+		LayerMask grenadeMask = ( 1 << 28 );
+		Collider[] hitColliders = Physics.OverlapSphere(transform.position, dontComeCloserRange, grenadeMask);
 		if(hitColliders.Length > 0) {
 			return true;
 		} 

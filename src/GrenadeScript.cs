@@ -221,68 +221,68 @@ public class GrenadeScript : MonoBehaviour {
                                                 // current hitPoints / distance × damageMultiplier,
                                                 // e.g. 200 / 4 × 1 = 50; other types deal fixed
                                                 // amounts.
-                                                float finite = 0;
+                                                float damage = 0;
                                                 if (isSuicideBomber || isEnemyGrenade) {
-                                                    finite = cd.hitPoints / distance * damageMultiplier;
+                                                    damage = cd.hitPoints / distance * damageMultiplier;
                                                 }
                                                 else if (isC4) {
-                                                    finite = 4500;
+                                                    damage = 4500;
                                                 }
                                                 else if (isLandmine) {
-                                                    finite = 150;
+                                                    damage = 150;
                                                 }
                                                 else {
-                                                    finite = 1000;
+                                                    damage = 1000;
                                                 }
-                                                cd.ApplyDamage(finite,
+                                                cd.ApplyDamage(damage,
                                                                myTransform.position, myTransform.position, false);
                                             }
                                             else if (rb.transform.root.name.Contains("EnemySniper")) {
-                                                EnemySniperAI cd1 = rb.transform.root.GetComponentInChildren<EnemySniperAI>();
+                                                EnemySniperAI sniper = rb.transform.root.GetComponentInChildren<EnemySniperAI>();
 
                                                 distance = Vector3.Distance(myTransform.position, col.transform.position);
 
                                                 if (distance < 1)
                                                     distance = 1;
-                                                float finite = 0;
+                                                float damage = 0;
                                                 if (isSuicideBomber || isEnemyGrenade) {
-                                                    finite = cd1.hitPoints / distance * damageMultiplier;
+                                                    damage = sniper.hitPoints / distance * damageMultiplier;
                                                 }
                                                 else if (isC4) {
-                                                    finite = 4500;
+                                                    damage = 4500;
                                                 }
                                                 else if (isLandmine) {
-                                                    finite = 150;
+                                                    damage = 150;
                                                 }
                                                 else {
-                                                    finite = 1000;
+                                                    damage = 1000;
                                                 }
-                                                cd1.ApplyDamage(finite,
+                                                sniper.ApplyDamage(damage,
                                                                myTransform.position, myTransform.position, false);
 
                                                 rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
                                             }
                                             else if (rb.transform.root.GetComponentInChildren<BossAI>()) {
-                                                CharacterDamage cd1 = rb.transform.root.GetComponentInChildren<BossAI>().gameObject.GetComponent<CharacterDamage>();
+                                                CharacterDamage bossDamage = rb.transform.root.GetComponentInChildren<BossAI>().gameObject.GetComponent<CharacterDamage>();
 
                                                 distance = Vector3.Distance(myTransform.position, col.transform.position);
 
                                                 if (distance < 1)
                                                     distance = 1;
-                                                float finite = 0;
+                                                float damage = 0;
                                                 if (isSuicideBomber || isEnemyGrenade) {
-                                                    finite = cd1.hitPoints / distance * damageMultiplier;
+                                                    damage = bossDamage.hitPoints / distance * damageMultiplier;
                                                 }
                                                 else if (isC4) {
-                                                    finite = 4500;
+                                                    damage = 4500;
                                                 }
                                                 else if (isLandmine) {
-                                                    finite = 150;
+                                                    damage = 150;
                                                 }
                                                 else {
-                                                    finite = 1000;
+                                                    damage = 1000;
                                                 }
-                                                cd1.ApplyDamage(finite,
+                                                bossDamage.ApplyDamage(damage,
                                                                myTransform.position, myTransform.position, false);
                                             }
 
@@ -298,41 +298,41 @@ public class GrenadeScript : MonoBehaviour {
                                             // hostage under HostageManager dies, not only the one
                                             // whose body was found.
                                             if (rb.transform.root.name == "HostageManager") {
-                                                HostageScript[] hostC = rb.transform.root.gameObject.GetComponentsInChildren<HostageScript>();
+                                                HostageScript[] hostages = rb.transform.root.gameObject.GetComponentsInChildren<HostageScript>();
 
                                             
 
-                                                foreach (HostageScript hostG in hostC) {
+                                                foreach (HostageScript hostage in hostages) {
 
-                                                    if (hostG.gameObject.activeSelf) {
+                                                    if (hostage.gameObject.activeSelf) {
 
-                                                        hostG.Die();
+                                                        hostage.Die();
 
                                                     }
                                                 }
                                                 rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
                                             }
                                             else if (rb.transform.root.name.Contains("EnemyGunner")) {
-                                                EnemyGunnerAI cd1 = rb.transform.root.GetComponentInChildren<EnemyGunnerAI>();
+                                                EnemyGunnerAI gunner = rb.transform.root.GetComponentInChildren<EnemyGunnerAI>();
 
                                                 distance = Vector3.Distance(myTransform.position, col.transform.position);
 
                                                 if (distance < 1)
                                                     distance = 1;
-                                                float finite = 0;
+                                                float damage = 0;
                                                 if (isSuicideBomber || isEnemyGrenade) {
-                                                    finite = cd1.hitPoints / distance * damageMultiplier;
+                                                    damage = gunner.hitPoints / distance * damageMultiplier;
                                                 }
                                                 else if (isC4) {
-                                                    finite = 4500;
+                                                    damage = 4500;
                                                 }
                                                 else if (isLandmine) {
-                                                    finite = 150;
+                                                    damage = 150;
                                                 }
                                                 else {
-                                                    finite = 1000;
+                                                    damage = 1000;
                                                 }
-                                                cd1.ApplyDamage(finite,
+                                                gunner.ApplyDamage(damage,
                                                                myTransform.position, myTransform.position, false);
 
                                                 rb.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
@@ -364,13 +364,13 @@ public class GrenadeScript : MonoBehaviour {
                                     if (!col.GetComponentInParent<DestructableObject>().destructed) {
                                         col.GetComponentInParent<DestructableObject>().Destruct();
 
-                                        Rigidbody[] trans = col.transform.parent.GetComponentsInChildren<Rigidbody>();
+                                        Rigidbody[] pieces = col.transform.parent.GetComponentsInChildren<Rigidbody>();
 
 
 
-                                        foreach (Rigidbody trans2 in trans) {
+                                        foreach (Rigidbody piece in pieces) {
 
-                                            trans2.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
+                                            piece.AddExplosionForce(power, transform.position, radius, 3f, ForceMode.Impulse);
 
                                         }
                                     }
@@ -512,9 +512,9 @@ public class GrenadeScript : MonoBehaviour {
         isTrigger = true;
         explodeTimer = -1;
 
-        Renderer[] mesh = GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
 
-        foreach (Renderer renderer in mesh) {
+        foreach (Renderer renderer in renderers) {
             renderer.enabled = false;
         }
 

@@ -11,11 +11,11 @@ public class rainToggle : MonoBehaviour
     public void Toggle()
     {
         show = !show;
-        ChattDetector chattMaxx= FindObjectOfType<ChattDetector>();
-        chattMaxx.doDetect = show;
-        foreach(GameObject gg in  rainFX)
+        ChattDetector chattDetector= FindObjectOfType<ChattDetector>();
+        chattDetector.doDetect = show;
+        foreach(GameObject fx in  rainFX)
         {
-            gg.SetActive(show);
+            fx.SetActive(show);
         }
     }
 }
