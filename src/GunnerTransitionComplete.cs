@@ -1,15 +1,13 @@
 using UnityEngine;
 
 public class GunnerTransitionComplete : StateMachineBehaviour {
-	// Called right after Animator.StartInAState tansitions to this state
-	// and also after Animator.StartInAState has moved across the state transition.
+	// Called on the first frame the animator evaluates this state.
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		animator.SetBool("inTransition", true);
 	}
 
-	// Called right after the Animator has finished transitioning away from this state.
-	// Called after Animator.UpdateTransitionState commits to transitioning away from this state.
+	// Called on the last frame the animator evaluates this state.
 	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		animator.SetBool("inTransition", false);
