@@ -27,9 +27,9 @@ public class CarSpawnerManager : MonoBehaviour {
 		// Instance stays null until this Start runs, so callers must not read it earlier.
 		instance = this;
 	
-		foreach (CarSpawner item in carSpawners) {
-			totalCars+=item.Cars;			
-			item.SpawnCar();
+		foreach (CarSpawner spawner in carSpawners) {
+			totalCars+=spawner.Cars;			
+			spawner.SpawnCar();
 		}
 		
 		// The total is complete before this delayed call, so the whole count is added once.
