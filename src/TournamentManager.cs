@@ -289,10 +289,10 @@ public class TournamentManager : MonoBehaviour {
 
     bool ValidValuesProvided()
     {
-        bool flag1 = false,flag2= false;
+        bool phoneGiven = false,emailValid= false;
         if (mobileNumberField.text.Length > 0)
         {
-            flag1 = true;
+            phoneGiven = true;
         }
         if (emailField.text.Contains("@") && emailField.text.Split('@').Length > 1  && emailField.text.Split('@')[0].Length > 0
              && emailField.text.Split('@')[1].Length > 2 
@@ -300,11 +300,11 @@ public class TournamentManager : MonoBehaviour {
             && emailField.text.Split('@')[1].Split('.')[0].Length > 0 
                 && emailField.text.Split('@')[1].Split('.')[1].Length > 0)
         {
-            flag2 = true;
+            emailValid = true;
             PlayerPrefs.SetString(userEmail, emailField.text);
             PlayerPrefs.Save();
         }
-        return flag1 || flag2;
+        return phoneGiven || emailValid;
     }
 
     void DummyAssignLoginValues()
@@ -382,11 +382,11 @@ public class TournamentManager : MonoBehaviour {
 		for (int i = 0; i < l; i++) {
 			Vector2 newSizeDelta = new Vector2 (contentRect.anchorMax.x, contentRect.anchorMax.y + itemHeight);
 			contentRect.anchorMax = newSizeDelta;
-			GameObject temp = Instantiate (scrollItem);
+			GameObject entry = Instantiate (scrollItem);
 			Hashtable item = allScores [i] as Hashtable;
-			temp.GetComponent<LeaderBoardEntryTournament> ().PopulateTextItems (item ["rank"].ToString(), (string) item["name"], item ["points"].ToString());
-			temp.transform.parent = ScrollContent.transform;
-			temp.transform.localScale = new Vector3 (1, 1, 1);
+			entry.GetComponent<LeaderBoardEntryTournament> ().PopulateTextItems (item ["rank"].ToString(), (string) item["name"], item ["points"].ToString());
+			entry.transform.parent = ScrollContent.transform;
+			entry.transform.localScale = new Vector3 (1, 1, 1);
 		}
 		scrollview.normalizedPosition = new Vector2 (0, 1);
 		scrollview.gameObject.GetComponentInChildren<Scrollbar> ().value = 1;
@@ -401,16 +401,16 @@ public class TournamentManager : MonoBehaviour {
 
 	void SortArrayList(){
 		for (int i = 0; i < allScores.Count-1; i++) {
-			Hashtable obj1 = allScores [i] as Hashtable;
+			Hashtable minResult = allScores [i] as Hashtable;
 			for (int j = i + 1; j < allScores.Count; j++) {
-				Hashtable obj2 = allScores [j] as Hashtable;
-				if ((int)obj2 ["rank"] < (int)obj1 ["rank"]) {
+				Hashtable compResult = allScores [j] as Hashtable;
+				if ((int)compResult ["rank"] < (int)minResult ["rank"]) {
 					Hashtable objTemp = new Hashtable ();
-					objTemp = obj1;
-					obj1 = obj2;
-					obj2 = objTemp;
-					allScores [i] = obj1;
-					allScores [j] = obj2;
+					objTemp = minResult;
+					minResult = compResult;
+					compResult = objTemp;
+					allScores [i] = minResult;
+					allScores [j] = compResult;
 					Debug.Log ("Length is Now: " + allScores.Count);
 				}
 			}
@@ -481,32 +481,32 @@ public class TournamentManager : MonoBehaviour {
 		timerText2.text = tTimerString2;
 	}
 
-    private string AddTimeAndReturnString(TimeSpan remainingDays)
+    private string AddTimeAndReturnString(TimeSpan remaining)
     {
         string day, hour, minute, seconds;
-        day = remainingDays.Days.ToString();
-        hour = remainingDays.Hours.ToString();
-        minute = remainingDays.Minutes.ToString();
-        seconds = remainingDays.Seconds.ToString();
-		if (remainingDays.Days < 0 || remainingDays.Hours < 0 || remainingDays.Minutes < 0 || remainingDays.Seconds < 0) {
+        day = remaining.Days.ToString();
+        hour = remaining.Hours.ToString();
+        minute = remaining.Minutes.ToString();
+        seconds = remaining.Seconds.ToString();
+		if (remaining.Days < 0 || remaining.Hours < 0 || remaining.Minutes < 0 || remaining.Seconds < 0) {
 			day = "0";
 			hour = "0";
 			minute = "0";
 			seconds = "0";
 		}
-        if (remainingDays.Days < 10)
+        if (remaining.Days < 10)
         {
             day = "0" + day;
         }
-        if (remainingDays.Hours < 10)
+        if (remaining.Hours < 10)
         {
             hour = "0" + hour;
         }
-        if (remainingDays.Minutes < 10)
+        if (remaining.Minutes < 10)
         {
             minute = "0" + minute;
         }
-        if (remainingDays.Seconds < 10)
+        if (remaining.Seconds < 10)
         {
             seconds = "0" + seconds;
         }
@@ -515,18 +515,26 @@ public class TournamentManager : MonoBehaviour {
 
     private string SecondsToTimeFormat(int seconds)
     {
-        int hours = seconds / 60;
+        int minutes = seconds / 60;
         seconds = seconds % 60;
-        int days = hours / 60;
-        hours = hours % 60;
-        string dayString,hourString,minuteString;
+        int hours = minutes / 60;
+        minutes = minutes % 60;
+        string hourString,minutesString,secondsString;
         if (seconds < 10)
         {
-            minuteString = "0" + seconds;
+            secondsString = "0" + seconds;
         }
         else
         {
-            minuteString = seconds.ToString();
+            secondsString = seconds.ToString();
+        }
+        if (minutes < 10)
+        {
+            minutesString = "0" + minutes;
+        }
+        else
+        {
+            minutesString = minutes.ToString();
         }
         if (hours < 10)
         {
@@ -536,15 +544,7 @@ public class TournamentManager : MonoBehaviour {
         {
             hourString = hours.ToString();
         }
-        if (days < 10)
-        {
-            dayString = "0" + days;
-        }
-        else
-        {
-            dayString = days.ToString();
-        }
-        return dayString + ":" + hourString + ":" + minuteString;
+        return hourString + ":" + minutesString + ":" + secondsString;
     }
 
 	public void Claim(){
@@ -737,14 +737,14 @@ public class TournamentManager : MonoBehaviour {
 
         if (jsonDecodePrimary.ContainsKey("upcomingTournament"))
         {
-            Hashtable ob = jsonDecodePrimary["upcomingTournament"] as Hashtable;
-            if (ob.ContainsKey("tournament"))
+            Hashtable upcoming = jsonDecodePrimary["upcomingTournament"] as Hashtable;
+            if (upcoming.ContainsKey("tournament"))
             {
-                Hashtable go = ob["tournament"] as Hashtable;
-                tNextDate = GetDateTimeFromString((string)go["startDate"]);
-                if (ob.ContainsKey("currentDate"))
+                Hashtable nextTournament = upcoming["tournament"] as Hashtable;
+                tNextDate = GetDateTimeFromString((string)nextTournament["startDate"]);
+                if (upcoming.ContainsKey("currentDate"))
                 {
-                    tCurrentDate2 = GetDateTimeFromString((string)ob["currentDate"]);
+                    tCurrentDate2 = GetDateTimeFromString((string)upcoming["currentDate"]);
                     nActive = true;
                 }
             }
