@@ -66,19 +66,19 @@ public class GetLeaderboardWebService : MonoBehaviour {
 		userFBchangedIDis = string.Empty;
 		string url = "http://203.0.113.10:8090/LeaderBoard/getTopUserRankings";
 
-		Hashtable dic = new Hashtable ();
-		dic.Add("gameMode",gameModeString);
+		Hashtable parameters = new Hashtable ();
+		parameters.Add("gameMode",gameModeString);
 
 		if (PlayerPrefs.GetInt("InputNameUser") == 1) { // checks if user has input names if yes the name input is Unique*userName
-			dic.Add("userName",SystemInfo.deviceUniqueIdentifier + "*" + PlayerPrefs.GetString("userNameGooglePlay"));
+			parameters.Add("userName",SystemInfo.deviceUniqueIdentifier + "*" + PlayerPrefs.GetString("userNameGooglePlay"));
 		}
 		else{
-			dic.Add("userName",PlayerPrefs.GetString("userNameGooglePlay"));
+			parameters.Add("userName",PlayerPrefs.GetString("userNameGooglePlay"));
 		}
 
-		dic.Add("flag",flag);
+		parameters.Add("flag",flag);
 
-		string JSONStr = easy.JSON.JsonEncode (dic);
+		string JSONStr = easy.JSON.JsonEncode (parameters);
 		Debug.Log ("JSON QUERY PARAMETERS = " + JSONStr);
 
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes(JSONStr.ToCharArray());
@@ -94,8 +94,8 @@ public class GetLeaderboardWebService : MonoBehaviour {
 			Hashtable json = easy.JSON.JsonDecode (www.text) as Hashtable;
 			Debug.Log ("Success Get Scores = " + www.text);
 
-			Hashtable returnD = json["returnData"] as Hashtable;
-			if(returnD.Keys.Count == 0){
+			Hashtable returnData = json["returnData"] as Hashtable;
+			if(returnData.Keys.Count == 0){
 				loadingScreen.SetActive(false);
 				yield break;
 			}
@@ -103,8 +103,8 @@ public class GetLeaderboardWebService : MonoBehaviour {
 			string userObtainedValue = string.Empty;
 			string userObtainedName = string.Empty;
 			string userObtainedRank = string.Empty;
-			if(returnD.ContainsKey("user")){
-				Hashtable user = returnD["user"] as Hashtable;
+			if(returnData.ContainsKey("user")){
+				Hashtable user = returnData["user"] as Hashtable;
 				userObtainedValue = user[flag].ToString();
 				userObtainedName = user["userName"].ToString();
 				userObtainedRank = user["rank"].ToString();
@@ -156,16 +156,16 @@ public class GetLeaderboardWebService : MonoBehaviour {
 				PlayerPrefs.Save();
 			}
 			int longestShotParseMax = 500000;
-			if(returnD.ContainsKey("userRankings")){
-				allScores = returnD["userRankings"] as ArrayList;
+			if(returnData.ContainsKey("userRankings")){
+				allScores = returnData["userRankings"] as ArrayList;
 
 				// for sanitizing longest shot
 				if(flag == "longestShotDistance"){
-					for(int temp = 0; temp < allScores.Count; temp++){
-						Hashtable hs = allScores[temp] as Hashtable;
-						string longestShotResultString = hs[flag].ToString();
+					for(int i = 0; i < allScores.Count; i++){
+						Hashtable entry = allScores[i] as Hashtable;
+						string longestShotResultString = entry[flag].ToString();
 						if(int.TryParse( longestShotResultString, out longestShotParseMax)){
-							temp = allScores.Count;
+							i = allScores.Count;
 							break;
 						}
 					}
@@ -205,11 +205,11 @@ public class GetLeaderboardWebService : MonoBehaviour {
 
 		int longestShotParseMax = 500000;
 		if(flag == "longestShotDistance"){
-			for(int temp = 0; temp < allScores.Count; temp++){
-				Hashtable hs = allScores[temp] as Hashtable;
-				string longestShotResultString = hs[flag].ToString();
+			for(int i = 0; i < allScores.Count; i++){
+				Hashtable entry = allScores[i] as Hashtable;
+				string longestShotResultString = entry[flag].ToString();
 				if(int.TryParse( longestShotResultString, out longestShotParseMax)){
-					temp = allScores.Count;
+					i = allScores.Count;
 					break;
 				}
 			}
@@ -217,7 +217,7 @@ public class GetLeaderboardWebService : MonoBehaviour {
 		for(int index = 0; index < size; index++){
 			Vector2 newAnchorMax = new Vector2(contentRect.anchorMax.x, contentRect.anchorMax.y + itemHeight);
 			contentRect.anchorMax = newAnchorMax;
-			GameObject leaderBoardScrollItem = Instantiate(scrollItem) as GameObject;
+			GameObject leaderBoardScrollItem = Instantiate(scrollItem);
 			Hashtable item = allScores[index] as Hashtable;
 			string itemVal = item[flag].ToString();
 			if(flag == "totalTimePlayed"){
