@@ -274,8 +274,8 @@ public class TicketsManager : MonoBehaviour
 		int dateIndex = dateDropDown.value - 1;
 		int timeIndex = timeDropDown.value - 1;
 
-		string mod = timesListArray [dateIndex] [timeIndex];
-		int times = int.Parse (mod.Split (new char[]{ '*' }) [1]);
+		string timeVal = timesListArray [dateIndex] [timeIndex];
+		int screenIndex = int.Parse (timeVal.Split (new char[]{ '*' }) [1]);
 
 		selectedCinema = cinemaList [cinemaIndex].id.ToString ();
 		selectedCityId = cinemaList [cinemaIndex].cityID.ToString ();
@@ -571,8 +571,8 @@ public class TicketsManager : MonoBehaviour
 	public void OnPlaceInitialOrderComplete (string responce)
 	{
 		loadingPanel3.SetActive (false);
-		Hashtable responseda = (Hashtable)JSON.JsonDecode (responce);
-		finalOrderID = ((int)responseda ["orderId"]).ToString ();
+		Hashtable responseData = (Hashtable)JSON.JsonDecode (responce);
+		finalOrderID = ((int)responseData ["orderId"]).ToString ();
 
 		dataPanel3.SetActive (true);
 		errorPanel3.SetActive (false);
@@ -592,31 +592,31 @@ public class TicketsManager : MonoBehaviour
 		string row = seatString.Split (new char[]{ '_' }) [0];
 		string seatNo = seatString.Split (new char[]{ '_' }) [1];
 
-		for (int b = 0; b < dataArray.Count; b++) {
-			Hashtable mod = (Hashtable)dataArray [b];
-			if ((string)mod ["rowname"] == row && (string)mod ["seatno"] == seatNo) {
+		for (int i = 0; i < dataArray.Count; i++) {
+			Hashtable seat = (Hashtable)dataArray [i];
+			if ((string)seat ["rowname"] == row && (string)seat ["seatno"] == seatNo) {
 				total++;
-				SeatData mod2 = new SeatData {
-					rowname = (string)mod ["rowname"],
-					seatno = (string)mod ["seatno"],
-					completeseatno = (string)mod ["completeseatno"],
-					Newseatprice = (string)mod ["Newseatprice"],
-					seatprice = (string)mod ["seatprice"],
-					date = (string)mod ["date"],
-					moviename = (string)mod ["moviename"],
-					movietime = (string)mod ["movietime"],
-					SeatNameLabel = (string)mod ["SeatNameLabel"],
-					Category = (string)mod ["Category"],
-					seatType = (string)mod ["seatType"],
-					seatStatus = (string)mod ["seatStatus"],
-					seatTypeId = (int)mod ["seatTypeId"],
-					seatStatusId = (int)mod ["seatStatusId"],
-					movietypeid = (int)mod ["movietypeid"],
-					movietypename = (string)mod ["movietypename"],
+				SeatData seatData = new SeatData {
+					rowname = (string)seat ["rowname"],
+					seatno = (string)seat ["seatno"],
+					completeseatno = (string)seat ["completeseatno"],
+					Newseatprice = (string)seat ["Newseatprice"],
+					seatprice = (string)seat ["seatprice"],
+					date = (string)seat ["date"],
+					moviename = (string)seat ["moviename"],
+					movietime = (string)seat ["movietime"],
+					SeatNameLabel = (string)seat ["SeatNameLabel"],
+					Category = (string)seat ["Category"],
+					seatType = (string)seat ["seatType"],
+					seatStatus = (string)seat ["seatStatus"],
+					seatTypeId = (int)seat ["seatTypeId"],
+					seatStatusId = (int)seat ["seatStatusId"],
+					movietypeid = (int)seat ["movietypeid"],
+					movietypename = (string)seat ["movietypename"],
 					inGameSeatStatus = 1
 				};
 
-				return mod2;
+				return seatData;
 			}
 		}
 
@@ -628,7 +628,7 @@ public class TicketsManager : MonoBehaviour
 		string row = seatString.Split (new char[]{ '_' }) [0];
 		string seatNo = seatString.Split (new char[]{ '_' }) [1];
 
-		SeatData mod2 = new SeatData {
+		SeatData seat = new SeatData {
 			rowname = row,
 			seatno = seatNo,
 			completeseatno = "*-*-*-" + row + "-" + seatNo,
@@ -646,12 +646,12 @@ public class TicketsManager : MonoBehaviour
 			movietypename = string.Empty,
 			inGameSeatStatus = 0
 		};
-		return mod2;
+		return seat;
 	}
 
 	SeatData AddEmptySeat ()
 	{
-		SeatData mod2 = new SeatData {
+		SeatData seat = new SeatData {
 			rowname = string.Empty,
 			seatno = string.Empty,
 			completeseatno = string.Empty,
@@ -669,37 +669,37 @@ public class TicketsManager : MonoBehaviour
 			movietypename = string.Empty,
 			inGameSeatStatus = -1
 		};
-		return mod2;
+		return seat;
 	}
 
 	void PopulateSeatsGrid ()
 	{
 		seatDataGrid.Clear ();
 		for (int i = 0; i < seatPlan.Count; i++) {
-			string[] alphas = seatPlan [i].ToString ().Split (new char[]{ 'a' });
-			List<SeatData> SeatRow = new List<SeatData> ();
-			foreach (var item in alphas) {
+			string[] cells = seatPlan [i].ToString ().Split (new char[]{ 'a' });
+			List<SeatData> seatRow = new List<SeatData> ();
+			foreach (var item in cells) {
 				if (item.Contains ("]_")) {
-					string vals = item.Split (new char[]{ ']' }) [0];
-					string emts = item.Split (new char[]{ ']' }) [1];
-					vals = vals.Substring (1, vals.Length - 1);
-					SeatRow.Add (FindAndAddSeat (vals));
+					string seatString = item.Split (new char[]{ ']' }) [0];
+					string gaps = item.Split (new char[]{ ']' }) [1];
+					seatString = seatString.Substring (1, seatString.Length - 1);
+					seatRow.Add (FindAndAddSeat (seatString));
 
-					for (int b = emts.Length, v = 0; v < b; v = v + 1) {
-						SeatRow.Add (AddEmptySeat ());
+					for (int gapCount = gaps.Length, j = 0; j < gapCount; j = j + 1) {
+						seatRow.Add (AddEmptySeat ());
 					}
 
 				} else if (item.Contains ("[")) {
-					string vals = item.Split (new char[]{ ']' }) [0];
-					vals = vals.Substring (1, vals.Length - 1);
-					SeatRow.Add (FindAndAddSeat (vals));
+					string seatString = item.Split (new char[]{ ']' }) [0];
+					seatString = seatString.Substring (1, seatString.Length - 1);
+					seatRow.Add (FindAndAddSeat (seatString));
 				} else if (item.Contains ("_") && !item.Contains ("[") && !item.Contains ("]")) {
-					for (int b = item.Length, a = 0; a < b; a = a + 1) {
-						SeatRow.Add (AddEmptySeat ());
+					for (int gapCount = item.Length, j = 0; j < gapCount; j = j + 1) {
+						seatRow.Add (AddEmptySeat ());
 					}
 				}
 			}
-			seatDataGrid.Add (SeatRow);
+			seatDataGrid.Add (seatRow);
 		}
 	}
 
@@ -711,46 +711,46 @@ public class TicketsManager : MonoBehaviour
 		cinemaList.Clear ();
 		for (int i = 0; i < responseData.Count; i++) {
 
-			Hashtable mod1 = (Hashtable)responseData [i];
-			if (!cinemaIDsList.Contains ((int)mod1 ["cinema_id"])) {
-				cinemaIDsList.Add ((int)mod1 ["cinema_id"]);
+			Hashtable screenData = (Hashtable)responseData [i];
+			if (!cinemaIDsList.Contains ((int)screenData ["cinema_id"])) {
+				cinemaIDsList.Add ((int)screenData ["cinema_id"]);
 
-				Hashtable mod2 = (mod1 ["cinemas"] as Hashtable);
+				Hashtable cinemaData = (screenData ["cinemas"] as Hashtable);
 
 				Cinema cinemaObj = new Cinema ();
-				cinemaObj.id = (int)mod2 ["id"];
-				cinemaObj.name = (string)mod2 ["name"];
-				cinemaObj.cityID = (int)mod2 ["city_id"];
-				cinemaObj.cityName = (string)mod2 ["city_name"];
-				cinemaObj.address = (string)mod2 ["address"];
-				cinemaObj.phone = (string)mod2 ["phone"];
-				cinemaObj.email = (string)mod2 ["email"];
+				cinemaObj.id = (int)cinemaData ["id"];
+				cinemaObj.name = (string)cinemaData ["name"];
+				cinemaObj.cityID = (int)cinemaData ["city_id"];
+				cinemaObj.cityName = (string)cinemaData ["city_name"];
+				cinemaObj.address = (string)cinemaData ["address"];
+				cinemaObj.phone = (string)cinemaData ["phone"];
+				cinemaObj.email = (string)cinemaData ["email"];
 				cinemaList.Add (cinemaObj);
 			}
 		}
 
 		for (int i = 0; i < responseData.Count; i++) {
-			Hashtable mod1 = (Hashtable)responseData [i];
+			Hashtable screenData = (Hashtable)responseData [i];
 
 			BookingInterface.Screen screen = new BookingInterface.Screen ();
-			screen.id = (int)mod1 ["id"];
-			screen.screen = (string)mod1 ["screen"];
-			screen.movieID = (int)mod1 ["movie_id"];
-			screen.cinemaID = (int)mod1 ["cinema_id"];
-			ArrayList timesList = mod1 ["showtimes"] as ArrayList;
+			screen.id = (int)screenData ["id"];
+			screen.screen = (string)screenData ["screen"];
+			screen.movieID = (int)screenData ["movie_id"];
+			screen.cinemaID = (int)screenData ["cinema_id"];
+			ArrayList timesList = screenData ["showtimes"] as ArrayList;
 
 			for (int b = 0; b < timesList.Count; b++) {
-				Hashtable mod2 = timesList [b] as Hashtable;
+				Hashtable showTimeData = timesList [b] as Hashtable;
 
 				ShowTime time = new ShowTime ();
 
-				time.id = (int)mod2 ["id"];
-				time.showID = (int)mod2 ["show_id"];
-				time.movieID = (int)mod2 ["movie_id"];
-				time.showTime = (string)mod2 ["showtime"];
-				time.dateStart = (string)mod2 ["date_start"];
-				time.dateEnd = (string)mod2 ["date_end"];
-				time.apiUniqueShowID = (string)mod2 ["api_unique_show_id"];
+				time.id = (int)showTimeData ["id"];
+				time.showID = (int)showTimeData ["show_id"];
+				time.movieID = (int)showTimeData ["movie_id"];
+				time.showTime = (string)showTimeData ["showtime"];
+				time.dateStart = (string)showTimeData ["date_start"];
+				time.dateEnd = (string)showTimeData ["date_end"];
+				time.apiUniqueShowID = (string)showTimeData ["api_unique_show_id"];
 				screen.showsList.Add (time);
 
 			}
@@ -797,8 +797,8 @@ public class TicketsManager : MonoBehaviour
 		showTimeObjArray = new List<ShowTime>[datesList.Count];
 
 		for (int i = 0; i < datesList.Count; i++) {
-			string mod2 = datesList [i];
-			Dropdown.OptionData option = new Dropdown.OptionData (mod2);
+			string date = datesList [i];
+			Dropdown.OptionData option = new Dropdown.OptionData (date);
 			dateDropDown.options.Add (option);
 
 			timesListArray [i] = new List<string> ();
@@ -806,18 +806,18 @@ public class TicketsManager : MonoBehaviour
 			showTimeObjArray [i] = new List<ShowTime> ();
 		}
 
-		int cinemaIDNow = 0;
+		int screenIndex = 0;
 		foreach (var screen in cinemaList[cinemaIndex].screensList) {
 			foreach (var showTime in screen.showsList) {
 				int index = datesList.IndexOf (showTime.dateStart);
-				string timeVal = showTime.showTime + "*" + cinemaIDNow;
+				string timeVal = showTime.showTime + "*" + screenIndex;
 				if (!timesListArray [index].Contains (timeVal)) {
 					timesListArray [index].Add (timeVal);
 					showTimeListArray [index].Add (showTime.apiUniqueShowID);
 					showTimeObjArray [index].Add (showTime);
 				}
 			}
-			cinemaIDNow = cinemaIDNow + 1;
+			screenIndex = screenIndex + 1;
 		}
 	}
 
