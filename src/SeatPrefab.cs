@@ -18,10 +18,10 @@ public class SeatPrefab : MonoBehaviour {
     public Image seatImage;
     public Text rowText;
 
-    public void AssignRowTitle(string index)
+    public void AssignRowTitle(string rowName)
     {
         // Uppercases the row label, for example "b" becomes "B".
-        rowText.text = index.ToString().ToUpper();
+        rowText.text = rowName.ToUpper();
     }
 
     public void AssignSeatData(BookingInterface.SeatData sData)

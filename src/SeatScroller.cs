@@ -48,10 +48,10 @@ public class SeatScroller : MonoBehaviour {
 		// the list is empty.
 		for(int i =0; i< scrollItems.Count; ++i)
 		{
-			SeatPrefab Item = scrollItems[0];
+			SeatPrefab seat = scrollItems[0];
 			scrollItems.RemoveAt(0);
-			Destroy(Item.gameObject);
-			Item = null;
+			Destroy(seat.gameObject);
+			seat = null;
 			--i;
 		}
 
@@ -70,7 +70,7 @@ public class SeatScroller : MonoBehaviour {
 
 		//set the grid layout to the width of my seats.
 		//use the width + 1 to consider that i have a title
-		((GameObject)contentRect.gameObject).GetComponent<GridLayoutGroup>().constraintCount = width + 1;
+		contentRect.gameObject.GetComponent<GridLayoutGroup>().constraintCount = width + 1;
 
 		//the Condition, for the first title is. the row>0 && length==0;
 		for (int i = 0; i < height; i++) {
@@ -85,16 +85,16 @@ public class SeatScroller : MonoBehaviour {
 				// once at its title cell. For width 3 and height 2, x grows by 4 × itemWidth and y
 				// by 1 × itemHeight.
 				if(i > 0 && j == 0){
-					addedHeight = (float)itemHeight;
-					addedWidth = (float)0;
+					addedHeight = itemHeight;
+					addedWidth = 0f;
 
 				}
 				else if (i == 0){
-					addedHeight = (float)0;
-					addedWidth = (float)itemWidth;
+					addedHeight = 0f;
+					addedWidth = itemWidth;
 				}else{
-					addedHeight = (float)0;
-					addedWidth = (float)0;
+					addedHeight = 0f;
+					addedWidth = 0f;
 
 				}
 
@@ -108,29 +108,29 @@ public class SeatScroller : MonoBehaviour {
 				GameObject scrollItemObj;
 
 				if (j == 0){
-					scrollItemObj = (GameObject)Instantiate(rowTitleItem);
+					scrollItemObj = Instantiate(rowTitleItem);
 				}else{
 
-					scrollItemObj = (GameObject)Instantiate(ScrollItem);
+					scrollItemObj = Instantiate(ScrollItem);
 				}
 
 				// Reparenting this way keeps the world transform, so the scale is reset to 1 to
 				// match the grid.
-				scrollItemObj.transform.parent = (Transform)ScrollContent.transform;
+				scrollItemObj.transform.parent = ScrollContent.transform;
 				scrollItemObj.transform.localScale = new Vector3(1,1,1);
 				
-				// Both prefabs must carry SeatPrefab, or Item is null on the next call.
-				SeatPrefab Item = scrollItemObj.GetComponent<SeatPrefab> ();
+				// Both prefabs must carry SeatPrefab, or seat is null on the next call.
+				SeatPrefab seat = scrollItemObj.GetComponent<SeatPrefab> ();
 
 				if (j == 0) {
-					Item.AssignRowTitle(TicketsManager.Instance.GetValidRowName(i));
+					seat.AssignRowTitle(TicketsManager.Instance.GetValidRowName(i));
 				} else {
 					// j - 1 skips the title column, so seat data is looked up by seat column first
 					// and row second.
-					Item.AssignSeatData (TicketsManager.Instance.GetObject (j-1, i));
+					seat.AssignSeatData (TicketsManager.Instance.GetObject (j-1, i));
 				}
 
-				scrollItems.Add (Item);
+				scrollItems.Add (seat);
 
 			}
 		}
