@@ -15,7 +15,7 @@ public class AdButton : MonoBehaviour {
 	/// </summary>
 	private bool adAvailed;
     public Text quantityText;
-    private bool enabled = true;
+    private bool buttonEnabled = true;
     public bool isHUDButton;
     public bool isStoreButton;
 	public int hUDButtonPriority; 
@@ -59,18 +59,18 @@ public class AdButton : MonoBehaviour {
         if (!isHUDButton && !isStoreButton)
         {
 			// The button is disabled when no rewarded video is ready, or, for a timer button, when
-			// no timer runs or a timer ad was already watched. The enabled checks stop each change
+			// no timer runs or a timer ad was already watched. The buttonEnabled checks stop each change
 			// from repeating every frame.
 			if (!AdsManagerRG.Instance.UnityRewardedAdAvailable("rewardedVideo")
 				|| (rewardType == GameState.AdRewardType.timer_refill && 
 				(!GameState.GetInstance.TimerAvailable() || timerAdWatched)))
             {
-                if (enabled == true)
+                if (buttonEnabled == true)
                 {
                     DisableButton();
                 }
             }
-            else if (enabled == false && !adAvailed)
+            else if (buttonEnabled == false && !adAvailed)
             {
                 EnableButton();
             }
@@ -98,13 +98,13 @@ public class AdButton : MonoBehaviour {
         // Half alpha on this Image and on every child Image marks the button as unavailable;
         // EnableButton restores full alpha.
         img.color = new Color(img.color.r, img.color.g, img.color.b, 0.5f);
-        foreach (Image i in GetComponentsInChildren<Image>())
+        foreach (Image image in GetComponentsInChildren<Image>())
         {
-            i.color = new Color(i.color.r, i.color.g, i.color.b, 0.5f);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, 0.5f);
         }
-        enabled = false;
+        buttonEnabled = false;
 
-        if ((bool)animator)
+        if (animator)
         {
             animator.enabled = false;
         }
@@ -120,13 +120,13 @@ public class AdButton : MonoBehaviour {
         GetComponent<Button>().interactable = true;
         var img = GetComponent<Image>();
         img.color = new Color(img.color.r, img.color.g, img.color.b, 1f);
-        foreach (Image i in GetComponentsInChildren<Image>())
+        foreach (Image image in GetComponentsInChildren<Image>())
         {
-            i.color = new Color(i.color.r, i.color.g, i.color.b, 1f);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, 1f);
         }
-        enabled = true;
+        buttonEnabled = true;
 
-        if ((bool)animator)
+        if (animator)
         {
             animator.enabled = true;
         }

@@ -47,9 +47,9 @@ public class AdRewardPopup : MonoBehaviour {
         if (GUIManagerInGame.Instance && GUIManagerInGame.Instance.stateGame == GUIManagerInGame.GamePlayState.GAME)
             Time.timeScale = 0;
 
-        foreach (GameObject rI in rewardImages)
+        foreach (GameObject rewardImage in rewardImages)
         {
-            rI.SetActive(false);
+            rewardImage.SetActive(false);
         }
 
         rewardText.text = TypeAndAmount(reward, quantity);
@@ -78,7 +78,7 @@ public class AdRewardPopup : MonoBehaviour {
         popUp.SetActive(false);
     }
 
-    string TypeAndAmount(GameState.AdRewardType type, int Amount)
+    string TypeAndAmount(GameState.AdRewardType type, int amount)
     {
         string rewardName = type.ToString();
         // The first matching substring wins, so ammo_refill with 2 gives "Ammo +2". A name that
@@ -105,11 +105,11 @@ public class AdRewardPopup : MonoBehaviour {
         {
             // Health amounts are shown as a share of the player's maximumHitPoints, rounded up,
             // with a percent sign.
-            Amount = Mathf.CeilToInt((Amount / GUIManagerInGame.Instance.playerObj.GetComponent<FPSPlayer>().maximumHitPoints) * 100);
+            amount = Mathf.CeilToInt((amount / GUIManagerInGame.Instance.playerObj.GetComponent<FPSPlayer>().maximumHitPoints) * 100);
             symbol = "%";
         }
 
-        rewardName = rewardName + " +" + Amount + symbol;
+        rewardName = rewardName + " +" + amount + symbol;
 
         return rewardName;
     }

@@ -207,10 +207,10 @@ public class AdsManagerRG : MonoBehaviour {
 		}
 		else if(incentive==GameState.AdRewardType.hp_refill)
 		{
-			int mInd=MissionDetails.GetInstance.GetMissionNumberFromEnum(GameState.GetInstance.currentMission);
-			mInd--;
+			int missionIndex=MissionDetails.GetInstance.GetMissionNumberFromEnum(GameState.GetInstance.currentMission);
+			missionIndex--;
 
-			hpAmountReward=(int)(((float)amountToAdd/100f)*MissionDetails.GetInstance.missionsList[mInd].playerHealth);
+			hpAmountReward=(int)(((float)amountToAdd/100f)*MissionDetails.GetInstance.missionsList[missionIndex].playerHealth);
 		}
 		else if(incentive==GameState.AdRewardType.None || incentive == GameState.AdRewardType.armor_equip)
 		{
@@ -281,7 +281,7 @@ public class AdsManagerRG : MonoBehaviour {
 
 			case GameState.AdRewardType.additional_cash:
 				
-				cashAmountReward =(int)(GameStatisticsManager.Instance.missionCashOnSuccess[PlayerPrefs.GetInt("currentLevel")-1]*((float)((float)cashAmountReward/100f)));
+				cashAmountReward =(int)(GameStatisticsManager.Instance.missionCashOnSuccess[PlayerPrefs.GetInt("currentLevel")-1]*((float)cashAmountReward/100f));
 				GameStatisticsManager.Instance.IncrementCash(cashAmountReward);
 				GUIManagerInGame.Instance.randomCash = GUIManagerInGame.Instance.randomCash + cashAmountReward;
 				GUIManagerInGame.Instance.totalCahsOnSuccessText.text = GUIManagerInGame.Instance.randomCash.ToString();
@@ -471,9 +471,9 @@ public class AdsManagerRG : MonoBehaviour {
 	
 	public void AdmobShowInterstitial()
 	{
-		int num =PlayerPrefs.GetInt("MissionsCompleted",0);
+		int missionsCompleted =PlayerPrefs.GetInt("MissionsCompleted",0);
 		
-		if( num >0 )
+		if( missionsCompleted >0 )
 		{
 			if (interstitial.IsLoaded())
 			{
@@ -508,9 +508,9 @@ public class AdsManagerRG : MonoBehaviour {
 			return;
 		}
 
-		int num =PlayerPrefs.GetInt("MissionsCompleted",0);
+		int missionsCompleted =PlayerPrefs.GetInt("MissionsCompleted",0);
 		
-		if( num >0 )
+		if( missionsCompleted >0 )
 		{
 			bannerView.Show ();
 			adsDebug="Banner Show Called";
@@ -531,22 +531,22 @@ public class AdsManagerRG : MonoBehaviour {
 	
 	void AddAmmo( int ammoToAdd )
 	{
-		PlayerWeapons playerWeapons = FindObjectOfType<PlayerWeapons> () as PlayerWeapons;
+		PlayerWeapons playerWeapons = FindObjectOfType<PlayerWeapons> ();
 		
 		int weaponInterfaceIndex = (int) GameState.GetInstance.currentWeapon;
 		
-		WeaponBehavior w= (WeaponBehavior) playerWeapons.weaponOrder[ weaponInterfaceIndex ].GetComponent<WeaponBehavior>();
+		WeaponBehavior weapon= playerWeapons.weaponOrder[ weaponInterfaceIndex ].GetComponent<WeaponBehavior>();
 		
-		int ammo = w.ammo;
+		int ammo = weapon.ammo;
 		
-		if( ammo < w.maxAmmo || w.bulletsLeft < w.bulletsPerClip  )
+		if( ammo < weapon.maxAmmo || weapon.bulletsLeft < weapon.bulletsPerClip  )
 		{
-			if(ammo + ammoToAdd > w.maxAmmo)
-				w.ammo = w.maxAmmo;
+			if(ammo + ammoToAdd > weapon.maxAmmo)
+				weapon.ammo = weapon.maxAmmo;
 			else
-				w.ammo += ammoToAdd;
+				weapon.ammo += ammoToAdd;
 			
-			w.bulletsLeft = w.bulletsPerClip;
+			weapon.bulletsLeft = weapon.bulletsPerClip;
 		}
 	}
 
