@@ -130,18 +130,18 @@ public class AssetBundleDownloader : MonoBehaviour
             }
             // The saved name is lowercased, while the request used fileName as passed, so Mission2
             // is fetched as Mission2scene.unity3d but stored as mission2scene.unity3d.
-            string fileNameWithoutExtension = fileName.ToLower();
+            string savedFileName = fileName.ToLower();
             if (isScene)
             {
-                fileNameWithoutExtension += "scene.unity3d";
+                savedFileName += "scene.unity3d";
             }
             else
             {
-                fileNameWithoutExtension += "resources.unity3d";
+                savedFileName += "resources.unity3d";
             }
             // The file is written before downloadComplete fires, so listeners can rely on it being
             // on disk; WriteAllBytes replaces any older copy.
-            SaveBytesAsFile(Application.persistentDataPath + "/" + fileNameWithoutExtension, www.bytes);
+            SaveBytesAsFile(Application.persistentDataPath + "/" + savedFileName, www.bytes);
             //Invoke the delegates if you are asigned to them via the the functions.
             //This will inform them about completion of download.
             // This is checked so that null reference issues don't take place.

@@ -31,14 +31,14 @@ public class PELDADOR_DownloadingScreen : MonoBehaviour
         sceneDownloader.DownloadGame(baseUrl, fileName, true);
     }
     
-    void DownloadSuccessful(AssetBundleDownloader sceneDownloader)
+    void DownloadSuccessful(AssetBundleDownloader downloader)
     {
-        if(sceneDownloader.isScene)
+        if(downloader.isScene)
         {
             // Only the in-memory bundle is released; the saved file stays on disk, and false keeps
             // any objects already loaded from it.
-            sceneDownloader.assetBundle.Unload(false);
-            Destroy(sceneDownloader.gameObject);
+            downloader.assetBundle.Unload(false);
+            Destroy(downloader.gameObject);
             GameObject resourceGameObject = new GameObject();
             resourceGameObject.name = "resource";
             resourceDownloader = resourceGameObject.AddComponent<AssetBundleDownloader>();
@@ -57,18 +57,18 @@ public class PELDADOR_DownloadingScreen : MonoBehaviour
         }
     }
 
-    void DownloadFailed(AssetBundleDownloader sceneDownloader)
+    void DownloadFailed(AssetBundleDownloader downloader)
     {
         AssetBundleDownloader.downloadComplete -= DownloadSuccessful;
         AssetBundleDownloader.downloadFailed -= DownloadFailed;
         AssetBundleDownloader.downloadProgress -= Progress;
         GameState.GetInstance.currentMission = GameState.AllMissions.k_None;
 
-        // The parameter hides the field, so on a scene failure it is the failing downloader, while
-        // on a resource failure the field resourceDownloader is the one destroyed.
-        if(sceneDownloader.isScene)
+        // On a scene failure the failing downloader is destroyed, while on a resource failure the
+        // field resourceDownloader is the one destroyed.
+        if(downloader.isScene)
         {
-            Destroy(sceneDownloader.gameObject);
+            Destroy(downloader.gameObject);
         }
         else
         {
