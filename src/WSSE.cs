@@ -18,13 +18,13 @@ public class WSSE
 	public static string MakeNonceForPasswordDigest()
 	{
 		// 随机生成
-		byte[] b = new byte[16];
+		byte[] nonceBytes = new byte[16];
 		using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
 		{
-			rng.GetBytes(b);
+			rng.GetBytes(nonceBytes);
 		}
-		string c = Convert.ToBase64String(b);
-		return c;
+		string nonce = Convert.ToBase64String(nonceBytes);
+		return nonce;
 	}
 
 	/**
