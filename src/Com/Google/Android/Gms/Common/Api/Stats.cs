@@ -23,7 +23,7 @@ namespace Com.Google.Android.Gms.Common.Api
     public interface ResultCallback<R>
         where R : Result
     {
-        void onResult(R arg_Result_1);
+        void onResult(R result);
     }
 }
 
@@ -58,7 +58,7 @@ namespace Com.Google.Android.Gms.Games.Stats
     public interface Stats
     {
         Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(
-            Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+            Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
     }
 
     public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
