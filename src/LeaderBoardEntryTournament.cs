@@ -19,9 +19,9 @@ public class LeaderBoardEntryTournament : MonoBehaviour
 	{
 
 
-		foreach(GameObject obj in topPositions)
+		foreach(GameObject marker in topPositions)
 		{
-			obj.SetActive(false);
+			marker.SetActive(false);
 		}
 
 		if(name.Length>17)

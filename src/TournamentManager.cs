@@ -625,18 +625,18 @@ public class TournamentManager : MonoBehaviour {
 
         if (all.Count > 0)
         {
-            Hashtable obj = all[0] as Hashtable;
-            tID = ((int)obj["seqid"]).ToString();
-            tName = ((string)obj["name"]).ToString();
-            tDetail = ((string)obj["detail"]).ToString();
-            tRules = ((string)obj["rules"]).ToString();
+            Hashtable tournament = all[0] as Hashtable;
+            tID = ((int)tournament["seqid"]).ToString();
+            tName = ((string)tournament["name"]).ToString();
+            tDetail = ((string)tournament["detail"]).ToString();
+            tRules = ((string)tournament["rules"]).ToString();
             tRules = tRules.Replace('_', '\n');
-            tCriteria = ((string)obj["citeria"]).ToString();
+            tCriteria = ((string)tournament["citeria"]).ToString();
 			SaveCriteria(tCriteria);
-            tReward = ((string)obj["reward"]).ToString();
-            tActive = (bool)obj["status"];
+            tReward = ((string)tournament["reward"]).ToString();
+            tActive = (bool)tournament["status"];
             tCurrentDate = GetDateTimeFromString((string)jsonDecodePrimary["currentDate"]);
-            tEndDate = GetDateTimeFromString((string)obj["endDate"]);
+            tEndDate = GetDateTimeFromString((string)tournament["endDate"]);
 			timeToAdd = 0;
 			if (tActive) {
 				tournamentButtonMain.SetActive (true);
@@ -681,7 +681,7 @@ public class TournamentManager : MonoBehaviour {
                     }
                 }
             }
-            StartCoroutine(StartDownload((string)obj["thumbPath"]));
+            StartCoroutine(StartDownload((string)tournament["thumbPath"]));
         }
         else
         {
