@@ -29,7 +29,8 @@ public class CombatTests
 			Assert.NotEqual(EnemyAI.EnemyState.Idle, soldier.enemyState);
 
 			// Shot down, it counts for the kills and the wave; its body goes to DeadBodies, its gun stays, and after
-			// five seconds the body fades for five more and is gone.
+			// five seconds the body fades for five more and is gone (counted from the kill, which may come late in the
+			// one-second burst).
 			m.Do("aim Gunner");
 			string killed = m.Do("click InputControl.FireDown", "wait 1", "click InputControl.FireUp", "screen");
 			Assert.Contains("killCounter: 1 / 3", killed);
@@ -41,7 +42,7 @@ public class CombatTests
 			GameObject corpse = gunner.gunnerBody.gameObject;
 			m.Do("wait 7");
 			Assert.InRange(body.smRenderer.material.color.a, 0.1f, 0.9f);
-			m.Do("wait 3");
+			m.Do("wait 4");
 			Assert.DoesNotContain(Loop(), g => g == corpse);
 		}
 	}
